@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UITempCampTip1 : UIBase
+{
+    public override UILayer Layer { get { return UILayer.Message; } }
+
+    protected override void OnLoad()
+    {
+        base.OnLoad();
+        this.GetComponent<Button>("background").onClick.AddListener(() =>
+        {
+            UIManager.Hide<UITempCampTip1>();
+        });
+        this.GetComponent<MultiText>("background/TitleShow").text = UIMainProp.Inst.GetLanguage(10003);
+        this.GetComponent<MultiText>("TitleTxt").text = UIMainProp.Inst.GetLanguage(6491);
+    }
+
+    protected override void OnShow(params object[] paramObjects)
+    {
+        base.OnShow(paramObjects);
+        TempCampSlotMachine.Inst.ControlEffectList(false);
+    }
+
+    protected override void OnHide()
+    {
+        base.OnHide();
+        TempCampSlotMachine.Inst.ControlEffectList(true);
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.UI;
+using EnumProp;
+using EventProp;
+using WelnelioTools;
+// RoomContentBtn类
+public class RoomContentBtn
+{
+    public int ID;
+    public Transform tran;
+    public Image clickImg;
+    public GameObject lvBg;
+    public MultiText lvText;
+    public GameObject isup;
+    public GameObject peopleImg;
+    public GameObject buildImg;
+    public GameObject selectedImg;
+    public GameObject noPeopleImg;
+    public GameObject unlockImg;
+    public GameObject newImg;
+}

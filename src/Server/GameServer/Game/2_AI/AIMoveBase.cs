@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.AI;
+
+public class AIMoveBase : AIBase
+{
+    protected override void OnBorn()
+    {
+        base.OnBorn();
+    }
+}

@@ -1,0 +1,23 @@
+using tutorial;
+using UnityEngine;
+
+/// <summary>
+/// 加载中
+/// </summary>
+public class StateLoading : IState
+{
+    public override void OnEnter()
+    {
+        
+    }
+
+    public override void OnExit()
+    {
+        
+    }
+
+    public override void OnFixedUpdate()
+    {
+        
+    }
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+using Pathfinding;
+using System;
+using DG.Tweening;
+using OUR.Utilities;
+using Random = UnityEngine.Random;
+
+/// <summary>
+/// 碰撞相关
+/// </summary>
+public class ColTools : MonoBehaviour
+{
+    public AIBase ai;
+    public void Born(AIBase _ai)
+    {
+        ai = _ai;
+    }
+
+    void OnTriggerEnter(Collider _col)
+    {
+        if (ai != null)
+        {
+            ai.OnTriggerEnter(_col);
+        }
+    }
+    private void OnTriggerExit(Collider _col)
+    {
+        if (ai != null)
+        {
+            ai.OnTriggerExit(_col);
+        }
+    }
+}

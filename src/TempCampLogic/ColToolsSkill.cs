@@ -1,0 +1,32 @@
+using UnityEngine;
+using Pathfinding;
+using System;
+using DG.Tweening;
+using OUR.Utilities;
+using Random = UnityEngine.Random;
+/// <summary>
+/// 碰撞相关-技能范围
+/// </summary>
+public class ColToolsSkill : MonoBehaviour
+{
+    public AIBase ai;
+    public void Born(AIBase _ai)
+    {
+        ai = _ai;
+    }
+
+    private void OnTriggerEnter(Collider _col)
+    {
+        if (ai != null)
+        {
+            ai.OnSkillColEnter(_col);
+        }
+    }
+    private void OnTriggerExit(Collider _col)
+    {
+        if (ai != null)
+        {
+            ai.OnSkillColExit(_col);
+        }
+    }
+}
