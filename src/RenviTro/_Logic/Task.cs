@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using EventProp;
+using static EventProp;
 using UnityEngine.AI;
 using UnityEngine.EventSystems;
 public class TaskProp

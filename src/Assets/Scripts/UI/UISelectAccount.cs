@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using EnumProp;
-using EventProp;
+using static EventProp;
 using LitJson;
 using WelnelioTools;
 using cfg;

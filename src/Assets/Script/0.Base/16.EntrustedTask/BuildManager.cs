@@ -1,5 +1,5 @@
 using CS;
-using EventProp;
+using static EventProp;
 using System.Collections.Generic;
 using UnityEngine;
 using static CS.BuildingInfoProto.Types;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using EnumProp;
-using EventProp;
+using static EventProp;
 using WelnelioTools;
 // RoomContentBtn类
 public class RoomContentBtn

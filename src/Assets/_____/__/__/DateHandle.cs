@@ -1,6 +1,6 @@
 using CS;
 using CodeStage.AntiCheat.ObscuredTypes;
-using EventProp;
+using static EventProp;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-public class CS
+namespace CS
 {
 	//获取卡抽观看次数
 	[Serializable]

@@ -1,4 +1,4 @@
-using EventProp;
+using static EventProp;
 using UnityEngine;
 
 public class BoardcastManager

@@ -7,7 +7,7 @@ using DG.Tweening;
 using Random = UnityEngine.Random;
 using SRF;
 using SRDebugger;
-using EventProp;
+using static EventProp;
 
 public class TempCampSkillManager
 {
