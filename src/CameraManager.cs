@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using SRF;
 using UnityEngine;
 
 public class CameraManager

@@ -779,6 +779,10 @@ public class EventProp
     public class RefreshSevenDayTask : NotifyEvent
     {
         public static string Name { get { return "RefreshSevenDayTask"; } }
+        public const int EventState_RefreshAll = 0;//全部刷新
+        public const int EventState_RefreshOne = 1;//刷新当前任务类型
+        public const int EventState_RefreshOneAndDraw = 2;//刷新当前任务类型并领取奖励
+        public const int EventState_RefreshLine = 3;//仅刷新条目
 
         public int state { get; private set; }
         public RefreshSevenDayTask(int _state)

@@ -1,13 +1,11 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using Descurso;
 using UnityEngine.UI;
 using System.Threading.Tasks;
 using System.Collections.Concurrent;
 using System.Timers;
 
-using AssetBundles;
 using Task = System.Threading.Tasks.Task; // 导入命名空间
 
 

@@ -1,8 +1,6 @@
 using UnityEngine;
-using Pathfinding;
 using System;
 using DG.Tweening;
-using OUR.Utilities;
 using Random = UnityEngine.Random;
 
 /// <summary>

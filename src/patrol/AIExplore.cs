@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using AssetData;
 
 /// <summary>
 /// 探索队AI

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Game.UI;
 public class ShopManager
 {
     public static readonly ShopManager Inst = Singleton<ShopManager>.Inst;

@@ -4,7 +4,6 @@ using System.Text;
 using System.Security.Cryptography;
 using UnityEngine;
 using CodeStage.AntiCheat.Storage;
-using static BKData;
 using CS;
 
 /// <summary>

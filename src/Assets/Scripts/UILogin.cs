@@ -1,4 +1,3 @@
-using AppsFlyerSDK;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,4 @@
-using CodiGame;
-using DataFore;
 using DG.Tweening;
-using strange.extensions.mediation.impl;
 using System;
 using System.Collections.Generic;
 using System.Linq;

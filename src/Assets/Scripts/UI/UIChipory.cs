@@ -1,11 +1,6 @@
 using DG.Tweening;
-using Reflex.Core;
-using SuperScrollView;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
-using LSCore;
-using LSCore.Async;
 
 public class UIChipory : UIBase
 {

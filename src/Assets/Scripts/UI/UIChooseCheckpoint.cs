@@ -1,8 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using LSCore;
-using LSCore.Async;
 
 public class UIChooseCheckpoint : UIBase
 {

@@ -2,9 +2,6 @@ using System;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
-using LSCore;
-using LSCore.Async;
 
 public class UIComment : UIBase
 {

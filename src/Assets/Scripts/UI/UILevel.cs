@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using CS;
 using DG.Tweening;
-using Google.Play.Review;
 using UnityEngine;
 using UnityEngine.UI;
 

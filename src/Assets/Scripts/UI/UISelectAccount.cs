@@ -1,10 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using EnumProp;
 using static EventProp;
-using LitJson;
-using WelnelioTools;
-using cfg;
 using CS;
 public class UISelectAccount : UIBase
 {

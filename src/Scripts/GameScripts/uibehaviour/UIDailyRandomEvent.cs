@@ -1,5 +1,3 @@
-using Google.Play.Common;
-using Google.Play.Review;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;

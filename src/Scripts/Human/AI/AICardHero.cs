@@ -662,7 +662,7 @@ public class AICardHero : AIHuman
         {           //卡牌死亡清空攻击列表
             ClearStrike();
         }
-        if (!_isAdd) StatisticManager.Inst.AddData(LvelData.StatisticType.CardDefence, (long)_num, id);
+        if (!_isAdd) StatisticManager.Inst.AddData(StatisticType.CardDefence, (long)_num, id);
     }
     private float atkStateTime = 0;
     public bool IsAtkTime()
@@ -687,7 +687,7 @@ public class AICardHero : AIHuman
         if (AIManager.Inst.IsCanAtkAIZombie(_ai) == false) return;
         float harm = _harm * AtkNum * (isNormal && _ai.Type == 0 ? 1 + normalNum : 1) * (isBoss && (_ai.Type == 1 || _ai.Type == 2) ? 1 + skill_damage_fx_boss : 1);
         float hurt = _ai.BeHurt(harm, false,damageSources);
-        StatisticManager.Inst.AddData(LvelData.StatisticType.CardDamage, (long)harm, CardID);
+        StatisticManager.Inst.AddData(StatisticType.CardDamage, (long)harm, CardID);
         if (UnityEngine.Random.Range(0f, 1f) < AttackSlowDown)
         {
             DebugGame.LogError("卡牌技能被动61——概率降低受到攻击的敌人20％的移动速度——" + AttackSlowDown);
@@ -1298,7 +1298,7 @@ public class AICardHero : AIHuman
                             {
                                 float harm = AtkNum * shotAtkNum;
                                 _ai.BeHurt(harm, false);
-                                StatisticManager.Inst.AddData(LvelData.StatisticType.CardDamage, (long)harm, CardID);
+                                StatisticManager.Inst.AddData(StatisticType.CardDamage, (long)harm, CardID);
                             }
                         }
                     }

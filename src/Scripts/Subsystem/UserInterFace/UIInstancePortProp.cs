@@ -1,4 +1,3 @@
-using com.bralatia.tsf;
 using System.Collections.Generic;
 using UnityEngine;
 

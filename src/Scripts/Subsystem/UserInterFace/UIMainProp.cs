@@ -1,4 +1,3 @@
-using DynamicData;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -10,7 +10,11 @@ public enum SpritesType
     TechIcon,
     Zombies,
     CardSkillIcon,
-    TempPropObjIcon
+    TempPropObjIcon,
+    FacNoContent,
+    FacNewContent,
+    UI,
+    UIGray,
 }
 #endregion
 
@@ -524,6 +528,7 @@ public enum ZombieAnimType
 /// <summary>
 /// 设施工作状态
 /// </summary>
+#if SECOND_COPY // WorkState_AIRepairman stands twice: the copy in AIRepairman.cs is built
 public enum WorkState_AIRepairman
 {
     none,//啥都不干
@@ -531,6 +536,7 @@ public enum WorkState_AIRepairman
     build,//正在建造
     waitbuild,//等待建造
 }
+#endif
 #endregion
 
 #region 框架相关

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using System.Collections.Generic;
-using Thor.ThorCollections;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using EnumProp;
 using static EventProp;
-using WelnelioTools;
 // RoomContentBtn类
 public class RoomContentBtn
 {

@@ -1,5 +1,4 @@
 using CS;
-using CodeStage.AntiCheat.ObscuredTypes;
 using static EventProp;
 using System;
 using System.Collections.Generic;

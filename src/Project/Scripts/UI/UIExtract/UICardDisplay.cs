@@ -1,11 +1,11 @@
 using System.Collections.Generic;
-using AppsFlyerSDK;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 
+#if SECOND_COPY // UICardItem stands twice: the copy in UICard.cs is built
 public class UICardItem
 {
     public Transform item;
@@ -17,7 +17,9 @@ public class UICardItem
     public GameObject up;
     public GameObject newObj;
 }
+#endif
 
+#if SECOND_COPY // UISkillpieceItem stands twice: the copy in UICard.cs is built
 public class UISkillpieceItem
 {
     public Transform item;
@@ -25,6 +27,7 @@ public class UISkillpieceItem
     public MultiText num;
     public Button removebutton;
 }
+#endif
 
 public class UICardDisplay : UIBase
 {

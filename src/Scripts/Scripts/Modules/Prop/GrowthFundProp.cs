@@ -2,10 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using CS;
 using System;
-using FrameCore.Util;
-using DoTweenUtils;
 using DG.Tweening;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 public class GrowthFundProp
 {

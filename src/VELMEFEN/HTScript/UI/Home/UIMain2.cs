@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UIExtension;
 using UnityEngine.Events;
 using DG.Tweening;
 

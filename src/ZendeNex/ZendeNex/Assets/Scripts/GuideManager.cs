@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using DG.Tweening.Core.Easing;
 using UnityEngine.Playables;
-using Zendenex.multipleSpine;
 using Spine.Unity;
 
 public class GuideManager

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using DG.Tweening.Plugins.Options;
-using TableTool;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using CS;
 using System;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 public class UITempCamp : UIBase
 {

@@ -1,6 +1,5 @@
 using System;
 using CS;
-using ZH;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

@@ -4,8 +4,6 @@ using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
-using CS.Json;
-using LitJson;
 using System.Linq;
 using UnityEngine.Events;
 

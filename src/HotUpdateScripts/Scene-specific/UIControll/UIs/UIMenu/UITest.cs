@@ -1,5 +1,4 @@
 using CS;
-using DarkTonic.MasterAudio;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

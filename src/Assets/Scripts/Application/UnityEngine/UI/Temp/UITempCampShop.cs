@@ -3,6 +3,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
+#if SECOND_COPY // ShopOtherItem stands twice: the fuller copy in UIShop_Chest.cs is built
 public class ShopOtherItem
 {
     public Transform otherObj;
@@ -11,6 +12,7 @@ public class ShopOtherItem
     public Image otherObj_icon;
     public MultiText otherObj_priceText;
 }
+#endif
 
 public class UITempCampShop : UIBase
 {

@@ -5,8 +5,6 @@ using UnityEngine.UI;
 using UnityEngine.AI;
 using DG.Tweening;
 using Random = UnityEngine.Random;
-using SRF;
-using SRDebugger;
 using static EventProp;
 
 public class TempCampSkillManager

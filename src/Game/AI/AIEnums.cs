@@ -1,0 +1,63 @@
+/// <summary>
+/// 伤害来源（飘字颜色与反伤判断用）
+/// </summary>
+public enum DamageSource
+{
+    Zombie = 0,
+    Hero = 1,
+    Critical = 2,
+}
+
+/// <summary>
+/// 人物/丧尸表ID（TZombieman、Employee 的ID）
+/// </summary>
+public enum Zombieman
+{
+    ZombieMan0 = 0,
+    ZombieMan1 = 1,
+    ZombieMan3 = 3,
+    ZombieMan4 = 4,
+    ZombieMan5 = 5,
+    ZombieMan6 = 6,
+    ZombieMan9 = 9,
+    ZombieMan13 = 13,
+    ZombieMan99 = 99,
+}
+
+/// <summary>
+/// 丧尸技能编号（与 AIZombies.SkillEnum 一致）
+/// </summary>
+public enum ZombieSkillClass
+{
+    Summon = 11,
+}
+
+/// <summary>
+/// 界面特效种类（UIProp 特效池）
+/// </summary>
+public enum GameGear
+{
+    synthesis = 0,
+}
+
+/// <summary>
+/// 关卡中路障数据
+/// </summary>
+public class AIRoadblockAttribute
+{
+    public AIRoadblockEnum type;
+}
+
+/// <summary>
+/// 路障种类
+/// </summary>
+public enum AIRoadblockEnum
+{
+    Null = 0,
+    Door = 1,
+    DoorPlank = 2,
+    Draggable = 3,
+    SpeedBumps = 4,
+    Mines = 5,
+    UntractableObstacle = 6,
+}

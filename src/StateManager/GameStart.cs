@@ -1,0 +1,27 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// 启动类：第一个场景里唯一的物体，加载配置表，打开UI根节点，启动状态机（登录 -> 主界面）
+/// </summary>
+public class GameStart : MonoBehaviour
+{
+    private void Awake()
+    {
+        DontDestroyOnLoad(gameObject);
+        //服务器地址由环境变量 GAME_SERVER_URL 指定，未指定时用本机
+        string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
+        HttpClient.Inst.url = string.IsNullOrEmpty(server) ? new UriBuilder(HttpClient.Inst.url) { Host = "127.0.0.1" }.Uri.ToString() : server;
+        TableManager.LoadTables();
+    }
+
+    private void Start()
+    {
+        StateManager.TranslateTo<StateLogin>();
+    }
+
+    private void FixedUpdate()
+    {
+        StateManager.FixedUpdate();
+    }
+}
