@@ -5,9 +5,9 @@ public class AIZombiesGuideBoss : AIZombies
     protected override void OnBorn()
     {
         base.OnBorn();
-        ChangeAtkTag(AtkZombieTagEnum.guide);
+        ChangeAtkTag(AtkZombieTagEnum.guide, true);
 		ChangeAnim(ZombieAnimType.idle);
-		ChangeColor(tran);
+		ChangeColor(tran, true);
         moveNav.ChangeTarget(tran.position);
         state = State.Born;
         speed = 0.4f;

@@ -1,4 +1,3 @@
-using tutorial;
 using UnityEngine;
 
 /// <summary>

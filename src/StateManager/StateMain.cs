@@ -1,5 +1,4 @@
 using UnityEngine;
-using tutorial;
 
 /// <summary>
 /// 正常状态

@@ -87,7 +87,7 @@ public class MoveAI_Nav : MonoBehaviour
         isLoop = _isOpen;
     }
 
-    public void ChangeEnable(bool _isOpen)
+    public void ChangeEnable(bool _isOpen = true)
     {
         if (agent.enabled)
         {

@@ -1,5 +1,5 @@
 // Stand-in for Unity's player: starts the game server stand-in on loopback (unless GAME_SERVER_URL names a
-// running one), makes the first scene (one GameObject holding the game's boot class GameStart) and runs frames
+// running one), makes the first scene (one GameObject holding the game's boot class Main) and runs frames
 // of 1/30 s, reading commands typed or from a file (--script F), one a line:
 //   tick N | wait S | tree [PATH] | click PATH | type PATH TEXT | pointer down|move|up X Y | log on|off | quit
 // Settings: GAME_SERVER_URL (the game server), GAME_DATA_DIR (PlayerPrefs and saves; default ./data).
@@ -65,7 +65,7 @@ namespace GamePlayer
             EngineLoop.Reset();
             EngineLoop.AddResourceRoot(Path.Combine(AppContext.BaseDirectory, "Resources"));
             EngineLoop.LogEnabled = false;
-            new GameObject("GameStart").AddComponent<GameStart>();
+            new GameObject("Main").AddComponent<global::Main>();
         }
 
         /// <summary>Carries out one command line; false on quit.</summary>

@@ -61,3 +61,41 @@ public enum AIRoadblockEnum
     Mines = 5,
     UntractableObstacle = 6,
 }
+
+/// <summary>
+/// 顶点UI种类（UIProp 的 vertex 预制体编号）
+/// </summary>
+public enum VertexUIEnum
+{
+    hint = 28,
+    boss = 31,
+}
+
+/// <summary>
+/// 卡牌技能类型（TCardSkill.Type）
+/// </summary>
+public enum CardSkillTypeEnum
+{
+    find = 1,
+    push = 2,
+    active = 3,
+}
+
+/// <summary>
+/// 卡牌英雄战斗状态
+/// </summary>
+public enum HeroState
+{
+    Idle = 0,
+    Atk = 1,
+    Rest = 2,
+}
+
+/// <summary>
+/// 卡牌被控制的状态（AICardHero.controlState）
+/// </summary>
+public static class unFunctionState
+{
+    /// <summary>未被控制</summary>
+    public const int NoControl = 0;
+}

@@ -334,7 +334,7 @@ public class AICardHero_Explore : AICardHero
                     }
                     else
                     {
-                        RemoteAtk(targetAI);
+                        RemoteAtk(targetAI, 1f, false);
                     }
                 }
                 IsTargetAIDie();

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using UnityEngine.PlayerLoop;
 using Random = UnityEngine.Random;
 
 

@@ -1,3 +1,4 @@
+using Manager;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

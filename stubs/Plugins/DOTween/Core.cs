@@ -57,6 +57,23 @@ namespace DG.Tweening.Core
         static readonly List<Tween> tweens = new List<Tween>();
         static DOTweenComponent driver;
 
+        static TweenManager()
+        {
+            EngineLoop.Resetting += Clear; // the engine stand-in's reset drops every object: drop the tweens too
+        }
+
+        /// <summary>Forgets every tween (no callbacks) and the driver object.</summary>
+        internal static void Clear()
+        {
+            foreach (Tween t in tweens)
+            {
+                t.active = false;
+                t.isPlaying = false;
+            }
+            tweens.Clear();
+            driver = null;
+        }
+
         internal static void Add(Tween t)
         {
             t.isPlaying = true; // DOTween's default: autoplay

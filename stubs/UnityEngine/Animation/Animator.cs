@@ -91,7 +91,18 @@ namespace UnityEngine
         private bool m_HasState;
 
         public float speed { get; set; } = 1f;
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+        private RuntimeAnimatorController m_Controller;
+        /// <summary>The controller; an Animator on a placeholder object (a prefab not on disk) gets a blank one (no clips).</summary>
+        public RuntimeAnimatorController runtimeAnimatorController
+        {
+            get
+            {
+                if (m_Controller == null && gameObject != null && gameObject.m_IsPlaceholder)
+                    m_Controller = new RuntimeAnimatorController { name = gameObject.name };
+                return m_Controller;
+            }
+            set { m_Controller = value; }
+        }
         public Avatar avatar { get; set; }
         public bool applyRootMotion { get; set; }
         public AnimatorCullingMode cullingMode { get; set; }
@@ -177,7 +188,7 @@ namespace UnityEngine
         // ---- states ----
         private float LengthOf(string state)
         {
-            var rac = runtimeAnimatorController;
+            var rac = m_Controller;
             if (rac != null)
             {
                 AnimationClip[] clips = null;

@@ -107,7 +107,7 @@ namespace UnityEngine.EventSystems
                     continue;
                 }
                 try { functor(arg, eventData); }
-                catch (Exception e) { Debug.LogException(e); }
+                catch (Exception e) { EngineLoop.ReportException(e); }
             }
             return internalHandlers.Count > 0;
         }

@@ -35,7 +35,9 @@ namespace UnityEngine
                 w.Formatting = prettyPrint ? Formatting.Indented : Formatting.None;
                 w.Indentation = 4;
                 w.FloatFormatHandling = FloatFormatHandling.Symbol;
-                Serializer.Serialize(w, obj, t);
+                UnityJsonContractResolver.s_Writing = true;
+                try { Serializer.Serialize(w, obj, t); }
+                finally { UnityJsonContractResolver.s_Writing = false; }
             }
             return sb.ToString();
         }
@@ -124,6 +126,8 @@ namespace UnityEngine
     {
         private const BindingFlags DeclaredFields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         private static readonly Assembly s_EngineAssembly = typeof(Object).Assembly;
+        /// <summary>True while ToJson writes (null fields are then written as defaults; reading sees the real values).</summary>
+        [ThreadStatic] internal static bool s_Writing;
 
         /// <summary>A type JsonUtility treats as an object with fields (not a primitive, string, enum, array or collection).</summary>
         internal static bool IsObjectType(Type t)
@@ -294,7 +298,7 @@ namespace UnityEngine
             public object GetValue(object target)
             {
                 object v = m_Inner.GetValue(target);
-                if (v != null) return v;
+                if (v != null || !s_Writing) return v;
                 Type ft = m_Field.FieldType;
                 if (ft == typeof(string)) return "";
                 if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);

@@ -83,7 +83,7 @@ namespace UnityEngine.Networking
         public const string kHttpVerbCREATE = "CREATE";
         public const string kHttpVerbDELETE = "DELETE";
 
-        private static readonly HttpClient s_Client = new HttpClient(new HttpClientHandler { UseCookies = false, UseProxy = false, AllowAutoRedirect = true })
+        private static readonly System.Net.Http.HttpClient s_Client = new System.Net.Http.HttpClient(new HttpClientHandler { UseCookies = false, UseProxy = false, AllowAutoRedirect = true })
         {
             Timeout = Timeout.InfiniteTimeSpan
         };

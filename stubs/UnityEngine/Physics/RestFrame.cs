@@ -74,8 +74,10 @@ namespace UnityEngine
                     if (anim != null) { anim.Step(dt, udt); continue; }
                     var director = c as PlayableDirector;
                     if (director != null) { director.Step(dt, udt); continue; }
+                    var canvas = c as Canvas;
+                    if (canvas != null) { canvas.DriveRootRect(); continue; }
                 }
-                catch (Exception e) { Debug.LogException(e); }
+                catch (Exception e) { EngineLoop.ReportException(e); }
             }
         }
     }

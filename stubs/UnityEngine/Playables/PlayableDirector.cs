@@ -233,7 +233,7 @@ namespace UnityEngine.Playables
 
         public void Play()
         {
-            if (m_Asset == null) { Debug.LogWarning("No playable asset set on the PlayableDirector " + name); return; }
+            if (m_Asset == null) return; // nothing to play (Unity is silent too)
             if (m_State == PlayState.Playing) return;
             if (!m_Graph.IsValid())
             {

@@ -180,6 +180,7 @@ namespace UnityEngine
             {
                 if (m_SharedMaterials.Length == 0 || m_SharedMaterials[0] == null)
                 {
+                    if (gameObject == null || !gameObject.m_IsPlaceholder) return null;
                     // a renderer made on a placeholder object stands for one that had a material: it gets a plain one
                     if (m_SharedMaterials.Length == 0) { m_SharedMaterials = new Material[1]; m_Owned = new bool[1]; }
                     m_SharedMaterials[0] = new Material(Shader.Find("Standard"));

@@ -68,6 +68,36 @@ namespace UnityEngine
             }
         }
         public Rect pixelRect { get { return new Rect(0, 0, Screen.width, Screen.height); } }
+
+        /// <summary>
+        /// A root screen-space-overlay canvas covers the screen, as Unity drives it: centred at (w/2, h/2), sized to the
+        /// screen divided by its scale factor (from a CanvasScaler in ScaleWithScreenSize mode, else scaleFactor).
+        /// </summary>
+        internal void DriveRootRect()
+        {
+            if (this == null || renderMode != RenderMode.ScreenSpaceOverlay) return;
+            var rt = transform as RectTransform;
+            if (rt == null || !isRootCanvas) return;
+            float w = Screen.width, h = Screen.height;
+            float scale = scaleFactor;
+            var scaler = UIUtil.Peek<CanvasScaler>(gameObject);
+            if (scaler != null && scaler.enabled)
+            {
+                scale = scaler.ComputeScale(w, h);
+                scaleFactor = scale;
+            }
+            if (scale <= 0f) scale = 1f;
+            rt.anchorMin = new Vector2(0.5f, 0.5f);
+            rt.anchorMax = new Vector2(0.5f, 0.5f);
+            rt.pivot = new Vector2(0.5f, 0.5f);
+            rt.sizeDelta = new Vector2(w / scale, h / scale);
+            rt.localScale = new Vector3(scale, scale, scale);
+            rt.localRotation = Quaternion.identity;
+            rt.position = new Vector3(w * 0.5f, h * 0.5f, 0f);
+        }
+
+        internal override void EngineOnCreated() { RestFrame.Register(this); DriveRootRect(); }
+        internal override void EngineOnDestroy() { RestFrame.Unregister(this); }
         public static void ForceUpdateCanvases() { }
         public static event WillRenderCanvases willRenderCanvases { add { } remove { } }
         public delegate void WillRenderCanvases();
@@ -119,6 +149,29 @@ namespace UnityEngine.UI
         public float fallbackScreenDPI { get; set; } = 96;
         public float defaultSpriteDPI { get; set; } = 96;
         public float dynamicPixelsPerUnit { get; set; } = 1;
+
+        /// <summary>Unity's scale factor for the screen size (ScaleWithScreenSize blends width and height logarithmically).</summary>
+        internal float ComputeScale(float w, float h)
+        {
+            switch (uiScaleMode)
+            {
+                case ScaleMode.ScaleWithScreenSize:
+                    {
+                        Vector2 r = referenceResolution;
+                        if (r.x <= 0f || r.y <= 0f) return 1f;
+                        switch (screenMatchMode)
+                        {
+                            case ScreenMatchMode.Expand: return Mathf.Min(w / r.x, h / r.y);
+                            case ScreenMatchMode.Shrink: return Mathf.Max(w / r.x, h / r.y);
+                            default:
+                                float logW = Mathf.Log(w / r.x, 2), logH = Mathf.Log(h / r.y, 2);
+                                return Mathf.Pow(2, Mathf.Lerp(logW, logH, matchWidthOrHeight));
+                        }
+                    }
+                case ScaleMode.ConstantPhysicalSize: return 1f;
+                default: return scaleFactor;
+            }
+        }
     }
 
     /// <summary>Raycasts the graphics of its canvas against a screen point (rect test, canvas groups, masks), like Unity's.</summary>

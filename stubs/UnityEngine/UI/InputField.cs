@@ -36,8 +36,16 @@ namespace UnityEngine.UI
         private bool m_Focused;
         private int m_CaretPosition;
 
-        public Text textComponent { get { return m_TextComponent; } set { m_TextComponent = value; UpdateLabel(); } }
-        public Graphic placeholder { get { return m_Placeholder; } set { m_Placeholder = value; UpdateLabel(); } }
+        public Text textComponent
+        {
+            get { if (m_TextComponent == null) m_TextComponent = UIUtil.PlaceholderPart<Text>(this, "Text"); return m_TextComponent; }
+            set { m_TextComponent = value; UpdateLabel(); }
+        }
+        public Graphic placeholder
+        {
+            get { if (m_Placeholder == null) m_Placeholder = UIUtil.PlaceholderPart<Text>(this, "Placeholder"); return m_Placeholder; }
+            set { m_Placeholder = value; UpdateLabel(); }
+        }
         public SubmitEvent onSubmit { get { return m_OnSubmit; } set { m_OnSubmit = value; } }
         public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
         public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
@@ -156,9 +164,11 @@ namespace UnityEngine.UI
         /// <summary>Shows the text (masked for passwords) on the label, and the placeholder only when empty.</summary>
         protected void UpdateLabel()
         {
-            if (m_TextComponent != null)
-                m_TextComponent.text = m_InputType == InputType.Password ? new string(m_AsteriskChar, m_Text.Length) : m_Text;
-            if (m_Placeholder != null) m_Placeholder.enabled = string.IsNullOrEmpty(m_Text);
+            var label = textComponent;
+            if (label != null)
+                label.text = m_InputType == InputType.Password ? new string(m_AsteriskChar, m_Text.Length) : m_Text;
+            var ph = placeholder;
+            if (ph != null) ph.enabled = string.IsNullOrEmpty(m_Text);
         }
 
         protected override void OnEnable() { base.OnEnable(); UpdateLabel(); }
@@ -227,7 +237,11 @@ namespace UnityEngine.UI
         private bool m_Shown;
 
         public RectTransform template { get { return m_Template; } set { m_Template = value; } }
-        public Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; RefreshShownValue(); } }
+        public Text captionText
+        {
+            get { if (m_CaptionText == null) m_CaptionText = UIUtil.PlaceholderPart<Text>(this, "Label"); return m_CaptionText; }
+            set { m_CaptionText = value; RefreshShownValue(); }
+        }
         public Image captionImage { get { return m_CaptionImage; } set { m_CaptionImage = value; RefreshShownValue(); } }
         public Text itemText { get { return m_ItemText; } set { m_ItemText = value; } }
         public Image itemImage { get { return m_ItemImage; } set { m_ItemImage = value; } }
@@ -251,7 +265,8 @@ namespace UnityEngine.UI
         {
             OptionData data = null;
             if (options.Count > 0) data = options[Mathf.Clamp(m_Value, 0, options.Count - 1)];
-            if (m_CaptionText != null) m_CaptionText.text = data != null && data.text != null ? data.text : "";
+            var caption = captionText;
+            if (caption != null) caption.text = data != null && data.text != null ? data.text : "";
             if (m_CaptionImage != null)
             {
                 m_CaptionImage.sprite = data != null ? data.image : null;

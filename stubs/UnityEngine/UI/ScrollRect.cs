@@ -30,7 +30,11 @@ namespace UnityEngine.UI
         [SerializeField] private float m_VerticalScrollbarSpacing;
         [SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 
-        public RectTransform content { get { return m_Content; } set { m_Content = value; } }
+        public RectTransform content
+        {
+            get { if (m_Content == null) m_Content = UIUtil.PlaceholderPart<RectTransform>(this, "Viewport/Content"); return m_Content; }
+            set { m_Content = value; }
+        }
         public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
         public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
         public MovementType movementType { get { return m_MovementType; } set { m_MovementType = value; } }
@@ -38,7 +42,11 @@ namespace UnityEngine.UI
         public bool inertia { get { return m_Inertia; } set { m_Inertia = value; } }
         public float decelerationRate { get { return m_DecelerationRate; } set { m_DecelerationRate = value; } }
         public float scrollSensitivity { get { return m_ScrollSensitivity; } set { m_ScrollSensitivity = value; } }
-        public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
+        public RectTransform viewport
+        {
+            get { if (m_Viewport == null) m_Viewport = UIUtil.PlaceholderPart<RectTransform>(this, "Viewport"); return m_Viewport; }
+            set { m_Viewport = value; }
+        }
         public Scrollbar horizontalScrollbar { get { return m_HorizontalScrollbar; } set { m_HorizontalScrollbar = value; } }
         public Scrollbar verticalScrollbar { get { return m_VerticalScrollbar; } set { m_VerticalScrollbar = value; } }
         public ScrollbarVisibility horizontalScrollbarVisibility { get { return m_HorizontalScrollbarVisibility; } set { m_HorizontalScrollbarVisibility = value; } }
@@ -60,6 +68,9 @@ namespace UnityEngine.UI
         {
             get { return m_Viewport != null ? m_Viewport : transform as RectTransform; }
         }
+
+        // public entry points wire a placeholder control's default parts (Viewport, Viewport/Content) first
+        private void EnsureParts() { var c = content; var v = viewport; }
 
         private struct Box { public Vector2 min, max; public Vector2 size { get { return max - min; } } }
 
@@ -91,6 +102,7 @@ namespace UnityEngine.UI
 
         private float GetNormalized(int axis)
         {
+            EnsureParts();
             Box c = ContentBounds(), v = ViewBounds();
             float cs = Get(c.size, axis), vs = Get(v.size, axis);
             if (cs <= vs || Mathf.Approximately(cs, vs)) return (Get(v.min, axis) > Get(c.min, axis)) ? 1 : 0;
@@ -99,6 +111,7 @@ namespace UnityEngine.UI
 
         protected virtual void SetNormalizedPosition(float value, int axis)
         {
+            EnsureParts();
             if (m_Content == null) return;
             Box c = ContentBounds(), v = ViewBounds();
             float hiddenLength = Get(c.size, axis) - Get(v.size, axis);
@@ -173,6 +186,7 @@ namespace UnityEngine.UI
 
         public virtual void OnBeginDrag(PointerEventData eventData)
         {
+            EnsureParts();
             if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || m_Content == null) return;
             m_PointerStartLocalCursor = Vector2.zero;
             RectTransformUtility.ScreenPointToLocalPointInRectangle(viewRect, eventData.position, eventData.pressEventCamera, out m_PointerStartLocalCursor);
@@ -200,6 +214,7 @@ namespace UnityEngine.UI
 
         public virtual void OnScroll(PointerEventData data)
         {
+            EnsureParts();
             if (!IsActive() || m_Content == null) return;
             Vector2 delta = data.scrollDelta;
             delta.y *= -1;

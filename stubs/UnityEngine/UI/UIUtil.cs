@@ -20,6 +20,17 @@ namespace UnityEngine.UI
 
         internal static T Peek<T>(Component c) where T : class { return c == null ? null : Peek<T>(c.gameObject); }
 
+        /// <summary>
+        /// For a control on a placeholder object (its prefab is not on disk): the part Unity's default control has at
+        /// that child path (e.g. an InputField's "Placeholder" Text), made as a placeholder child. Null otherwise.
+        /// </summary>
+        internal static T PlaceholderPart<T>(Component owner, string path) where T : Component
+        {
+            if (owner == null || owner.gameObject == null || !owner.gameObject.m_IsPlaceholder) return null;
+            Transform t = owner.transform.Find(path);
+            return t != null ? t.GetComponent<T>() : null;
+        }
+
         internal static void PeekAll<T>(GameObject go, List<T> results) where T : class
         {
             if (go == null) return;

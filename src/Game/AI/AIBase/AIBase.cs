@@ -19,6 +19,8 @@ public class AIBase
     /// <summary>AI 状态机（状态在 Update 中推进）</summary>
     public IStateManager MyStateManager;
 
+    /// <summary>基础攻击力</summary>
+    protected float basicAtk;
     protected float hp;
     protected float hpMax;
     /// <summary>1 / hpMax</summary>

@@ -71,6 +71,8 @@ public class AIHuman : AIManBase
     public bool IsCantChangeState { get { return isProtect || state == EmployeeActivityEnum.Die || state == EmployeeActivityEnum.Exit; } }
 
     public bool isEnterState;
+    /// <summary>是否已进入状态的工作/休息点</summary>
+    public bool IsEnterState { get { return isEnterState; } }
     public bool isQueue;
     public float queueTime;
     public int queueNum;
@@ -85,7 +87,8 @@ public class AIHuman : AIManBase
     public int soundID = -1;
     public string workPot = "";
     public float lastWorkH;
-    public bool unFunctionState;
+    /// <summary>是否与上次同一位置（回原位，不再寻路）</summary>
+    protected bool isSame;
     public float progressTime;
     public float progressTimeAll;
     protected List<EmployeeTimeAxis> timeList = new List<EmployeeTimeAxis>();
@@ -306,6 +309,25 @@ public class AIHuman : AIManBase
             return TimeManager.Inst.IsNight() == isNight ? EmployeeActivityEnum.Work : EmployeeActivityEnum.Sleep;
         }
         return (EmployeeActivityEnum)axis.Activity;
+    }
+
+    /// <summary>
+    /// 距离时间轴上当前活动结束还有多少（游戏小时）
+    /// </summary>
+    public float GetNextStateSwitchingSurplusTime()
+    {
+        EmployeeTimeAxis axis = MapManagerProp.Inst.GetTimeAxisWithTime(id, isNight);
+        if (axis == null)
+        {
+            return 0f;
+        }
+        float now = TimeManager.Inst.TimeFloat;
+        float end = axis.EndTime;
+        if (end < now)
+        {
+            end += 24f;
+        }
+        return end - now;
     }
 
     /// <summary>
@@ -816,6 +838,25 @@ public class AIHuman : AIManBase
     }
 
     /// <summary>
+    /// 直接前往房间 _roomID 里的路径点 _name（不在该房间时先走过去）
+    /// </summary>
+    public void FindRoomWayDirect(string _name, int _roomID)
+    {
+        if (roomID == _roomID)
+        {
+            targetRoom = _roomID;
+            pendingRoomPoint = "";
+            ResetFindWay(endStr, _name, _roomID);
+            return;
+        }
+        pendingRoomPoint = _name;
+        TryGetPathRoom(_roomID);
+    }
+
+    /// <summary>进入目标房间后要去的点</summary>
+    private string pendingRoomPoint = "";
+
+    /// <summary>
     /// 跨房间行走：房间内走到出口 → 主路径走到目标房间门口 → 进入房间
     /// </summary>
     private void PathRoomUpdate()
@@ -855,6 +896,12 @@ public class AIHuman : AIManBase
         if (room != null && room.IsPath(endStr) && moveAI != null)
         {
             moveAI.ChangeTarget(room.GetPathPos(endStr), true);
+        }
+        if (pendingRoomPoint != "")
+        {
+            string point = pendingRoomPoint;
+            pendingRoomPoint = "";
+            ResetFindWay(endStr, point, roomID, true);
         }
     }
     #endregion
@@ -1165,6 +1212,15 @@ public class AIHuman : AIManBase
     protected virtual void UnbundlingFacilities()
     {
         UseFacEnd();
+    }
+
+    /// <summary>
+    /// 解除宿舍、工作房间与设施的绑定
+    /// </summary>
+    protected void BindingRemove()
+    {
+        MapManagerProp.Inst.BindingRemove(id, dorBaseRoom, dorRoom, isRoomUp, workRoom, bindingFacID, isNight);
+        UnbundlingFacilities();
     }
 
     /// <summary>

@@ -14,6 +14,8 @@ public class AIManBase : AIBase
     protected float atkSpd = 1f;
     protected float maxAtkSpd = 1f;
     protected float atkRange = 1f;
+    /// <summary>攻击距离</summary>
+    public float AtkRange { get { return atkRange; } }
     /// <summary>体积（直径），攻击距离要加上双方体积的一半</summary>
     public float volume = 1f;
     /// <summary>辅助目标点（丧尸进攻的集合点等）</summary>

@@ -474,7 +474,7 @@ public class AITower_Checkpoint:AITower
 
         if (0 == aiZombieList.Count)
         {
-            Transform[] rttr = RangeDetector.Inst.Sphere(tran, AtkRange, LayerMask.GetMask(GameLayer.Zombie.ToString()));
+            Transform[] rttr = RangeDetector.Inst.Sphere(tran, AtkRange, LayerMask.GetMask(GameLayer.Zombie.ToString())).ToArray();
             for (int i = 0,length= rttr.Length; i < length; i++)
             {
                 var t = rttr[i].GetComponent<ColTools>();

@@ -454,7 +454,7 @@ public class AITower_InstancePort : AITower
 
         if (0 == aiZombieList.Count)
         {
-            Transform[] rttr = RangeDetector.Inst.Sphere(tran, AtkRange, LayerMask.GetMask(GameLayer.Zombie.ToString()));
+            Transform[] rttr = RangeDetector.Inst.Sphere(tran, AtkRange, LayerMask.GetMask(GameLayer.Zombie.ToString())).ToArray();
             for (int i = 0; i < rttr.Length; i++)
             {
                 var t = rttr[i].GetComponent<ColTools>();

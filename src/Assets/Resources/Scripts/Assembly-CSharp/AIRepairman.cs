@@ -123,7 +123,7 @@ public class AIRepairman : AIHuman
         {
             RecyleBuildEmoj();
         }
-        Room room = MapManagerProp.Inst.GetRoom(1);
+        BaseRoom room = MapManagerProp.Inst.GetRoom(1);
         (room as DoorRoom).NotifyAIRepair(this, buildDorId, _isStart);
     }
 
@@ -367,7 +367,7 @@ public class AIRepairman : AIHuman
             {
                 case WorkState_AIRepairman.repair:
                     ai.RecyleBuildEmoj();
-                    Room room = MapManagerProp.Inst.GetRooms(MapFacilityEnum.door)[0];
+                    BaseRoom room = MapManagerProp.Inst.GetRooms(MapFacilityEnum.door)[0];
                     (room as DoorRoom).EndRepairing(ai);
                     break;
                 default:

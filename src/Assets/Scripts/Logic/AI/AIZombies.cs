@@ -1091,7 +1091,7 @@ public class AIZombies : AIManBase
 			AICardHero aICardHero = item2.GetComponent<ColTools>().ai as AICardHero;
 			if (aICardHero != null)
 			{
-				aICardHero.HPControl(TZombiemanSkillReader.Lookup(2).AtkAdd * AtkNum, _isAdd: false, _isMustHurt: false, DamageSource.Zombie);
+				aICardHero.HPControl(TZombiemanSkillReader.Lookup(2).AtkAdd * AtkNum, _isAdd: false, rangeddamage: false, DamageSource.Zombie);
 			}
 		}
 	}
@@ -1123,14 +1123,14 @@ public class AIZombies : AIManBase
 				}
 				else
 				{
-					aICardHero.ControlStrike(this);
+					aICardHero.ControlStrike(this, _isAtk: true);
 					ControlMoveAI(_isOpen: false);
 				}
 				break;
 			case State.Die:
 				if (aICardHero.Hp > 0f)
 				{
-					aICardHero.ControlStrike(this, _isOpen: false);
+					aICardHero.ControlStrike(this, _isAtk: false);
 				}
 				break;
 			}
@@ -1456,7 +1456,7 @@ public class AIZombies : AIManBase
 			obj.Born(Tran, isMain, targetAI.Tran.position, delegate
 			{
 				HarmMonomer(_harm, damageSources);
-			}, _isParabola, _isZombies: true);
+			}, _isParabola, _isRemove: true);
 			if (_b.Contains("Xuli"))
 			{
 				obj.ChangeSpeed(0.6f);
@@ -1491,7 +1491,7 @@ public class AIZombies : AIManBase
 		{
 			ChangeAtkTag(AtkZombieTagEnum.control, _isAdd: true);
 			ControlMoveAI(_isOpen: false);
-			aICardHero.ControlAgent(_isOpen: true);
+			aICardHero.ControlAgent(_isEnter: true);
 		}
 	}
 
@@ -1520,7 +1520,7 @@ public class AIZombies : AIManBase
 			{
 				ChangeAtkTag(AtkZombieTagEnum.control, _isAdd: false);
 				ControlMoveAI(_isOpen: true);
-				aICardHero.ControlAgent(_isOpen: false);
+				aICardHero.ControlAgent(_isEnter: false);
 			}
 		}
 	}
@@ -1677,7 +1677,7 @@ public class AIZombies : AIManBase
 		{
 			if (targetAI != null)
 			{
-				(targetAI as AICardHero).ControlStrike(this, _isOpen: false);
+				(targetAI as AICardHero).ControlStrike(this, _isAtk: false);
 			}
 			targetAI = _aIBase;
 			ChangeState(State.AtkHero);

@@ -87,6 +87,14 @@ public abstract class UIBase : MonoBehaviour
         return t.GetComponent<T>();
     }
 
+    /// <summary>
+    /// 取界面下路径 _path 处的节点
+    /// </summary>
+    protected Transform Find(string _path)
+    {
+        return transform.Find(_path);
+    }
+
     #region UIManager 调用
     internal void CallLoad()
     {

@@ -570,7 +570,7 @@ public class AICardHero_InstancePort : AICardHero
             }
             else
             {
-                RemoteAtk(targetAI, 1);
+                RemoteAtk(targetAI, 1, false);
                 PlaySoundCardMelee();
                 SoundManager.Inst.PlayLevelOnceSound(SoundEffect.ICardRemoteAtk);
             }

@@ -152,7 +152,7 @@ public class AITower_TempCamp : AITower
     {
         BindingColTools(Tran.parent);
         xf = tran.GetComponentInChildren<Animator>();
-        effectT = Tran.GetObjInChildWithName("effect");
+        effectT = PublicFunction.GetObjInChildWithName(Tran, "effect");
     }
     protected override void OnUpdate()
     {

@@ -2,12 +2,15 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// 启动类：第一个场景里唯一的物体，加载配置表，打开UI根节点，启动状态机（登录 -> 主界面）
+/// 启动类：第一个场景里的物体 Main 挂的脚本，加载配置表，启动状态机（登录 -> 主界面）
 /// </summary>
-public class GameStart : MonoBehaviour
+public class Main : MonoBehaviour
 {
+    public static Main MainScript;
+
     private void Awake()
     {
+        MainScript = this;
         DontDestroyOnLoad(gameObject);
         //服务器地址由环境变量 GAME_SERVER_URL 指定，未指定时用本机
         string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
@@ -23,5 +26,6 @@ public class GameStart : MonoBehaviour
     private void FixedUpdate()
     {
         StateManager.FixedUpdate();
+        UIManager.FixedUpdate();
     }
 }
