@@ -63,7 +63,7 @@ public enum AIRoadblockEnum
 }
 
 /// <summary>
-/// 顶点UI种类（UIProp 的 vertex 预制体编号）
+/// 顶点UI种类（UIProp 的 vertex 预制体编号；28 为丧尸头顶的点击提示）
 /// </summary>
 public enum VertexUIEnum
 {
@@ -72,7 +72,7 @@ public enum VertexUIEnum
 }
 
 /// <summary>
-/// 卡牌技能类型（TCardSkill.Type）
+/// 卡牌技能类型（TCardSkill.Type：1、2 为营地事务技能，其余为战斗技能）
 /// </summary>
 public enum CardSkillTypeEnum
 {
@@ -82,7 +82,7 @@ public enum CardSkillTypeEnum
 }
 
 /// <summary>
-/// 卡牌英雄战斗状态
+/// 引导中卡牌英雄的战斗状态
 /// </summary>
 public enum HeroState
 {

@@ -1,4 +1,3 @@
-using Manager;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -489,7 +489,7 @@ public class DoTweenManager
         _se.OnComplete(() =>
         {
             CameraManager.Inst.touch.ChangeMovePosition(55);
-            GlobalNotifier.Notify(UIGuideEvent.Name, new UIGuideEvent(GuideType.type5));
+            GlobalNotifier.Notify(UIGuideEvent.Name, new UIGuideEvent((int)GuideType.type5));
             GuideManager.Inst.ExitGuide();
         });
     }

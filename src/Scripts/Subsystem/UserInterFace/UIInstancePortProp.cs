@@ -22,7 +22,7 @@ public class UIInstancePortProp
 
     public void UpdateShowHintZombieList () {
         AICardHero_InstancePort heroCard = InstancePortAIManager.Inst.playerCard;
-        if (heroCard == null || heroCard.Tran == null|| showHintZombie.Count == 0) {
+        if (heroCard == null || heroCard.Tran == null|| this.showHintZombie.Count == 0) {
             zombieImgTran.gameObject.SetActive(false);
             return;
         }

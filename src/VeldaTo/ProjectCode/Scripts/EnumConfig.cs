@@ -546,6 +546,7 @@ public enum WorkTerrace
     Editor_OSX,//苹果编辑器模式
     Android,//安卓
     IOS,//苹果
+    Editor_CN,//国内包(MainProp 按安卓处理)
 }
 public enum RoomPrefabType
 {

@@ -156,14 +156,6 @@ public enum VertxType
 {
     DoorStrong = 6,
 }
-/// <summary>
-/// 顶点UI(UIProp.GetVertex 的种类)；boss 同 AIZombiesGuideBoss 的 2
-/// </summary>
-public enum VertexUIEnum
-{
-    boss = 2,
-    hint = 5,
-}
 public enum VertexPointType
 {
     CommonHeadPoint = 7,
@@ -274,24 +266,6 @@ public enum CardBehaviorEnum
     fighting,       //战斗
     dining,
     artForExercise,
-}
-/// <summary>
-/// 卡牌技能类型 = TCardSkill.Type (1、2 为经营技能)
-/// </summary>
-public enum CardSkillTypeEnum
-{
-    active = 3,
-    find = 4,
-    push = 5,
-}
-/// <summary>
-/// 引导英雄状态
-/// </summary>
-public enum HeroState
-{
-    Idle,
-    Rest,
-    Atk,
 }
 #endregion
 
@@ -676,5 +650,16 @@ public enum AnimType
     repaircrouch2_2,
     moyuTwo_42,
     moyu_100,
+}
+#endregion
+
+#region 资源刷新
+/// <summary>
+/// RefreshResEvent 的状态(UIMain)：0 水电、2 人数
+/// </summary>
+public static class RefreshResTypeProp
+{
+    public const int buildRefreshResEvent = 0;  //建造完成刷新水电
+    public const int attrRefreshResEvent = 2;   //尸潮结束刷新人数
 }
 #endregion

@@ -261,7 +261,10 @@ public class InstancePortAIManager
             {
                 playerCard = card;
             }
-            card.InitDataOther();
+            if (aiCardBornTran != null)
+            {
+                card.InitDataOther();
+            }
             card.ChangeState(EmployeeActivityEnum.Atk);
         }
         if (playerCard == null)
@@ -979,6 +982,10 @@ public class InstancePortAIManager
         if (!zombiesList.Remove(_ai))
         {
             return;
+        }
+        if (_ai.Tran != null)
+        {
+            RemoveZombieCol(_ai.names.name);
         }
         if (!extraZombies.Remove(_ai) && state == ProcessStateAug.Run)
         {
