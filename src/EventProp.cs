@@ -683,7 +683,7 @@ public class EventProp
         public int other;
         public static string Name { get { return "UITaskUpdate"; } }
 
-        public UITaskUpdate(int _state)
+        public UITaskUpdate(int _state = 0)
         {
             this.state = _state;
         }

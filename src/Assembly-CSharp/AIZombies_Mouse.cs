@@ -34,7 +34,7 @@ public class AIZombies_Mouse : AIManBase
 		{
 			return;
 		}
-		if (this.currentAnim != ZombieAnimType.@null)
+		if (this.currentAnim != ZombieAnimType.no)
 		{
 			this.anim.ResetTrigger(this.currentAnim.ToString());
 		}

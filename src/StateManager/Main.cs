@@ -16,6 +16,8 @@ public class Main : MonoBehaviour
         string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
         HttpClient.Inst.url = string.IsNullOrEmpty(server) ? new UriBuilder(HttpClient.Inst.url) { Host = "127.0.0.1" }.Uri.ToString() : server;
         TableManager.LoadTables();
+        GameProp.Inst.Awake();
+        GameProp.Inst.ReadMyGmaeConfig();
     }
 
     private void Start()

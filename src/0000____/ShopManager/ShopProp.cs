@@ -139,6 +139,17 @@ public class ShopProp
     }
 
     /// <summary>
+    /// 刷新商店的回包：同商店列表，另带刷新后剩余钻石
+    /// </summary>
+    public void GetShopList(RefreshItemDate _data)
+    {
+        if (_data == null)
+            return;
+        MapManagerProp.Inst.ControlMapMoney((int)(PlayerProp.Inst.Coin = _data.remainDiamond));
+        GetShopList(new ShopListDate { remainRefresh = _data.remainRefresh, remainCooling = _data.remainCooling, shopListDtos = _data.shopListDtos });
+    }
+
+    /// <summary>
     /// 物品已购买
     /// </summary>
     public void SetListDtoResDate(int _itemIndex)

@@ -319,7 +319,7 @@ public class TaskProp
         }
         if (_taskD.current >= _taskD.max)
         {
-            if (GameProp.Inst.FunModule == FunModule.正常)
+            if (GameProp.Inst.FunModule == FunModuleEnum.Main)
             {
                 if (!ReadWrite.Inst.TaskPopUp.Read(false).Split(',').ToList().Contains(_table.ID.ToString()))
                 {
@@ -433,7 +433,7 @@ public class TaskProp
             _currentIndex++;
             if (data.Value.current >= data.Value.max)
             {
-                if (GameProp.Inst.FunModule == FunModule.正常)
+                if (GameProp.Inst.FunModule == FunModuleEnum.Main)
                 {
                     if (!ReadWrite.Inst.TaskPopUp.Read(false).Split(',').ToList().Contains(data.Key.ToString()))
                     {

@@ -166,7 +166,7 @@ public class DoTweenManager
     /// <summary>
     /// 飞字dotween 临时营地货币
     /// </summary>
-    public string UITween_Ueattifly_TempCamp_Money(string _value, Action _ac, float _x = 0, float _y = 0)
+    public string UITween_Ueattifly_TempCamp_Money(string _value, Action _ac = null, float _x = 0, float _y = 0)
     {
         DebugGame.Log("check guide UITween_Ueattifly " + _value);
         Sequence _se = DOTween.Sequence();
@@ -235,7 +235,7 @@ public class DoTweenManager
     /// <summary>
     /// 飞字dotween 临时营地资源
     /// </summary>
-    public void UITween_Ueattifly_TempCamp(awardTypeEnum _type, int _value, Action _ac, float _x = 0, float _y = 0, int _index = 0)
+    public void UITween_Ueattifly_TempCamp(awardTypeEnum _type, int _value, Action _ac = null, float _x = 0, float _y = 0, int _index = 0)
     {
         DebugGame.Log("check guide UITween_Ueattifly " + _value.ToString());
         Sequence _se = DOTween.Sequence();
@@ -348,7 +348,7 @@ public class DoTweenManager
                         GlobalNotifier.Notify(RefreshTempcampResEvent.Name, new RefreshTempcampResEvent((int)TempCampSlotMachine.TempCampResType.type2));
                         break;
                 }
-                _ac();
+                _ac?.Invoke();
             });
         });
         _se.AppendInterval(2.6f + _n);

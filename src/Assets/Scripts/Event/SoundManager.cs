@@ -298,7 +298,7 @@ public class SoundManager {
     }
 
     //播放按钮音效
-    public void PlayButton(SoundEffect _soundEffect) {
+    public void PlayButton(SoundEffect _soundEffect = SoundEffect.ButtonClick) {
         if (buttonAS != null) {
             this.buttonAS.clip = GetAudioClip(_soundEffect);
             this.buttonAS.loop = false;

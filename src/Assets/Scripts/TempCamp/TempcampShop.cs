@@ -146,7 +146,7 @@ public class TempcampShop
         get { return MapData.pigNum; }
     }
 
-    public void ControlPigNum(int _num, bool _isAdd)
+    public void ControlPigNum(int _num, bool _isAdd = true)
     {
         if (_isAdd)
         {

@@ -247,6 +247,17 @@ public class SDKManager
     }
 
     /// <summary>
+    /// 按表埋点：_key 在 _keys 中的位置对应 _pointIds 中的埋点 id；_once 为 true 时只记一次
+    /// </summary>
+    public void BuryThePoint(int _key, List<int> _keys, List<int> _pointIds, bool _once = false)
+    {
+        int index = _keys.IndexOf(_key);
+        if (index < 0 || index >= _pointIds.Count) return;
+        if (_once) BuryThePointOnce(_pointIds[index]);
+        else BuryThePoint(_pointIds[index]);
+    }
+
+    /// <summary>
     /// 只记一次的埋点
     /// </summary>
     public void BuryThePointOnce(int _id)

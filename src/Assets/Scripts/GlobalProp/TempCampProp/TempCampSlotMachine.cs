@@ -29,7 +29,7 @@ public class TempCampSlotMachine
     /// 老虎机货币
     /// </summary>
     public int SlotMachine => MapData.slotMachine;
-    public void ControlSlotMachine(int _num, bool _isAdd, bool _isWrite = true, bool _isRefause = true)
+    public void ControlSlotMachine(int _num, bool _isAdd = true, bool _isWrite = true, bool _isRefause = true)
     {
         if (_isAdd)
         {
@@ -106,7 +106,7 @@ public class TempCampSlotMachine
     /// </summary>
     public int Core => MapData.core;
 
-    public void ControlCore(int _num, bool _isAdd, bool _isWrite = true, bool _isRefause = true)
+    public void ControlCore(int _num, bool _isAdd = true, bool _isWrite = true, bool _isRefause = true)
     {
         if (_isAdd)
         {

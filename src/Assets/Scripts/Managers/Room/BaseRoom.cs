@@ -549,7 +549,7 @@ public class BaseRoom : InterfaceRoom
 
             AIInstrument _ai = AIManager.Inst.GetInstrument(_objCreatNow, _table.Unitdescript);
             _ai.Born(_objCreatNow.transform, _currentId);
-            _ai.LateBorn((InterfaceRoom)this);
+            _ai.LateBorn(this);
             instrumentList.Add(_ai);
             InstrumentDictExtent.AddInstrument(MapManagerProp.Inst.InstrumentDict, TRoomcontentReader.Lookup(_currentId).Unitdescript, _ai);
             GetEfficacy(_ai.bufferDic, _isStart);

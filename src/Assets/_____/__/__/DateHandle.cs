@@ -1372,7 +1372,7 @@ public class DateHandle
         HttpClient.Inst.Get(HttpEnum.shop, HttpEnum.list, (_str) =>
         {
             DebugGame.Log("获取商店信息:   " + _str);
-            ShopList _back = JsonUtility.FromJson<ShopList>(_str);
+            CS.ShopList _back = JsonUtility.FromJson<CS.ShopList>(_str);
             switch (_back.code)
             {
                 case 200:

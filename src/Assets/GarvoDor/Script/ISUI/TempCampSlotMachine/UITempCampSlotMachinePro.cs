@@ -38,9 +38,9 @@ public class UITempCampSlotMachinePro : UIBase
     {
         UIMainProp.Inst.OnClickButton(true);
         base.OnShow(paramObjects);
-        transform.GetComponent<MultiText>("title/MultiText").text = UIMainProp.Inst.GetLanguage(6476);
+        this.GetComponent<MultiText>("title/MultiText").text = UIMainProp.Inst.GetLanguage(6476);
         isMachine = paramObjects.Length == 0 ? false : true;
-        transform.GetComponent<MultiText>("getBtn/text").text = UIMainProp.Inst.GetLanguage(isMachine? 406 : 3702);
+        this.GetComponent<MultiText>("getBtn/text").text = UIMainProp.Inst.GetLanguage(isMachine? 406 : 3702);
         if (isMachine)
             TempCampSlotMachine.Inst.ControlEffectList(false);
 
@@ -76,18 +76,18 @@ public class UITempCampSlotMachinePro : UIBase
     /// </summary>
     private void SetEvent()
     {
-        transform.GetComponent<Button>("getBtn").onClick.AddListener(() =>
+        this.GetComponent<Button>("getBtn").onClick.AddListener(() =>
         {
             UIManager.Hide<UITempCampSlotMachinePro>();
             if (!isMachine)
                 GlobalNotifier.Notify(EventProp.RefreshTempcampResEvent.Name, new EventProp.RefreshTempcampResEvent(12));
         });
-        transform.GetComponent<Button>("background").onClick.AddListener(() =>
+        this.GetComponent<Button>("background").onClick.AddListener(() =>
         {
             SoundManager.Inst.PlayButton(SoundEffect.ButtonClick);
             UIManager.Hide<UITempCampSlotMachinePro>();
         });
-        transform.GetComponent<MultiText>("titleText").text = UIMainProp.Inst.GetLanguage(6493);
+        this.GetComponent<MultiText>("titleText").text = UIMainProp.Inst.GetLanguage(6493);
 
         scroll = transform.Find("Scroll View").GetComponent<ScrollRect>();
         content = transform.Find("Scroll View/Viewport/Content");

@@ -153,7 +153,7 @@ public class MonthCardManager
     //月卡1具体细节
     private void SuccessfulOpeningMonthCardOne(PayMonthlyCardCallbackDate _date)
     {
-        DoTweenManager.Inst.UITween_Ueattifly(1, gemRectTran: 200f);
+        DoTweenManager.Inst.UITween_Ueattifly(1, _value: 200f);
 
         monthCardOne = true;
         remainingDaysOne = _date.remainDay;
@@ -164,7 +164,7 @@ public class MonthCardManager
     //月卡2具体细节
     private void SuccessfulOpeningMonthCardTwo(PayMonthlyCardCallbackDate _date)
     {
-        DoTweenManager.Inst.UITween_Ueattifly(1, gemRectTran: 400f);
+        DoTweenManager.Inst.UITween_Ueattifly(1, _value: 400f);
 
         monthCardTwo = true;
         remainingDaysTwo = _date.remainDay;
@@ -182,12 +182,12 @@ public class MonthCardManager
         {
             getStateOne = true;
             //调动获得动画
-            DoTweenManager.Inst.UITween_Ueattifly(1, gemRectTran: 100f);
+            DoTweenManager.Inst.UITween_Ueattifly(1, _value: 100f);
         }
         else if (shopId == ShopIdTwo)
         {
             getStateTwo = true;
-            DoTweenManager.Inst.UITween_Ueattifly(1, gemRectTran: 200f);
+            DoTweenManager.Inst.UITween_Ueattifly(1, _value: 200f);
         }
         GlobalNotifier.Notify(EventProp.MonthCardEvent.Name, new EventProp.MonthCardEvent(shopId));
         GlobalNotifier.Notify(EventProp.RefreshResEvent.Name, new EventProp.RefreshResEvent(30));
