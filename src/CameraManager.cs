@@ -124,7 +124,7 @@ public class CameraManager
         _target.rotation = Quaternion.Euler(0,y,0);
     }
 
-    public void Reverse_Employ(Transform _target)
+    public void Reverse_Employ(Transform _target = null)
     {
         if (lastFocusTarget!=null)
         {

@@ -237,7 +237,7 @@ public partial class HttpClient
 
     }
 
-    public void Post(string _str, HttpEnum _module, HttpEnum _key, CallBack<string> _callback, Action _errorAc, bool _isNet)
+    public void Post(string _str, HttpEnum _module, HttpEnum _key, CallBack<string> _callback, Action _errorAc, bool _isNet = false)
     {
        
         DebugGame.Log("check ttt Post " + GameProp.Inst.FunModule + "  " + _module + "   " + _key);

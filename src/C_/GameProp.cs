@@ -41,6 +41,10 @@ public class GameProp
     //场景状态
     private FunModuleEnum funModule;
     public FunModuleEnum FunModule { get { return funModule; } set { funModule = value; } }
+    //当前是否在关卡/临时营地/副本场景
+    public bool IsCheckpoint { get { return funModule == FunModuleEnum.Checkpoint; } }
+    public bool IsTempCamp { get { return funModule == FunModuleEnum.TempCamp; } }
+    public bool IsInstancePort { get { return funModule == FunModuleEnum.InstancePort; } }
 
     /// <summary>
     /// 判断是否是本地ab

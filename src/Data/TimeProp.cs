@@ -451,7 +451,7 @@ public class TimeManager
             case 24:
                 break;
         }
-        GlobalNotifier.Notify(EventProp.RefreshPerHour.Name, new EventProp.RefreshPerHour());//通知每小时
+        GlobalNotifier.Notify(EventProp.RefreshPerHour.Name, new EventProp.RefreshPerHour(H));//通知每小时
         DebugGame.LogError("天数" + ReadWrite.Inst.DayNum.Read(false) + "  " + H + "   " + protection);
     }
 
@@ -587,7 +587,7 @@ public class TimeManager
         if (string.IsNullOrEmpty(startTime))
             return 1;
 
-        float thenHours = PublicFunction.CompareTimeWithSecond(DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss"), startTime);
+        float thenHours = (float)PublicFunction.CompareTimeWithSecond(DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss"), startTime);
         return (int)(todayRemainTime - thenHours);
     }
 
@@ -638,7 +638,7 @@ public class TimeManager
         if (string.IsNullOrEmpty(startWeekTime))
             return 1;
 
-        float thenHours = PublicFunction.CompareTimeWithSecond(DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss"), startWeekTime);
+        float thenHours = (float)PublicFunction.CompareTimeWithSecond(DateTime.Now.ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss"), startWeekTime);
         return (int)(weekRemainTime - thenHours);
     }
 

@@ -846,7 +846,7 @@ public class MapManagerProp
     public double GetMapResources() { return GetMapCurrent().attribute.resources; }
     public bool IsExpendResources(float _value) { return GetMapCurrent().attribute.resources >= _value; }
     public double ControlMapResources(float _value,
-        bool _isAdd,
+        bool _isAdd = true,
         bool _isJump=true
         )
     {
@@ -1571,7 +1571,7 @@ public class MapManagerProp
     /// <summary>
     /// 结束打扫
     /// </summary>
-    public void CleanRoomEnd(int _roomID, float _health, bool _isOver, int _index)
+    public void CleanRoomEnd(int _roomID, float _health, bool _isOver, int _index = 0)
     {
         Transform rb = MapManager.Inst.GetRubbish1(_roomID);
         Transform rb2 = MapManager.Inst.GetRubbish2(_roomID);

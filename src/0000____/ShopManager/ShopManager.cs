@@ -452,7 +452,7 @@ public class ShopManager
     /// </summary>
     /// <param name="_type"></param>
     /// <param name="_shopID"></param>
-    public void VanishTrigger(int _type, int _shopID)
+    public void VanishTrigger(int _type, int _shopID = 0)
     {
         if (!vanishingDic.ContainsKey(_type)) return;
         List<int> list = vanishingDic[_type];

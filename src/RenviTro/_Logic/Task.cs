@@ -336,7 +336,7 @@ public class TaskProp
     /// <param name="_type">任务类型</param>
     /// <param name="_num">状态数量/bool为大于0</param>
     /// <param name="_other"></param>
-    public void TaskJudgment(TaskType _type, int _num, int _other = 0, int _other2 = 0)
+    public void TaskJudgment(TaskType _type, int _num = 1, int _other = 0, int _other2 = 0)
     {
         int _currentIndex = 0;
         bool isChange = false;

@@ -370,7 +370,7 @@ public class UICheckpoint : UIBase {
         StatisticManager.Inst.AddData(StatisticType.RoadNum, CheckpointProp.Inst.AIRoadbackList.Count);
         StatisticManager.Inst.AddData(StatisticType.MineNum, CheckpointProp.Inst.AIRoadbackList.Count);
         DebugGame.Log("check statistic " + DateTime.Now.Ticks);
-        TaskDailyProp.Inst.TaskJudgment(TaskDailyProp.TaskDailyType.type3, 1);
+        TaskDailyProp.Inst.TaskJudgment(TaskDailyProp.TaskDailyType.type3, 1, 0);
         TaskDailyProp.Inst.TaskJudgment(TaskDailyProp.TaskDailyType.type3, 1, 1);
     }
     void PlacedTip() {

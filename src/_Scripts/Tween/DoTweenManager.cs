@@ -875,7 +875,7 @@ public class DoTweenManager
         }
     }
 
-    public void UITween_ExGet(Sprite _sprite, RectTransform _startRc, RectTransform _endRc, System.Action _ac)
+    public void UITween_ExGet(Sprite _sprite, RectTransform _startRc, RectTransform _endRc, System.Action _ac = null)
     {
         List<GameObject> _objs = new List<GameObject>();
         Sequence _se = DOTween.Sequence();
@@ -1152,7 +1152,7 @@ public class DoTweenManager
             if (callBack1 != null) callBack1();
             if(IconIndex==2)
             {
-                TaskDailyProp.Inst.TaskJudgment(TaskDailyProp.TaskDailyType.type1);
+                TaskDailyProp.Inst.TaskJudgment(TaskDailyProp.TaskDailyType.type1, 1, 0);
             }
 
             if (IconIndex >= 5)

@@ -17,6 +17,14 @@ public class AIGuide : AIHuman
         ChangeState(EmployeeActivityEnum.Sleep);
         ChangeSkin(true);
     }
+    /// <summary>
+    /// 引导加速(部分引导步骤让引导人物跑得更快)
+    /// </summary>
+    public void ChangeGuideSpeed(float _multiple = 1.5f)
+    {
+        speed *= _multiple;
+        if (moveAI != null) moveAI.moveSpeed = speed;
+    }
     public void BornStartPos(string _startPos, int _id, int _guideID)
     {
         DebugGame.LogError("出生地点："+tran.name + "  " + _startPos + "   "+ _guideID.ToString());

@@ -1150,7 +1150,7 @@ public class CheckpointProp
         //首先得到当前领地开放 正常工作的防御塔
         foreach (BaseRoom room in MapManagerProp.Inst.GetRooms(MapFacilityEnum.tower))
         {
-            foreach (AITower aiTower in (room as TowerRoom).GetPeopleAITowersInRoom())
+            foreach (AITower aiTower in (room as TowerRoom).GetPeopleAITowersInRoom(true))
             {
                 DebugGame.Log("check CheckPointAITowerListInit " + aiTower.Tran.name);
                 aiTowers.Add(aiTower);

@@ -419,7 +419,7 @@ public class SoundManager {
     /// <param name="_soundEffect"></param>
     /// <param name="_soundSource"></param>
     /// <param name="v3"></param>
-    public void PlaySpecialAmbientSound(SoundEffect _soundEffect, SoundSource _soundSource, Vector3 vector, bool isOutside = true) {
+    public void PlaySpecialAmbientSound(SoundEffect _soundEffect, SoundSource _soundSource, Vector3 vector = default, bool isOutside = true) {
         SpecialSoundEffect _specialSoundEffect = SpecialSoundEffect.ZombieATK;
         int _audioTrackNumberMax = GetAudioTrackNumberMax(_soundEffect, out _specialSoundEffect);
         List<AmbientSound> _specialAmbientSound = specialAmbientSound[_specialSoundEffect];
@@ -514,7 +514,7 @@ public class SoundManager {
     /// <param name="_soundEffect"></param>
     /// <param name="_soundSource"></param>
     /// <param name="v3"></param>
-    public void PlayCycleAmbientSound(string _key, SoundEffect _soundEffect, SoundSource _soundSource, Vector3 _vector3, bool isOutside = false) {
+    public void PlayCycleAmbientSound(string _key, SoundEffect _soundEffect, SoundSource _soundSource, Vector3 _vector3 = default, bool isOutside = false) {
 
         if (!SpecialTreatmentCycleAmbientSound(_key, _soundEffect, _soundSource, _vector3, isOutside)) {
             return;

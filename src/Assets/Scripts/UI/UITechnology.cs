@@ -949,7 +949,7 @@ public class UITechnology : UIBase
             float timesc  = ScienceManage.Inst.ScienceUpgradeCost(ScienceManage.Inst.UnlockSTId(0)); //倒计时时间
             DateTime dt   = DateTime.Now;
             dt            = dt.ToLocalTime();
-            _timer        = timesc - PublicFunction.CompareTimeWithSecond(dt.ToString("yyyy-MM-dd HH:mm:ss"),
+            _timer        = timesc - (float)PublicFunction.CompareTimeWithSecond(dt.ToString("yyyy-MM-dd HH:mm:ss"),
                                 ScienceManage.Inst.UnlockSTIdTime(0));
         }
         Dictionary<int, TechObjItem> itemDic = GetTechItemDic(3);
@@ -1051,7 +1051,7 @@ public class UITechnology : UIBase
                     float timesc  = ScienceManage.Inst.ScienceUpgradeCost(ScienceManage.Inst.UnlockSTId(1)); //倒计时时间
                     DateTime dt   = DateTime.Now;
                     dt            = dt.ToLocalTime();
-                    _timer        = timesc - PublicFunction.CompareTimeWithSecond(dt.ToString("yyyy-MM-dd HH:mm:ss"),
+                    _timer        = timesc - (float)PublicFunction.CompareTimeWithSecond(dt.ToString("yyyy-MM-dd HH:mm:ss"),
                                         ScienceManage.Inst.UnlockSTIdTime(1));
                 }
                 Dictionary<int, TechObjItem> itemDic = GetTechItemDic(3);
@@ -1126,7 +1126,7 @@ public class UITechnology : UIBase
             float timesc = ScienceManage.Inst.ScienceUpgradeCost(ScienceManage.Inst.UnlockSTId(0));//倒计时时间
             DateTime dt = DateTime.Now;
             dt = dt.ToLocalTime();
-            float _timer = timesc - PublicFunction.CompareTimeWithSecond(dt.ToString("yyyy-MM-dd HH:mm:ss"), ScienceManage.Inst.UnlockSTIdTime(0));
+            float _timer = timesc - (float)PublicFunction.CompareTimeWithSecond(dt.ToString("yyyy-MM-dd HH:mm:ss"), ScienceManage.Inst.UnlockSTIdTime(0));
             TwoItem1_UPGRADINGBtn_Time.text = PublicFunction.GetTime(_timer);
         }
 
@@ -1135,7 +1135,7 @@ public class UITechnology : UIBase
             float timesc = ScienceManage.Inst.ScienceUpgradeCost(ScienceManage.Inst.UnlockSTId(1));//倒计时时间
             DateTime dt = DateTime.Now;
             dt = dt.ToLocalTime();
-            float _timer = timesc - PublicFunction.CompareTimeWithSecond(dt.ToString("yyyy-MM-dd HH:mm:ss"), ScienceManage.Inst.UnlockSTIdTime(1));
+            float _timer = timesc - (float)PublicFunction.CompareTimeWithSecond(dt.ToString("yyyy-MM-dd HH:mm:ss"), ScienceManage.Inst.UnlockSTIdTime(1));
             TwoItem2_UPGRADINGBtn_Time.text = PublicFunction.GetTime(_timer);
         }
     }

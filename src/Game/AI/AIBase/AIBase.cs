@@ -101,9 +101,9 @@ public class AIBase
     }
 
     /// <summary>
-    /// 记录进入状态的时间
+    /// 记录进入状态的时间(技能类等外部也会调用)
     /// </summary>
-    protected void ChangeState()
+    public void ChangeState()
     {
         stateTime = TimeManager.TimeTime;
     }

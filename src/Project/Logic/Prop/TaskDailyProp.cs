@@ -453,7 +453,7 @@ public class TaskDailyProp
         }
     }
 
-    public void TaskJudgment(TaskDailyType _type, int _num, int TaskType)
+    public void TaskJudgment(TaskDailyType _type, int _num, int TaskType = 0)
     {
         if (!UIProp.Inst.IsUnlockDailyAndWeekTask)
         {

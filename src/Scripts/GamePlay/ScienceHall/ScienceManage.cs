@@ -386,7 +386,7 @@ public class ScienceManage
             }
         }
 
-        TaskDailyProp.Inst.TaskJudgment(TaskDailyProp.TaskDailyType.type4, 1);
+        TaskDailyProp.Inst.TaskJudgment(TaskDailyProp.TaskDailyType.type4, 1, 0);
         TaskDailyProp.Inst.TaskJudgment(TaskDailyProp.TaskDailyType.type4, 1, 1);
         DebugGame.Log("科技馆：升级" + _enum + "  " + scienceDic[_enum].level);
         ActivitySevenDayProp.Inst.TaskJudgment(ActivitySevenDayProp.TaskType.type10, 1);
@@ -424,7 +424,7 @@ public class ScienceManage
 
     public void OpenScienceLvUpRequest(ScienceHallEffectEnum _enum, int _index)
     {
-        TaskDailyProp.Inst.TaskJudgment(TaskDailyProp.TaskDailyType.type4, 1);
+        TaskDailyProp.Inst.TaskJudgment(TaskDailyProp.TaskDailyType.type4, 1, 0);
         TaskDailyProp.Inst.TaskJudgment(TaskDailyProp.TaskDailyType.type4, 1, 1);
         OpenScienceLvUp(_enum, _index);
     }

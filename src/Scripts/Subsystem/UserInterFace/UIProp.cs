@@ -326,10 +326,11 @@ public class UIProp
     /// <param name="_tran">目标</param>
     /// <param name="_num">数值</param>
     /// <param name="_isAdd">治疗</param>
-    /// <param name="_source">伤害来源</param>
-    public void ShowDamage(bool _isSon, Transform _tran, float _num, bool _isAdd, DamageSource _source)
+    /// <param name="_source">伤害来源(可多个, 含暴击时放大显示)</param>
+    public void ShowDamage(bool _isSon, Transform _tran, float _num, bool _isAdd, params DamageSource[] _source)
     {
         if (_tran == null || BloodTran == null) return;
+        bool critical = _source != null && Array.IndexOf(_source, DamageSource.Critical) >= 0;
         Transform follow = _tran;
         if (_isSon)
         {
@@ -342,9 +343,9 @@ public class UIProp
         if (text != null)
         {
             text.text = (_isAdd ? "+" : "-") + Mathf.CeilToInt(Mathf.Abs(_num));
-            text.color = _isAdd ? Color.green : (_source == DamageSource.Critical ? Color.yellow : Color.white);
+            text.color = _isAdd ? Color.green : (critical ? Color.yellow : Color.white);
         }
-        damage.localScale = Vector3.one * (_source == DamageSource.Critical ? 1.5f : 1f);
+        damage.localScale = Vector3.one * (critical ? 1.5f : 1f);
         GameObject obj = damage.gameObject;
         DoTweenManager.Inst.DelayFunction(0.8f, () =>
         {

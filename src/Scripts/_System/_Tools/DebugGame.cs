@@ -10,9 +10,9 @@ public static class DebugGame
     /// </summary>
     static readonly string[] colors = { "red", "yellow", "green", "blue", "purple", "cyan" };
 
-    public static void Log(object message)
+    public static void Log(object message, params string[] args)
     {
-        Debug.Log(message);
+        Debug.Log(Format(message, args));
     }
 
     public static void LogError(object message, params object[] args)

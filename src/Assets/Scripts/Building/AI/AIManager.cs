@@ -1430,7 +1430,7 @@ public class AIManager
         //主界面的人数信息
         GlobalNotifier.Notify(EventProp.RefreshResEvent.Name, new EventProp.RefreshResEvent(2));
         GlobalNotifier.Notify(EventProp.RefreshResEvent.Name, new EventProp.RefreshResEvent(3));
-        GlobalNotifier.Notify(EventProp.UIHourRefresh.Name, new EventProp.UIHourRefresh());
+        GlobalNotifier.Notify(EventProp.UIHourRefresh.Name, new EventProp.UIHourRefresh(0));
 
         //任务数据
         TaskProp.Inst.TaskJudgment(TaskProp.TaskType.type7, 1);
@@ -2236,6 +2236,7 @@ public class AIManager
         _ai.size = _size;
         _ai.RefreshAttribute(_name, _moccupations, _fitness, _feedDegree, _mood);
         _obj.name = _ai.NameIDStr;
+        _ai.skinId = _skinRan;
         refugessList.Add(_ai);
         return _ai;
     }

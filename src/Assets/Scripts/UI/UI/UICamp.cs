@@ -1101,7 +1101,7 @@ public class UICamp : UIBase
         }
         if (AIManager.Inst.RefugeesCount > 0 && AIManager.Inst.HumanNum < AIManager.Inst.Get_AllDormitory())
             GlobalNotifier.Notify(EventProp.RefreshResEvent.Name, new RefreshResEvent((int)AIUpdateType.Refugees));
-        AIManager.Inst.SetAIRefugessJson();
+        AIManager.Inst.SetAIRefugessJson(true);
         noPeopleT.gameObject.SetActive(false);
     }
 

@@ -320,7 +320,7 @@ public class DateHandle
             {
                 case 200:
                     CS.TCardHero[] _list = _back.data;
-                    CardManage.Inst.GetDate(_list);
+                    CardManage.Inst.GetDate(_list, CardManage.Inst.CardExchangeNum);
                     break;
                 default:
                     PostTCardListFail(_ac, _back.code);
@@ -355,7 +355,7 @@ public class DateHandle
 #endif
     }
 
-    public void PostPayRecharge(string _orderNum, string _payLoad, System.Action _ac)
+    public void PostPayRecharge(string _orderNum, string _payLoad, System.Action _ac = null)
     {
         PayRecharge date = new PayRecharge();
         date.interfaceTag = GetRequest(ErrorEnum.E00009);
@@ -2919,7 +2919,7 @@ public class DateHandle
 
     #region 成长基金解锁
     //成长基金解锁
-    public void UnlockGrowthFund(string _orderNum, string _payLoad, System.Action _ac)
+    public void UnlockGrowthFund(string _orderNum, string _payLoad, System.Action _ac = null)
     {
         CS.UnlockGrowthFund date = new CS.UnlockGrowthFund();
         date.interfaceTag = GetRequest(ErrorEnum.E00055);

@@ -9,6 +9,14 @@ public class AIRefugees : AIHuman
     };
     public int size = 1;
     public bool man = true;
+    /// <summary>
+    /// 皮肤编号(预制体 refugees+编号), 存档第一项
+    /// </summary>
+    public int skinId = 1;
+    /// <summary>
+    /// 名字ID的字符串形式, 也是物体名/界面查找用的键
+    /// </summary>
+    public string NameIDStr { get { return NameID.ToString(); } }
     private List<Vector3> routePath;
 
     private bool normal;

@@ -508,7 +508,7 @@ public class UIEmploy : UIBase
         {
             Destroy(appoint_content1.GetChild(i).gameObject);
         }
-        List<AITower>[] _allAITower = MapManagerProp.Inst.GetAllAITower();//0-观景塔，1-哨塔
+        List<AITower>[] _allAITower = MapManagerProp.Inst.GetAllAITower(false, false);//0-观景塔，1-哨塔
         for (int i = _allAITower[0].Count - 1; i >= 0; i--)
         {
             Transform _towerObj = GameProp.Inst.ABCreatObj(ABProjectEnum.resource_prefab_ui_parts_employ, "tower").transform;
@@ -682,7 +682,7 @@ public class UIEmploy : UIBase
         {
             AIManager.Inst.CreatAIRefugees(_posList[i], _isRefresh);
         }
-        AIManager.Inst.SetAIRefugessJson();
+        AIManager.Inst.SetAIRefugessJson(true);
 
         if (AIManager.Inst.RefugeesCount > 0 && AIManager.Inst.HumanNum < AIManager.Inst.Get_AllDormitory())
         {

@@ -467,7 +467,7 @@ public class InstancePortProp
         InstancePortDifficulty instancePortDifficulty = InstancePortDifficultyReader.Lookup(Level);
         MapManagerProp.Inst.ControlMapResources(instancePortDifficulty.PassReward2, true, true);
         GlobalNotifier.Notify(EventProp.UIInstancePortMainEvent.Name, new EventProp.UIInstancePortMainEvent((int)EventProp.UIInstancePortMainEvent.EventID.日常解锁, isDaily));
-        TaskDailyProp.Inst.TaskJudgment(TaskDailyProp.TaskDailyType.type7, 1);//每日次数
+        TaskDailyProp.Inst.TaskJudgment(TaskDailyProp.TaskDailyType.type7, 1, 0);//每日次数
         TaskDailyProp.Inst.TaskJudgment(TaskDailyProp.TaskDailyType.type7, 1, 1);//挑战关卡
         SDKManager.inst.BuryThePoint(1093 + unlockLevel * 2 - 2);
     }

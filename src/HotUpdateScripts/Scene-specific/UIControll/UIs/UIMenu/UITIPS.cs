@@ -151,7 +151,7 @@ public class UITIPSMessage
     public bool istempcampexitmsg = false;
     public bool isABUpdate = false;
 
-    public UITIPSMessage(string titleStr, string messageStr, UnityAction conFirmAction, UnityAction cancelAction, bool isTwo = false, SoundEffect cancelSe = SoundEffect.ButtonClick, SoundEffect conFirmSe = SoundEffect.ButtonClick)
+    public UITIPSMessage(string titleStr, string messageStr, UnityAction conFirmAction, UnityAction cancelAction = null, bool isTwo = false, SoundEffect cancelSe = SoundEffect.ButtonClick, SoundEffect conFirmSe = SoundEffect.ButtonClick)
     {
         this.titleStr = titleStr;
         this.messageStr = messageStr;

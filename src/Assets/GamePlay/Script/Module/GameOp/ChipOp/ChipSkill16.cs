@@ -29,7 +29,7 @@ public class ChipSkill16 : ChipSkillBase
 
 
             AIZombies enemy = _msgs[1] as AIZombies;
-            Transform[] arr = RangeDetector.Inst.Sphere(enemy.Tran, BoomRadius, LayerMask.GetMask(GameLayer.Zombie.ToString()) );
+            Transform[] arr = RangeDetector.Inst.Sphere(enemy.Tran, BoomRadius, LayerMask.GetMask(GameLayer.Zombie.ToString()) ).ToArray();
             foreach (Transform obj in arr)
             {
                 ColTools tool = obj.GetComponent<ColTools>();

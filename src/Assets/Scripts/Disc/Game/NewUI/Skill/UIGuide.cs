@@ -175,7 +175,7 @@ public class UIGuide : UIBase
                                 break;
                             case 1721:
                                 GuideProp.Inst.Add_Timeline_OnOver(17);
-                                DateHandle.Inst.PostStartNewPlayerGift("60");
+                                DateHandle.Inst.PostStartNewPlayerGift("60", null);
                                 ShopProp.Inst.IsGuideOver = true;
                                 break;
                             case 2108:
