@@ -43,6 +43,17 @@ public class EventProp
         public string messageName;//消息类型名称
         public string ImgNo;//导致消息类型变化图片ID
         public static string Name { get { return "HintMessageEvent"; } }
+        /// <summary>
+        /// 消息类型(UIHintMessage.OnCreatAll)：1 左侧文字提示
+        /// </summary>
+        public enum Type
+        {
+            Text = 1,//左侧文字提示
+        }
+        public enum AllTypeEnum
+        {
+            购买次数已用完 = 1,//左侧文字提示
+        }
         public HintMessageEvent() { }
 
         public HintMessageEvent(int _type, string _messageName)
@@ -150,6 +161,29 @@ public class EventProp
         /// 参数
         /// </summary>
         public object[] paras;
+
+        /// <summary>
+        /// 任务红点状态(UIMain.OnPropChange)：33 主页任务、34 每日任务、35 每周任务
+        /// </summary>
+        public enum RefreshType
+        {
+            MainPageTaskRedDot = 33,//主页任务红点
+            DailyTaskRedDot = 34,//每日任务红点
+            WeeklyTaskRedDot = 35,//每周任务红点
+        }
+        /// <summary>
+        /// 随机事件按钮状态(UIMain.OnPropChange)：10 显示、11 隐藏
+        /// </summary>
+        public static class ParamsType
+        {
+            public const int RandomEventBtnShow = 10;//随机事件按钮出现
+            public const int RandomEventBtnRefresh = 11;//随机事件按钮消失(点击或超时)
+        }
+        public enum AllTypeEnum
+        {
+            角色助手和商店和引擎室和工表和资源刷新 = 0,//水电、金钱、钻石刷新(UIBuild 刷新建造按钮)
+            活动商店增加道具刷新 = 32,//临时基地 红点
+        }
         public RefreshResEvent(int _state)
         {
             this.state = _state;
@@ -173,6 +207,21 @@ public class EventProp
             this.state = _state;
             this.paras = _paras;
         }
+    }
+    /// <summary>
+    /// RefreshResEvent 的状态：4 刷新士气
+    /// </summary>
+    public enum RefreshResEnum
+    {
+        刷新士气 = 4,
+    }
+    /// <summary>
+    /// RefreshResEvent 的状态：3 刷新产出(仓库上限)、25 刷新产出效率
+    /// </summary>
+    public enum RefreshRes
+    {
+        WarehouseUpper = 3,
+        Efficiency = 25,
     }
     #endregion
 
@@ -260,6 +309,18 @@ public class EventProp
     public class Refresh_UIMain2Event : NotifyEvent
     {
         public static string Name { get { return "Refresh_UIMain2Event"; } }
+        /// <summary>
+        /// 状态(UIMain2.OnPropChange)：3 底栏开关(boolValue)、9 显示钱与钻石
+        /// </summary>
+        public static class State
+        {
+            public const int Close = 3;//底栏开关
+            public const int Open = 9;//显示钱与钻石
+        }
+        public enum AllTypeEnum
+        {
+            UIMain检测是否有有效过热保护按钮 = 0,//刷新金钱
+        }
 
         public int state { get; private set; }
         public bool boolValue { get; private set; }
@@ -281,6 +342,14 @@ public class EventProp
             this.index = _index;
         }
     }
+    /// <summary>
+    /// Refresh_UIMain2Event 的状态：0 刷新金钱、1 刷新钻石
+    /// </summary>
+    public enum UIMain2PortEvent
+    {
+        Money = 0,
+        Diamond = 1,
+    }
     #endregion
 
     #region 刷新商店界面
@@ -289,6 +358,10 @@ public class EventProp
         public int type;
         public List<ObtainCardData> obtainCardDatas;
         public static string Name { get { return "UIShopEvent"; } }
+        public enum AllTypeEnum
+        {
+            卡牌箱子购买刷新 = 5,//刷新保底次数
+        }
         public UIShopEvent(int _type, List<ObtainCardData> _obtainCardDatas)
         {
             obtainCardDatas = _obtainCardDatas;
@@ -340,12 +413,28 @@ public class EventProp
             uninstall = _uninstall;
         }
     }
+    /// <summary>
+    /// UIRoomEvent 的类型(UIRoom.MessageProcessing)
+    /// </summary>
+    public static class _UIRoomType
+    {
+        public const int RefreshCard = 1;//刷新卡牌(之前的职员)
+        public const int RefreshChip = 2;//刷新芯片(新、旧芯片id)
+        public const int SwitchCard = 3;//切换卡牌
+        public const int BuyRoom = 4;//购买设施
+        public const int RefreshRoom = 5;//刷新房间
+        public const int RefreshAttr = 6;//刷新属性
+    }
     #endregion
 
     #region 雇佣界面逻辑
     public class UIEmployEvent : NotifyEvent
     {
         public static string Name { get { return "UIEmployEvent"; } }
+        public enum AllTypeEnum
+        {
+            招募AI员工 = 2,//刷新难民
+        }
 
         public int state { get; private set; }
 
@@ -360,6 +449,11 @@ public class EventProp
     public class UIAirdropEvent : NotifyEvent
     {
         public static string Name { get { return "UIAirdropEvent"; } }
+        public enum AllTypeEnum
+        {
+            开启完刷新按钮状态 = 4,//领取回调
+            芯片CD到达scene转场完成 = 5,//刷新全部箱子
+        }
 
         public int state { get; private set; }
 
@@ -369,6 +463,16 @@ public class EventProp
             this.state = _state;
             this.paras = _paras;
         }
+    }
+    /// <summary>
+    /// UIAirdropEvent 的状态(UIAirdrop.Refresh_Callback)，参数为箱子位置
+    /// </summary>
+    public enum UIAirdropEnum
+    {
+        箱子可以领取 = 0,//实时刷新
+        获得新箱子 = 1,//刷新新空投箱
+        箱子解锁开始 = 2,//解锁空投箱回调
+        箱子解锁完成 = 3,//加速完成
     }
     #endregion
 
@@ -407,6 +511,19 @@ public class EventProp
     public class UIExploreEvent : NotifyEvent
     {
         public static string Name { get { return "UIExploreEvent"; } }
+        /// <summary>
+        /// 状态(UIExplore.Refresh_Notify)：1 胜利面板、2 失败面板、5 刷新人数和卡牌
+        /// </summary>
+        public enum EventClass
+        {
+            explorecomplete = 1,
+            showFall = 2,
+            showWarmUp = 5,
+        }
+        public static class ClickName
+        {
+            public const int 退出布兵状态 = 5;//刷新人数和卡牌
+        }
         public int state { get; private set; }
         public object[] paras { get; private set; }
         public UIExploreEvent(int _state, params object[] _paras)
@@ -431,12 +548,31 @@ public class EventProp
             this.paras = _paras;
         }
     }
+    /// <summary>
+    /// 回调结果(UIChiporyEvent、UICommentEvent 的状态)
+    /// </summary>
+    public enum Event_Result
+    {
+        Succeed = 0,
+    }
     #endregion
 
     #region 限时挑战界面
     public class UILevelEvent : NotifyEvent
     {
         public static string Name { get { return "UILevelEvent"; } }
+        /// <summary>
+        /// 状态：0 探险次数刷新(UILevel 打开探险页)、1 副本提示刷新(红点)
+        /// </summary>
+        public enum EventID
+        {
+            UIINSTANCEPORT = 1,
+        }
+        public static class State
+        {
+            public const int Refresh = 0;//打开探险页
+            public const int Refresh2 = 1;//副本红点
+        }
 
         public int state { get; private set; }
 
@@ -497,6 +633,15 @@ public class EventProp
         /// </summary>
         public object[] para;
         public static string Name { get { return "UICheckPoint"; } }
+        /// <summary>
+        /// 布兵操作(UICheckpoint.Refresh_Event)：0 上/下阵刷新、10 进入布兵(隐藏准备界面)、11 退出布兵(显示准备界面)
+        /// </summary>
+        public static class ClickName
+        {
+            public const int 下阵 = 0;
+            public const int 进入布兵状态 = 10;
+            public const int 退出布兵状态 = 11;
+        }
 
         public int state { get; private set; }
 
@@ -510,6 +655,13 @@ public class EventProp
             this.state = _state;
             this.para = _para;
         }
+    }
+    /// <summary>
+    /// UICheckPointEvent 的状态：5 刷新列表按钮红点
+    /// </summary>
+    public enum CheckPointEnum
+    {
+        UpdateInstrumentTips = 5,
     }
     #endregion
 
@@ -741,6 +893,10 @@ public class EventProp
         public int state;
         public string[] para;
         public static string Name { get { return "UITempcampEvent"; } }
+        public enum AllTypeEnum
+        {
+            临时补丁刷新数据 = 0,//刷新界面
+        }
 
         public UITempcampEvent(int _state)
         {
@@ -752,6 +908,14 @@ public class EventProp
             this.state = _state;
             this.para = _para;
         }
+    }
+    /// <summary>
+    /// UITempcampEvent 的状态(UITempCamp.Refresh_Notify)
+    /// </summary>
+    public enum UITempcampEventState
+    {
+        refresh = 0,//刷新界面
+        callback = 1,//测试数据领取回调
     }
     #endregion
 
@@ -989,6 +1153,18 @@ public class EventProp
     public class UIInstancePortMainEvent : NotifyEvent
     {
         public static string Name { get { return "UIInstancePortMainEvent"; } }
+        /// <summary>
+        /// 状态(UIInstancePortMain.Refresh_Notify)：1 刷新代币、2 胜利(isFirst)、3 失败
+        /// </summary>
+        public enum EventID
+        {
+            替换金币 = 1,
+            日常解锁 = 2,
+        }
+        public enum EventClass
+        {
+            showLost = 3,
+        }
 
         public int state { get; private set; }
 
@@ -1014,6 +1190,13 @@ public class EventProp
     public class UIInstancePortEvent : NotifyEvent
     {
         public static string Name { get { return "UIInstancePortEvent"; } }
+        /// <summary>
+        /// 状态(UIInstancePort.MessageProcessing)：0 刷新每日次数
+        /// </summary>
+        public enum EventID
+        {
+            GET_DAILY = 0,
+        }
 
         public int state { get; private set; }
 
@@ -1028,6 +1211,15 @@ public class EventProp
     public class UIGrowthFundPortEvent : NotifyEvent
     {
         public static string Name { get { return "UIGrowthFundPortEvent"; } }
+        /// <summary>
+        /// 状态(UIGrowthFund.OnPropChange)：0 领取刷新单条、1 购买后刷新全部、2 刷新按钮
+        /// </summary>
+        public enum Type
+        {
+            getReward = 0,
+            OpenLevel = 1,
+            Portal = 2,
+        }
 
         public int state { get; private set; }
 

@@ -206,7 +206,7 @@ public class Bullet
                         }
                     }
                 }
-                SoundSource soundSource = m_tower.RoomId == 2 ? SoundSource.Left : SoundSource.Right;
+                SoundSource soundSource = m_tower.RoomId == 2 ? SoundSource.LTower : SoundSource.RTower;
                 if (m_tower.Is_Snow)
                 {
                     SoundManager.Inst.PlaySpecialAmbientSound(SoundEffect.SnowballAtk, soundSource, this.tran.position, true);

@@ -531,7 +531,7 @@ public class TimeManager
         DebugGame.Log("check timamanger timescale " + _sp);
         CameraManager.Inst.touch.changeSpd = Mathf.Clamp(1 / _sp, 1, 20);
     }
-    public void ChangeTime(int _h, int _m)
+    public void ChangeTime(int _h, int _m = 0)
     {
         ChangeTimeHM(_h, _m);
         AIManager.Inst.ChangeTime(_h, _m);

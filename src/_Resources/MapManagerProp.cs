@@ -46,7 +46,7 @@ public class MapManagerProp
             for (int i = 0; i < RoomReader.dataCount;i++) {
                 RoomInfo r = rooms[i];
                 //从表中比对 设施数量 
-                List<int> ss = RoomReader.Lookup(i+1).RoomContent.SplitStringToInt(';');
+                List<int> ss = PublicFunction.SplitStringToInt(RoomReader.Lookup(i+1).RoomContent, ';');
                 DebugGame.Log("注册"+i+"   "+ss.Count+"  "+r.id+"  "+r.isUnlock);
                 //从存档中得到 设施数量
                 arraySize = (int)ss.Count;
@@ -128,7 +128,7 @@ public class MapManagerProp
         for (int i = tableMArray[0] - 1; i < tableMArray[1]; ++i)
         {
             RoomInfo r = newMap.facilities.rooms[i] = new RoomInfo();
-            List<int> ss = RoomReader.Lookup(i+1).RoomContent.SplitStringToInt(';');
+            List<int> ss = PublicFunction.SplitStringToInt(RoomReader.Lookup(i+1).RoomContent, ';');
             arraySize = (int)ss.Count;
             r.id = i + 1;
             r.Set_AllContent_Facid(arraySize);
@@ -974,7 +974,7 @@ public class MapManagerProp
     {
         BaseRoom room = GetBaseRoom(_table.Type, _i);
         room.Unlock(_i);
-        AddBaseRoom(key:_i, _room:room, _table:_table);
+        AddBaseRoom(_i:_i, _room:room, _table:_table);
         
         return room;
     }
@@ -1484,10 +1484,10 @@ public class MapManagerProp
     }
     public byte GetEatRoom(int _baseRID)
     {
-        string[] foodQueue = GetCurrentCampDate().DiningBinding.SplitStringToString(';');
+        string[] foodQueue = PublicFunction.SplitStringToString(GetCurrentCampDate().DiningBinding, ';').ToArray();
         for (int i = 0; i < foodQueue.Length; i++)
         {
-            List<int> ss = foodQueue[i].SplitStringToInt(',');
+            List<int> ss = PublicFunction.SplitStringToInt(foodQueue[i], ',');
             if (ss.Contains(_baseRID))
             {
                 return (byte)ss[0];

@@ -72,6 +72,14 @@ public enum VertexUIEnum
 }
 
 /// <summary>
+/// 界面顶点类型(UIProp.GetVertex, 预制体 vertex+编号)
+/// </summary>
+public enum UIVertex
+{
+    heroSkillAtt = 32,//关卡英雄释放技能的图标
+}
+
+/// <summary>
 /// 卡牌技能类型（TCardSkill.Type：1、2 为营地事务技能，其余为战斗技能）
 /// </summary>
 public enum CardSkillTypeEnum

@@ -671,7 +671,7 @@ public class UICheckpoint : UIBase {
                 List<float> _order = new List<float>();
                 for (int i = 0; i < statisticTab_content_t.childCount; i++) {
                     string[] _name = statisticTab_content_t.GetChild(i).name.Split(',');
-                    StatisticType _type = _name[0] == "hero" ? StatisticType.HeroTreatment : StatisticType.MeleeTreatment;
+                    StatisticType _type = _name[0] == "hero" ? StatisticType.CardDefence : StatisticType.RoadDefence;
                     float _percent = StatisticManager.Inst.GetData_Percent(_type, int.Parse(_name[1]));
                     statisticTab_content_t.GetChild(i).Find("Slider").GetComponent<Slider>().value = _percent;
                     float _num = StatisticManager.Inst.GetData(_type, int.Parse(_name[1]));

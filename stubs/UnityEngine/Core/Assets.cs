@@ -168,7 +168,13 @@ namespace UnityEngine
             foreach (string p in source.m_DisabledPasses) m_DisabledPasses.Add(p);
             renderQueue = source.renderQueue;
         }
-        internal Material(string name) { m_Name = name; m_Shader = Shader.Find("Standard"); }
+        /// <summary>A material by name (placeholders), or Unity's old constructor from shader source ("Shader \"name\" {...}").</summary>
+        public Material(string name)
+        {
+            var source = System.Text.RegularExpressions.Regex.Match(name ?? "", "^\\s*Shader\\s*\"([^\"]*)\"");
+            m_Name = source.Success ? source.Groups[1].Value : name;
+            m_Shader = Shader.Find(source.Success ? m_Name : "Standard");
+        }
 
         public Shader shader { get { return m_Shader; } set { m_Shader = value; } }
         public int renderQueue { get; set; } = -1;

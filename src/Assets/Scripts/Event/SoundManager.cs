@@ -609,13 +609,13 @@ public class SoundManager {
     SpecialChannel JudgmentSpecialChannelEnum(SoundEffect _soundEffect, SoundSource _soundSource) {
         switch (_soundEffect) {
             case SoundEffect.WeaponStationAtk:
-                if (_soundSource == SoundSource.Zero) {
+                if (_soundSource == SoundSource.LTower) {
                     return SpecialChannel.AutomaticTurretL;
                 } else {
                     return SpecialChannel.AutomaticTurretR;
                 }
             case SoundEffect.AutomaticTurretAtk:
-                if (_soundSource == SoundSource.Zero) {
+                if (_soundSource == SoundSource.LTower) {
                     return SpecialChannel.WeaponStationL;
                 } else {
                     return SpecialChannel.WeaponStationR;

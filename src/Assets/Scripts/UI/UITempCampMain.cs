@@ -1086,7 +1086,7 @@ public class UITempCampMain : UIBase
         if (touchDay != null && !GameProp.Inst.isGuide)
             touchDay.gameObject.SetActive(!_isOpen);
         Machine.gameObject.SetActive(_isOpen);
-        var openState = _isOpen ? SoundEffect.Battle2 : SoundEffect.Battle1;
+        var openState = _isOpen ? SoundEffect.TCSlotMachineBgm : SoundEffect.TempCampGameBgm;
         SoundManager.Inst.SwithBgm(openState);
         if (!_isOpen)
         {

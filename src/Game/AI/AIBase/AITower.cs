@@ -268,10 +268,10 @@ public class AITower : AIInstrument
                         string _music = SoundType.AIInstrument.ToString() + Roomenuid;
                         if (!SoundManager.Inst.IsPlayCycleAmbientSound(_music))
                         {
-                            SoundSource _source = RoomId == 2 ? SoundSource._2D : SoundSource.World;
+                            SoundSource _source = RoomId == 2 ? SoundSource.LTower : SoundSource.RTower;
                             SoundEffect _effect = mContentType == ContentType.WEAPONSTATION
-                                ? SoundEffect.weapon_mg_mg
-                                : SoundEffect.weapon_turret;
+                                ? SoundEffect.WeaponStationAtk
+                                : SoundEffect.AutomaticTurretAtk;
                             SoundManager.Inst.PlayCycleAmbientSound(_music, _effect, _source);
                         }
                     }

@@ -189,13 +189,13 @@ public class TempCampRandomEventManager
             case RandomEventManager.RewardType_RandomEvent.resource:
                 break;
             case RandomEventManager.RewardType_RandomEvent.mood:
-                return GameProp.Inst.ABGetSprite(ABProjectEnum.resource_ui_attributeicon, ((int)RandomEventManager.EventId.mood).ToString());
+                return GameProp.Inst.ABGetSprite(ABProjectEnum.resource_ui_attributeicon, ((int)RewardTypeIndexEnum.attr1).ToString());
             case RandomEventManager.RewardType_RandomEvent.health:
-                return GameProp.Inst.ABGetSprite(ABProjectEnum.resource_ui_attributeicon, ((int)RandomEventManager.EventId.health).ToString());
+                return GameProp.Inst.ABGetSprite(ABProjectEnum.resource_ui_attributeicon, ((int)RewardTypeIndexEnum.attr3).ToString());
             case RandomEventManager.RewardType_RandomEvent.cleaningness:
-                return GameProp.Inst.ABGetSprite(ABProjectEnum.resource_ui_attributeicon, ((int)RandomEventManager.EventId.cleaningness).ToString());
+                return GameProp.Inst.ABGetSprite(ABProjectEnum.resource_ui_attributeicon, ((int)RewardTypeIndexEnum.attr2).ToString());
             case RandomEventManager.RewardType_RandomEvent.foodness:
-                return GameProp.Inst.ABGetSprite(ABProjectEnum.resource_ui_attributeicon, ((int)RandomEventManager.EventId.foodness).ToString());
+                return GameProp.Inst.ABGetSprite(ABProjectEnum.resource_ui_attributeicon, ((int)RewardTypeIndexEnum.attr4).ToString());
             case RandomEventManager.RewardType_RandomEvent.zombiesprop:
                 return GameProp.Inst.ABGetSprite(ABProjectEnum.resource_ui, "icon_camp_corpsetide");
             case RandomEventManager.RewardType_RandomEvent.diamond:
@@ -204,7 +204,7 @@ public class TempCampRandomEventManager
                 break;
         }
         return GameProp.Inst.ABGetSprite(ABProjectEnum.resource_ui_attributeicon,
-                    ((int)RandomEventManager.EventId.none).ToString());
+                    "10");
     }
 
     private enum CountState

@@ -1174,7 +1174,7 @@ public class UIRoom : UIBase
             }
         }
 
-        int prosperityLv;
+        int prosperityLv = 0;
         bool prosperilityCouldBoom = !unbuy && ProsperityProp.Inst.GetMaxLv(rc.Id, out prosperityLv) && !lvMax &&
                                      !couldUnlock;
         unBoom.gameObject.SetActive(prosperilityCouldBoom);

@@ -789,8 +789,8 @@ public class ScienceManage
             case ScienceHallEffectEnum.automaticTurretDamage: // 自动炮塔伤害
                 break; 
             
-            case ScienceHallEffectEnum.enemyArmorShortAttackRatio:
-            case ScienceHallEffectEnum.enemyArmorLongAttackRatio:
+            case ScienceHallEffectEnum.electricity:
+            case ScienceHallEffectEnum.amountWater:
                 GlobalNotifier.Notify(EventProp.RefreshResEvent.Name, new EventProp.RefreshResEvent(0));
                 break;
         }

@@ -1178,8 +1178,8 @@ public class AICardHero : AIHuman
     protected void PlaySoundCardMelee()
     {
         string soundKey = SoundType.Card.ToString() + id.ToString();
-        SoundEffect soundEffect = IsMelee ? SoundEffect.CardMelee : SoundEffect.CardShoot;
-        SoundSource source = IsMelee ? SoundSource.choice1 : SoundSource.choice2;
+        SoundEffect soundEffect = IsMelee ? SoundEffect.CardMeleeAtk : SoundEffect.CardRemoteAtk;
+        SoundSource source = IsMelee ? SoundSource.CardMelee : SoundSource.CardRemote;
         if (GameProp.Inst.FunModule == FunModuleEnum.TheTown)
         {
             SoundManager.Inst.PlayCycleAmbientSound(soundKey, soundEffect, source);

@@ -21,6 +21,31 @@ public class UIMainProp {
     public static readonly UIMainProp Inst = Singleton<UIMainProp>.Inst;
     public static readonly string Orange = "#ff9541";
 
+    /// <summary>
+    /// 界面打开/关闭时通知主界面(Refresh_UIMain2Event 的状态)：3 底栏开关(boolValue)
+    /// </summary>
+    public static class ClickBtnType
+    {
+        public const int Chip = 3;
+    }
+    /// <summary>
+    /// 月卡界面通知主界面(Refresh_UIMain2Event 的状态)：3 底栏开关、9 显示钱与钻石、13 隐藏钱与钻石
+    /// </summary>
+    public static class UIMainRefreshType
+    {
+        public const int WITHDRAW_COIN = 3;
+        public const int EXIT_UIMONTHCARD = 9;
+        public const int REFRESH_MONTHCARD = 13;
+    }
+    /// <summary>
+    /// 打开关卡界面(UILevel)的参数：0 关卡页、1 关卡页并打开关卡详情
+    /// </summary>
+    public enum ButtonStateType
+    {
+        Click_OpenUILevel = 0,
+        Click_OpenLevelInfo = 1,
+    }
+
     public SystemLanguage myLanguage;
 
     //进入矿洞的运行标志

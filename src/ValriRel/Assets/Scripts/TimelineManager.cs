@@ -146,7 +146,7 @@ public class TimelineManager
             case 3:
                 UIManager.GetTran<UIMain>().gameObject.SetActive(false);
 
-                TimeManager.Inst.UpdateColorCG();
+                TimeManager.Inst.UpdateColorCG(0);
                 name = "CG3";
                 break;
         }

@@ -203,6 +203,16 @@ public enum SoundEffect
     ILose = 72,//本局游戏失败
     IRain = 74,//样式切换
 
+    //--------------ogg 格式的音效(SoundManager.IsOgg)--------
+    ZombieDeath = 75,//僵尸死亡
+    AchievementToList = 76,//成就进入列表
+    AchievementGetIcon = 77,//成就获得图标
+    AchievementGetPro = 78,//成就获得进度
+    InstanceOpen = 79,//副本开启
+    CutBoard = 80,//切换面板
+    Cash = 81,//金币
+    AutoFire = 82,//自动开火
+
 }
 #endregion
 
@@ -278,6 +288,7 @@ public enum MapFacilityEnum
     waterRoom, //供水设施
 
     Science=18,
+    refugees=19, //难民营(不显示建造耗水耗电)
     office=100,
 }
 /// <summary>
@@ -333,6 +344,9 @@ public enum MapPath
 {
     zombie,
     startOrd,
+    survive,//难民路线根节点
+    get,//难民领取点
+    cross,//难民路口
 }
 /// <summary>
 /// 其他的一些位置枚举
@@ -464,6 +478,7 @@ public enum StatisticType
     CardDefence = 9,    //卡牌对僵尸的防御伤害
 
     RoadNum = 8,        //匿名关卡中路障的使用数量
+    CreateLevelCoin = 10, //关卡 生成的金币(覆盖记录)
 }
 #endregion
 
@@ -588,6 +603,7 @@ public enum TakeFunctionalPropType
 public enum QuickColor
 {
     Green_Num,
+    Green = Green_Num,  //数值绿色(与 Red 对比)
     Green_Money,
     Red_People,
     Red_Fail,

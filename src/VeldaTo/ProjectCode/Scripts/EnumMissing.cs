@@ -17,8 +17,8 @@ public enum ContentType
     SNOWBALL = 1003,                //雪球
     ARMOR = 1004,                   //枪支架(GuardRoom)
     DOORPANEL = 1005,               //门板
-    DOORPLANK = 1006,
-    GATECELLS = 1007,               //大门
+    DOORPLANK = DOORPANEL,          //门板(DoorRoom.GetDoorPlanks 取 AIDoorPlank，AIManager 只为 DOORPANEL 建)
+    GATECELLS = ROADBLOCK,          //大门路障(DoorRoom 取 AIRoadblock，AIManager 只为 ROADBLOCK 建)
     VEHICLEAROMR = 1008,
     SANDBAG = 1009,
     HOSPITALBED = 1010,

@@ -362,7 +362,7 @@ public class AITower_Checkpoint:AITower
                         string soundTag = SoundType.AIInstrument.ToString() + mAttr.facid.ToString();
                         if(!SoundManager.Inst.IsPlayLevelCycleAmbientSound(soundTag))
                         {
-                            SoundEffect effect=mContentType==ContentType.WEAPONSTATION? SoundEffect.ITurretFireLevel1: SoundEffect.ITurretAutoFireLevel1;
+                            SoundEffect effect=mContentType==ContentType.WEAPONSTATION? SoundEffect.WeaponStationAtk: SoundEffect.AutomaticTurretAtk;
                             if(CheckpointManager.Inst.GameState==ProcessState.Run)
                             {
                                 SoundManager.Inst.PlayLevelTurretAmbientSound(soundTag, effect);
@@ -382,7 +382,7 @@ public class AITower_Checkpoint:AITower
             string soundTag = SoundType.AIInstrument.ToString() + mAttr.facid.ToString();
             if (SoundManager.Inst.IsPlayLevelCycleAmbientSound(soundTag))
             {
-                SoundEffect effect = mContentType == ContentType.WEAPONSTATION ? SoundEffect.ITurretFireLevel1 : SoundEffect.ITurretAutoFireLevel1;
+                SoundEffect effect = mContentType == ContentType.WEAPONSTATION ? SoundEffect.WeaponStationAtk : SoundEffect.AutomaticTurretAtk;
                 SoundManager.Inst.PauseLevelTurretLoopSound(soundTag, effect);
             }
         }

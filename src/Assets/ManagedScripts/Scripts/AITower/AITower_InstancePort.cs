@@ -302,7 +302,7 @@ public class AITower_InstancePort : AITower
                         string soundTag = SoundType.AIInstrument.ToString() + PosId.ToString() + "InstancePort";
                         if(!SoundManager.Inst.IsPlayLevelSingleCycleAmbientSound(soundTag))
                         {
-                            SoundEffect effect = attr.ContentType == ContentType.WEAPONSTATION ? SoundEffect.ITurretFireLevel1 : SoundEffect.ITurretAutoFireLevel1;
+                            SoundEffect effect = attr.ContentType == ContentType.WEAPONSTATION ? SoundEffect.WeaponStationAtk : SoundEffect.AutomaticTurretAtk;
                             SoundManager.Inst.PlayLevelCycleAmbientSound(soundTag,effect,tran.position);
                         }
                        

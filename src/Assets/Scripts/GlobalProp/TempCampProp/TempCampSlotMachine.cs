@@ -15,6 +15,18 @@ public class TempCampSlotMachine
         slotMachine,
         vip,
     }
+    /// <summary>
+    /// 临时营地资源刷新(RefreshTempcampResEvent 的状态，UITempCampMain.OnPropChange)：
+    /// 0 全部(科技点)、2 老虎机、3 金钱、4 里程碑、5 核心
+    /// </summary>
+    public enum TempCampResType
+    {
+        type0 = 0,
+        type2 = 2,
+        type3 = 3,
+        type4 = 4,
+        type5 = 5,
+    }
     private List<int> getMilesList = new List<int>();
     awardTypeEnum[] showType = new awardTypeEnum[3];
     public int jumpClass = 1;

@@ -22,7 +22,8 @@ public class AIZombies : AIManBase
 		summon = 11,
 		blood = 12,
 		plague = 13,
-		fission = 14
+		fission = 14,
+		doubt = 15 //疑惑(持续技能)
 	}
 
 	protected enum State
@@ -692,7 +693,7 @@ public class AIZombies : AIManBase
 
 	protected void PlayZombieATKSS()
 	{
-		SoundEffect soundEffect = ((UnityEngine.Random.Range(0f, 1000f) > 500f) ? SoundEffect.ZombieH_A_5 : SoundEffect.ZombieH_A_6);
+		SoundEffect soundEffect = ((UnityEngine.Random.Range(0f, 1000f) > 500f) ? SoundEffect.ZombieAtkOne : SoundEffect.ZombieAtkTwo);
 		if (GameProp.Inst.FunModule == FunModuleEnum.Main)
 		{
 			SoundManager.Inst.PlaySpecialAmbientSound(soundEffect, SoundSource.ZombieATK, Vector3.zero);

@@ -749,7 +749,7 @@ public class DateHandle
 
     public void PostUserKeepAlive(bool _isguide = false)
     {
-        if (GameProp.Inst.FunModule != GameProp.FunEnum.首页)
+        if (GameProp.Inst.FunModule != FunModuleEnum.Main)
         {
             if (!_isguide)
             {

@@ -38,7 +38,7 @@ public class AIProcter : AIHuman
                 }
                 if (ai.iClean[0] == 6 || ai.iClean[0] == 8)
                 {
-                    int targetRoom = MapManagerProp.Inst.GetRoomID(ai.iClean[0] == 6 ? MapFacilityEnum.bathroom : MapFacilityEnum.toilet);
+                    int targetRoom = MapManagerProp.Inst.GetRoomID(ai.iClean[0] == 6 ? MapFacilityEnum.dormitoryDay : MapFacilityEnum.dormitoryNight);
                     ai.targetRoom = targetRoom;
                     cleanList.Add(PathStr.clean.ToString() + "_" + ai.iClean[1].ToString());
                 }

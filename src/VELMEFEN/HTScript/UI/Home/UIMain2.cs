@@ -653,7 +653,7 @@ public class UIMain2 : UIBase
         {
             bool _state = _taskdata.current >= _taskdata.max;
 
-            taskTran.Find("num").GetComponent<Text>().text = PublicFunction.PaintText(Mathf.Min(_taskdata.max, _taskdata.current).ToString(), _state ? QuickColor.white : QuickColor.yellow) + "/" + _taskdata.max;
+            taskTran.Find("num").GetComponent<Text>().text = PublicFunction.PaintText(Mathf.Min(_taskdata.max, _taskdata.current).ToString(), _state ? QuickColor.White : QuickColor.Yellow) + "/" + _taskdata.max;
             assistantState[_id - 1000] = _state;
 
             if (_state && _id != 1002)

@@ -6,7 +6,7 @@ public class SeqCallback {
     private Sequence seq;
     private int id = 0;
 
-    public void GetSeq(float _time, Action _ac) {
+    public Sequence GetSeq(float _time, Action _ac) {
         SkillSeq();
         int _id = id;
         seq = DOTween.Sequence();
@@ -19,6 +19,7 @@ public class SeqCallback {
                 _ac = null;
             });
         }
+        return seq;
     }
 
     public void SkillSeq() {

@@ -260,7 +260,7 @@ public class AITower_TempCamp : AITower
                         soundGroupName = SoundType.AIInstrument.ToString() + PosId.ToString() + "TempCamp";
                         if (!SoundManager.Inst.IsPlayLevelCycleAmbientSound(soundGroupName))
                         {
-                            SoundEffect soundEffect = attr.ContentType == ContentType.WEAPONSTATION ? SoundEffect.DefenseBaseLoop1 : SoundEffect.TurretLoop;
+                            SoundEffect soundEffect = attr.ContentType == ContentType.WEAPONSTATION ? SoundEffect.WeaponStationAtk : SoundEffect.AutomaticTurretAtk;
                             SoundManager.Inst.PlayLevelTurretAmbientSound(soundGroupName, soundEffect, true, true);
                         }
                         break;
@@ -272,7 +272,7 @@ public class AITower_TempCamp : AITower
             string soundGroupName = SoundType.AIInstrument.ToString() + PosId.ToString() + "TempCamp";
             if (SoundManager.Inst.IsPlayLevelCycleAmbientSound(soundGroupName))
             {
-                SoundEffect soundEffect = attr.ContentType == ContentType.WEAPONSTATION ? SoundEffect.DefenseBaseLoop1 : SoundEffect.TurretLoop;
+                SoundEffect soundEffect = attr.ContentType == ContentType.WEAPONSTATION ? SoundEffect.WeaponStationAtk : SoundEffect.AutomaticTurretAtk;
                 SoundManager.Inst.PauseLevelTurretLoopSound(soundGroupName, soundEffect);
             }
         }

@@ -816,7 +816,7 @@ public class DailyPaperManager
     {
         DailyNumberDayRefresh();
         LogNumberDayRefresh();
-        GlobalNotifier.Notify(EventProp.NewLogItem.Name, new EventProp.NewLogItem(0));
+        GlobalNotifier.Notify(EventProp.NewLogItem.Name, new EventProp.NewLogItem(0, null));
     }
 
     /// <summary>
