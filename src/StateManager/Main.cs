@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// 启动类：第一个场景里的物体 Main 挂的脚本，加载配置表，启动状态机（登录 -> 主界面）
+/// 启动类：第一个场景里的物体 Main 挂的脚本。读本地数据与配置表，打开登录界面，启动状态机（登录 -> 主界面）
 /// </summary>
 public class Main : MonoBehaviour
 {
@@ -18,10 +18,12 @@ public class Main : MonoBehaviour
         TableManager.LoadTables();
         GameProp.Inst.Awake();
         GameProp.Inst.ReadMyGmaeConfig();
+        ReadWrite.Inst.Start();
     }
 
     private void Start()
     {
+        UIManager.Show<UILogin>();
         StateManager.TranslateTo<StateLogin>();
     }
 
@@ -29,5 +31,10 @@ public class Main : MonoBehaviour
     {
         StateManager.FixedUpdate();
         UIManager.FixedUpdate();
+        //主界面打开后关闭登录界面
+        if (UIManager.GetTranOpen<UILogin>() && UIManager.GetTranOpen<UIMain>())
+        {
+            UIManager.Hide<UILogin>();
+        }
     }
 }

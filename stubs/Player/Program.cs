@@ -118,7 +118,7 @@ namespace GamePlayer
         public static GameObject FindPath(string path)
         {
             string[] p = path.Split('/', 2);
-            foreach (GameObject root in EngineLoop.RootObjects)
+            foreach (GameObject root in EngineLoop.AllRootObjects)
             {
                 if (root == null || root.name != p[0]) continue;
                 if (p.Length == 1) return root;
@@ -166,7 +166,7 @@ namespace GamePlayer
             var sb = new StringBuilder();
             if (string.IsNullOrEmpty(path))
             {
-                foreach (GameObject root in EngineLoop.RootObjects.ToList())
+                foreach (GameObject root in EngineLoop.AllRootObjects.ToList())
                     if (root != null && root.activeSelf) Write(sb, root.transform, 0);
             }
             else

@@ -198,6 +198,8 @@ public class ShopProp
     public void RefreshDisplayGbIDs()
     {
         displayGbIDs.Clear();
+        //TableManager 不加载此表，Lookup 才会按需加载
+        if (TLevelGiftPackReader.dataCount == 0) TLevelGiftPackReader.Load();
         List<int> keys = TLevelGiftPackReader.GetAllKey();
         keys.Sort();
         foreach (int key in keys)

@@ -53,6 +53,10 @@ namespace UnityEngine
             // web requests whose response has arrived complete here (their coroutines resume this frame)
             UnityWebRequestAsyncOperation[] reqs;
             lock (s_Requests) { reqs = s_Requests.ToArray(); }
+            // the player waits for answers on their way (the server is on loopback), so every run repeats exactly
+            var deadline = DateTime.UtcNow.AddSeconds(15);
+            foreach (var op in reqs)
+                while (!op.ResponseArrived && DateTime.UtcNow < deadline) System.Threading.Thread.Sleep(1);
             foreach (var op in reqs)
             {
                 if (!op.ResponseArrived) continue;
