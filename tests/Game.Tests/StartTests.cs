@@ -1,0 +1,21 @@
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Job 1: boot, tables, login against the server stand-in, main screen with the player's resources.</summary>
+    public class StartTests
+    {
+        [Fact]
+        public void StartLogsInAndShowsTheMainScreenWithTheServersResources()
+        {
+            using (var run = new GameRun())
+            {
+                string tree = run.Play("tick 10", "tree UIRoot", "quit");
+                Assert.Contains("login", string.Join(",", run.Server.Requests));
+                Assert.Contains("UIMain", tree);
+                Assert.DoesNotContain("UILogin", tree);
+                Assert.Matches("DiamondBag\\s+value \"" + run.Server.State.Diamond + "\"", tree);
+            }
+        }
+    }
+}
