@@ -130,6 +130,14 @@ public class CheckpointManager
         GameCamera = cameraTran.GetComponent<Camera>();
         if (GameCamera == null)
             GameCamera = cameraTran.gameObject.AddComponent<Camera>();
+        //场景里摄像机上挂着 TouchCheckpoint(它的 Start 调用本方法); 自己建立的场景里补上, 不再回调
+        if (touch == null)
+        {
+            touch = cameraTran.GetComponent<TouchCheckpoint>();
+            if (touch == null)
+                touch = cameraTran.gameObject.AddComponent<TouchCheckpoint>();
+            touch.isEnter = false;
+        }
         aiTransform = mainTran.Find("AIManager");
         mapTransform = mainTran.Find("Map/level" + CheckpointProp.Inst.Checkpoint.BackgroundID);
         followObj = mainTran.Find("Other/follow");

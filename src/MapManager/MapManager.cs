@@ -122,7 +122,16 @@ public class MapManager
         if (!isLoadOver && startIndex <= 0 && MapCreat != null)
         {
             isLoadOver = true;
+            TimeManager.Inst.Start();
+            AIManager.Inst.StartCreat();
             ProsperityProp.Inst.LoadOver();
+            TaskProp.Inst.Awake();
+            //引导关闭时引导章节(0)直接完成, 与由引导解锁的功能一样
+            if (!GameProp.Inst.IsGuideOpen && TaskProp.Inst.CurrentChapter == 0)
+            {
+                TaskProp.Inst.OneKeyCompleteChapter();
+                GlobalNotifier.Notify(EventProp.UITaskUpdate.Name, new EventProp.UITaskUpdate(0));
+            }
         }
     }
 

@@ -18,7 +18,15 @@ public class Main : MonoBehaviour
         TableManager.LoadTables();
         GameProp.Inst.Awake();
         GameProp.Inst.ReadMyGmaeConfig();
+        //场景里的摄像机根节点
+        CameraManager.Inst.Awake(GameProp.Inst.ABCreatObj("CameraManager", ABProjectEnum.resource_prefab_other).transform);
         ReadWrite.Inst.Start();
+        //场景里的人物根节点（员工、僵尸、车辆的父物体）
+        AIManager.Inst.Awake(new GameObject("AIManager").transform);
+        //场景里的音源根节点（背景音乐、按钮音效、环境音效），读取音乐/音效开关
+        SoundManager.Inst.Awake(GameProp.Inst.ABCreatObj(ABProjectEnum.resource_prefab_other, "SoundManager").transform);
+        //测试包：环境变量 GAME_TEST=1 时开启测试数据与测试面板(UITest)
+        GameProp.Inst.IsTest = Environment.GetEnvironmentVariable("GAME_TEST") == "1";
     }
 
     private void Start()
@@ -35,6 +43,8 @@ public class Main : MonoBehaviour
         if (UIManager.GetTranOpen<UILogin>() && UIManager.GetTranOpen<UIMain>())
         {
             UIManager.Hide<UILogin>();
+            if (GameProp.Inst.IsTest)
+                UIManager.Show<UITest>();
         }
     }
 }

@@ -12,6 +12,7 @@ public class StateLogin : IState
             DebugGame.LogBlue("获取登录信息成功");
 
             MapManagerProp.Inst.Start();
+            HeadProp.Inst.Awake();
             StateManager.TranslateTo<StateMain>();
 
         });

@@ -55,7 +55,8 @@ namespace GameServer
             s.ShopSlots.Clear();
             var cards = Tables.CardRarity.Keys.OrderBy(k => k).ToList();
             var chips = Tables.ChipRarity.Keys.OrderBy(k => k).ToList();
-            for (int i = 0; i < 6; i++)
+            // three slots, the first one free: the client's shop has chestObj0..2 and shows slot 0 as FREE (ShopChestItem.NotBuy)
+            for (int i = 0; i < 3; i++)
             {
                 bool card = i % 2 == 0;
                 int id = card ? Pick(cards) : Pick(chips);
@@ -69,7 +70,7 @@ namespace GameServer
                     GoodsType = card ? "tcard" : "tchip",
                     GoodsId = id,
                     Num = num,
-                    Price = num * (card ? 40 : 20) * rarity,
+                    Price = i == 0 ? 0 : num * (card ? 40 : 20) * rarity,
                     Status = 0,
                 });
             }

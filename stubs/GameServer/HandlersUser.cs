@@ -62,7 +62,7 @@ namespace GameServer
             string facilityDel = Str(r, "facilityIdDel");
             string userId = Str(r, "userId");
             object otherDevice = null;
-            if (s.AccountBanding && userId == s.UserId && s.FacilityId != "" && facility != "" && facility != s.FacilityId && facilityDel == "")
+            if (s.AccountBanding && userId == s.Account && s.FacilityId != "" && facility != "" && facility != s.FacilityId && facilityDel == "")
                 otherDevice = Summary(s.FacilityId); // the bound account's save lives on another device: let the player choose
             if (otherDevice == null || facilityDel != "")
                 s.FacilityId = facility;

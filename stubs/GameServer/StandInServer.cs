@@ -17,6 +17,9 @@ namespace GameServer
         private HttpListener listener;
         private Thread thread;
 
+        /// <summary>How many of the next calls go unanswered (the connection is dropped, as by a server that is down); each is still listed in Requests.</summary>
+        public int Unanswered;
+
         /// <summary>The address the client's HttpClient.url takes (ends with a slash).</summary>
         public string Url { get; private set; }
 
@@ -61,6 +64,16 @@ namespace GameServer
         {
             string path = ctx.Request.Url.AbsolutePath;
             string route = path.StartsWith(BasePath) ? path.Substring(BasePath.Length) : path.TrimStart('/');
+            lock (this)
+            {
+                if (Unanswered > 0)
+                {
+                    Unanswered--;
+                    Requests.Add(route.Trim('/'));
+                    ctx.Response.Abort();
+                    return;
+                }
+            }
             string body;
             using (var r = new StreamReader(ctx.Request.InputStream, Encoding.UTF8)) body = r.ReadToEnd();
             JObject request = null;

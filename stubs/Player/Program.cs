@@ -106,12 +106,14 @@ namespace GamePlayer
                 output.WriteLine("error: " + e.Message);
             }
             output.Flush();
+            // Application.Quit ends the program, as on a device
+            if (EngineLoop.QuitRequested) { output.WriteLine("application quit"); output.Flush(); return false; }
             return true;
         }
 
         public void Frames(int n)
         {
-            for (int i = 0; i < n; i++) EngineLoop.Frame();
+            for (int i = 0; i < n && !EngineLoop.QuitRequested; i++) EngineLoop.Frame();
         }
 
         /// <summary>Finds an object by a hierarchy path from a root object, as Transform.Find takes it.</summary>

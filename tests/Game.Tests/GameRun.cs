@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using GameServer;
@@ -13,6 +14,8 @@ namespace Game.Tests
     {
         public StandInServer Server { get; }
         public string DataDir { get; }
+        /// <summary>Extra settings (environment variables) for the player, e.g. GAME_TEST=1 for the test panel.</summary>
+        public Dictionary<string, string> Settings { get; } = new Dictionary<string, string>();
 
         public GameRun()
         {
@@ -38,6 +41,7 @@ namespace Game.Tests
             psi.ArgumentList.Add(script);
             psi.Environment["GAME_SERVER_URL"] = Server.Url;
             psi.Environment["GAME_DATA_DIR"] = DataDir;
+            foreach (var setting in Settings) psi.Environment[setting.Key] = setting.Value;
             using (var p = Process.Start(psi))
             {
                 var err = p.StandardError.ReadToEndAsync();

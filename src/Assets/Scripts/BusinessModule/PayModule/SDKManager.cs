@@ -207,6 +207,8 @@ public class SDKManager
     public void GooglePlayLogin(Action _success, Action _fail)
     {
         DebugGame.Log("Google 登录：本机账号");
+        //登录得到的 Google 账号 id，绑定与之后的登录都带上它
+        ReadWrite.Inst.UserID.Write("google-" + SystemInfo.deviceUniqueIdentifier);
         _success?.Invoke();
     }
     #endregion

@@ -112,6 +112,8 @@ public class ProsperityProp
     {
         isLoaded = true;
         shownLevel = level;
+        //载入的繁荣度决定临时营地入口(UIMain 在营地载入前已打开)
+        GlobalNotifier.Notify(EventProp.ProsperityEvent.Name, new EventProp.ProsperityEvent(2));
     }
 
     /// <summary>

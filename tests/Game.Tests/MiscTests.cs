@@ -1,0 +1,249 @@
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Jobs 23-29: settings and sound, the account (binding, choosing a save, cancellation), head and statistics,
+    /// network errors and retries, and the test panel.
+    /// </summary>
+    public class MiscTests
+    {
+        const string Setting = "UIRoot/Message/UISetting";
+        const string OpenSetting = "click UIRoot/Back/UIMain/Main/Top/SettingBtn";
+        // PlayerPrefs keys (ReadWrite.DateKey) of the values the jobs keep
+        const string SoundSetKey = "XXXOOXOX";
+        const string AuthorizationKey = "XXXXOOXX";
+        const string UserIdKey = "XXXOOOOX";
+
+        static JObject Prefs(GameRun run)
+        {
+            string file = Path.Combine(run.DataDir, "PlayerPrefs.json");
+            return File.Exists(file) ? JObject.Parse(File.ReadAllText(file)) : new JObject();
+        }
+
+        static string Pref(GameRun run, string key)
+        {
+            JToken t = Prefs(run)[key];
+            return t == null ? null : (string)t["value"];
+        }
+
+        static int Count(GameRun run, string route)
+        {
+            lock (run.Server) return run.Server.Requests.Count(r => r == route);
+        }
+
+        // ---- job 23: settings and sound ----
+
+        [Fact]
+        public void SettingsSwitchTheMusicOffAndTheNextStartKeepsItOff()
+        {
+            using (var run = new GameRun())
+            {
+                string first = run.Play("tick 10", OpenSetting, "tree " + Setting,
+                    "click " + Setting + "/control/Music/sound/Button", "tick 10", "tree " + Setting, "quit");
+                // both switches start on; the music switch turns off, the sound effects stay on
+                Assert.Matches("sound\\n\\s+Button \\[button\\]\\n\\s+on\\n", first);
+                Assert.Equal("0,1", Pref(run, SoundSetKey));
+
+                string second = run.Play("tick 10", OpenSetting, "tree " + Setting, "quit");
+                Assert.Matches("sound\\n\\s+Button \\[button\\]\\n\\s+off\\n", second);
+                Assert.Matches("effect\\n\\s+Button \\[button\\]\\n\\s+on\\n", second);
+            }
+        }
+
+        [Fact]
+        public void TheSoundEffectSwitchIsKeptApartFromTheMusicAndTurnsBackOn()
+        {
+            using (var run = new GameRun())
+            {
+                run.Play("tick 10", OpenSetting, "click " + Setting + "/control/Music/effect/Button", "tick 10", "quit");
+                Assert.Equal("1,0", Pref(run, SoundSetKey));
+                run.Play("tick 10", OpenSetting, "click " + Setting + "/control/Music/effect/Button", "tick 10", "quit");
+                Assert.Equal("1,1", Pref(run, SoundSetKey));
+            }
+        }
+
+        // ---- job 24: account ----
+
+        [Fact]
+        public void BindingTheAccountFromTheSettingsMarksItBoundOnTheServerAndForLaterStarts()
+        {
+            using (var run = new GameRun())
+            {
+                string first = run.Play("tick 10", OpenSetting, "tree " + Setting + "/control/Account",
+                    "click " + Setting + "/control/Account/Button", "tick 10", "tree " + Setting + "/control/Account", "quit");
+                Assert.Matches("Button \\[button\\]\\n\\s+Text \"文本3211\"", first);
+                Assert.True(run.Server.State.AccountBanding);
+                // the account bound is the one the Google sign-in gave, kept for the next logins
+                Assert.StartsWith("google-", run.Server.State.Account);
+                Assert.Equal(run.Server.State.Account, Pref(run, UserIdKey));
+                Assert.Equal(1, Count(run, "user/account_banding"));
+                Assert.Matches("Button \\[button disabled\\]\\n\\s+Text \"文本3212\"", first);
+
+                // the server's answer at the next start says the account is bound: nothing more to bind
+                string second = run.Play("tick 10", OpenSetting, "tree " + Setting + "/control/Account", "quit");
+                Assert.Matches("Button \\[button disabled\\]\\n\\s+Text \"文本3212\"", second);
+            }
+        }
+
+        /// <summary>A bound account whose save lives on another phone: login lets the player choose which save to keep.</summary>
+        static GameRun BoundElsewhere()
+        {
+            var run = new GameRun();
+            var s = run.Server.State;
+            s.AccountBanding = true;
+            s.Account = "google-account-1";
+            s.FacilityId = "other-phone";
+            s.Diamond = 777;
+            s.CheckpointId = 12;
+            File.WriteAllText(Path.Combine(run.DataDir, "PlayerPrefs.json"),
+                "{\"" + UserIdKey + "\":{\"type\":\"string\",\"value\":\"" + s.Account + "\"}}");
+            return run;
+        }
+
+        [Fact]
+        public void ChoosingTheCloudSaveDropsThisPhonesSaveAndQuits()
+        {
+            using (var run = BoundElsewhere())
+            {
+                string output = run.Play("tick 10", "tree UIRoot/Message/UISelectAccount/message/1",
+                    "click UIRoot/Message/UISelectAccount/getBtn2", "tick 30", "tick 30", "quit");
+                // the other phone's save as the server summed it up
+                Assert.Matches("diamond\\n\\s+numTxt \"777\"", output);
+                Assert.Matches("checkpoint\\n\\s+numTxt \"12\"", output);
+                Assert.Contains("application quit", output);
+                // the second login named this phone's save to be dropped: the server's save now belongs to this phone
+                Assert.Equal(2, Count(run, "user/login"));
+                Assert.NotEqual("other-phone", run.Server.State.FacilityId);
+                // local data is cleared, only the account and its token are kept for the next start
+                JObject prefs = Prefs(run);
+                Assert.Equal(run.Server.State.Account, Pref(run, UserIdKey));
+                Assert.Equal("Bearer " + run.Server.State.Token, Pref(run, AuthorizationKey));
+                Assert.True(prefs.Count <= 6, prefs.ToString());
+            }
+        }
+
+        [Fact]
+        public void ChoosingThisPhonesSaveKeepsPlaying()
+        {
+            using (var run = BoundElsewhere())
+            {
+                string output = run.Play("tick 10", "click UIRoot/Message/UISelectAccount/getBtn1", "tick 30", "tree UIRoot", "quit");
+                Assert.DoesNotContain("application quit", output);
+                Assert.DoesNotContain("UISelectAccount", output.Substring(output.IndexOf("UIRoot\n")));
+                Assert.Equal(2, Count(run, "user/login"));
+                Assert.Matches("DiamondBag\\s+value \"777\"", output);
+            }
+        }
+
+        // ---- job 25: head ----
+
+        [Fact]
+        public void SettingsShowTheServersNicknameAndTheHeadPicture()
+        {
+            using (var run = new GameRun())
+            {
+                run.Server.State.Nickname = "Ada";
+                string output = run.Play("tick 10", OpenSetting, "tree " + Setting + "/control/HeadFrame", "quit");
+                Assert.Contains("UserName \"Ada\"", output);
+                Assert.Contains("HeadImage [sprite=head]", output);
+            }
+        }
+
+        // ---- job 28: network errors ----
+
+        [Fact]
+        public void WhenTheServerDoesNotAnswerTheGameRetriesAndLogsInOnceItAnswers()
+        {
+            using (var run = new GameRun())
+            {
+                run.Server.Unanswered = 2;
+                string output = run.Play("tick 10", "wait 3", "tick 10", "wait 3", "tick 10", "tree UIRoot", "quit");
+                Assert.Equal(3, Count(run, "user/login"));
+                Assert.Contains("UIMain", output);
+                Assert.DoesNotContain("UINetError", output);
+                Assert.Matches("DiamondBag\\s+value \"" + run.Server.State.Diamond + "\"", output);
+            }
+        }
+
+        [Fact]
+        public void AfterThreeFailedRetriesTheErrorStaysUntilThePlayerAsksToReconnect()
+        {
+            using (var run = new GameRun())
+            {
+                run.Server.Unanswered = 4;
+                string output = run.Play("tick 10", "wait 10", "tree UIRoot/Net", "click UIRoot/Net/UINetError/control/content/confirmBtn",
+                    "tree UIRoot/Net", "wait 3", "tick 10", "tree UIRoot", "quit");
+                string[] parts = output.Split("Net\n");
+                // the first call and three automatic retries go unanswered; the error shows the request and waits
+                Assert.Matches("errorT \"[^\"]*00002_0", parts[1]);
+                Assert.Contains("confirmBtn [button]", parts[1]);
+                // asking to reconnect shows the waiting screen with its animation, then the call reaches the server
+                Assert.Contains("UINet\n    anim", parts[2]);
+                Assert.Equal(5, Count(run, "user/login"));
+                Assert.Contains("UIMain", parts[3]);
+            }
+        }
+
+        // ---- job 29: the test panel ----
+
+        [Fact]
+        public void TheTestPanelOpensWithItsShortcutsAndAddsResources()
+        {
+            using (var run = new GameRun())
+            {
+                run.Settings["GAME_TEST"] = "1";
+                string output = run.Play("tick 10", "tree UIRoot/Back/UIMain/Main/Top/moneyBag", "click UIRoot/Net/UITest/testBtu",
+                    "tree UIRoot/Net/UITest/allBg", "click UIRoot/Net/UITest/allBg/moneyBtu", "tick 2",
+                    "tree UIRoot/Back/UIMain/Main/Top/moneyBag", "quit");
+                Assert.Contains("moneyText \"2,000\"", output);
+                Assert.Contains("campInfo \"清洁度1000", output);
+                Assert.Contains("moneyText \"10,002,000\"", output);
+            }
+        }
+
+        [Fact]
+        public void WithoutTheTestSettingThereIsNoTestPanel()
+        {
+            using (var run = new GameRun())
+            {
+                string output = run.Play("tick 10", "tree UIRoot/Net", "quit");
+                Assert.DoesNotContain("UITest", output);
+            }
+        }
+
+        [Fact]
+        public void TheTestPanelPausesTheGameClock()
+        {
+            using (var run = new GameRun())
+            {
+                run.Settings["GAME_TEST"] = "1";
+                string output = run.Play("tick 10", "click UIRoot/Net/UITest/pauseBtu", "tree UIRoot/Back/UIMain/Main/Top/TimeBag",
+                    "wait 20", "tree UIRoot/Back/UIMain/Main/Top/TimeBag", "tree UIRoot/Net/UITest/pauseBtu",
+                    "click UIRoot/Net/UITest/pauseBtu", "wait 20", "tree UIRoot/Back/UIMain/Main/Top/TimeBag", "quit");
+                var times = Regex.Matches(output, "time \"([0-9:]+)\"").Select(m => m.Groups[1].Value).ToList();
+                Assert.Equal(3, times.Count);
+                Assert.Equal(times[0], times[1]);
+                Assert.NotEqual(times[1], times[2]);
+                Assert.Contains("Text \"运行\"", output);
+            }
+        }
+
+        [Fact]
+        public void ClearingTheAccountFromTheTestPanelAsksTheServerWipesLocalDataAndQuits()
+        {
+            using (var run = new GameRun())
+            {
+                run.Settings["GAME_TEST"] = "1";
+                string output = run.Play("tick 10", "wait 2", "click UIRoot/Net/UITest/testBtu", "click UIRoot/Net/UITest/allBg/clearBtu", "tick 10", "tick 10", "quit");
+                Assert.Equal(1, Count(run, "user/cancellation"));
+                Assert.Contains("application quit", output);
+                Assert.Null(Pref(run, AuthorizationKey));
+            }
+        }
+    }
+}
