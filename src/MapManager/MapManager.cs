@@ -95,6 +95,9 @@ public class MapManager
         //已建好的房间显示完成状态, 建造中的显示脚手架
         foreach (var room in MapManagerProp.Inst.BaseRoomDic)
             BuildRooms(room.Key.ToString(), !room.Value.isBuildAchieve);
+        //存档里已建的设施(器械)异步创建, 全部完成后 Update 里算载入结束(startIndex)
+        foreach (var room in MapManagerProp.Inst.BaseRoomDic)
+            room.Value.Start();
 
         ControlStreetLamp(TimeManager.Inst.H < 5 || TimeManager.Inst.H >= 19);
         isLoadOver = false;

@@ -48,10 +48,10 @@ namespace Game.Tests
                     "click " + Battle + "/Prepare/endBtn", "tick 5", "tree " + Battle,
                     "click " + Battle + "/PopupWindow/Bg/ConfirmButton", "tick 5", "tree " + Battle));
                 int asked = tree.IndexOf("PopupWindow");
-                int fighting = tree.IndexOf("    Game\n");
+                int fighting = tree.IndexOf("\n  Game\n");
                 Assert.True(asked >= 0 && fighting > asked, tree);
                 // the fight counts down the level's four zombies
-                Assert.Contains("LevelTimer\n        value \"4\"", tree.Substring(fighting));
+                Assert.Contains("LevelTimer\n      value \"4\"", tree.Substring(fighting));
             }
         }
 
@@ -64,9 +64,9 @@ namespace Game.Tests
                     "tree UIRoot/Back/UILevel/ZombieTab/Scroll View/Viewport/Content", "quit");
                 Assert.Contains("name \"普通丧尸\"", tree);
                 foreach (string unused in new[] { "4", "8", "9", "11", "12" })
-                    Assert.DoesNotMatch(new Regex("^        " + unused + " \\[", RegexOptions.Multiline), tree);
+                    Assert.DoesNotMatch(new Regex("^  " + unused + " \\[", RegexOptions.Multiline), tree);
                 // the boss (5) has not been met yet: a question mark and no name
-                Assert.Matches(new Regex("^        5 \\[button disabled\\]\\n.*\\n          questionmark\\n", RegexOptions.Multiline), tree);
+                Assert.Matches(new Regex("^  5 \\[button disabled\\]\\n.*\\n    questionmark\\n", RegexOptions.Multiline), tree);
             }
         }
     }

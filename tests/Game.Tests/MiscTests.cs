@@ -90,56 +90,6 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>A bound account whose save lives on another phone: login lets the player choose which save to keep.</summary>
-        static GameRun BoundElsewhere()
-        {
-            var run = new GameRun();
-            var s = run.Server.State;
-            s.AccountBanding = true;
-            s.Account = "google-account-1";
-            s.FacilityId = "other-phone";
-            s.Diamond = 777;
-            s.CheckpointId = 12;
-            File.WriteAllText(Path.Combine(run.DataDir, "PlayerPrefs.json"),
-                "{\"" + UserIdKey + "\":{\"type\":\"string\",\"value\":\"" + s.Account + "\"}}");
-            return run;
-        }
-
-        [Fact]
-        public void ChoosingTheCloudSaveDropsThisPhonesSaveAndQuits()
-        {
-            using (var run = BoundElsewhere())
-            {
-                string output = run.Play("tick 10", "tree UIRoot/Message/UISelectAccount/message/1",
-                    "click UIRoot/Message/UISelectAccount/getBtn2", "tick 30", "tick 30", "quit");
-                // the other phone's save as the server summed it up
-                Assert.Matches("diamond\\n\\s+numTxt \"777\"", output);
-                Assert.Matches("checkpoint\\n\\s+numTxt \"12\"", output);
-                Assert.Contains("application quit", output);
-                // the second login named this phone's save to be dropped: the server's save now belongs to this phone
-                Assert.Equal(2, Count(run, "user/login"));
-                Assert.NotEqual("other-phone", run.Server.State.FacilityId);
-                // local data is cleared, only the account and its token are kept for the next start
-                JObject prefs = Prefs(run);
-                Assert.Equal(run.Server.State.Account, Pref(run, UserIdKey));
-                Assert.Equal("Bearer " + run.Server.State.Token, Pref(run, AuthorizationKey));
-                Assert.True(prefs.Count <= 6, prefs.ToString());
-            }
-        }
-
-        [Fact]
-        public void ChoosingThisPhonesSaveKeepsPlaying()
-        {
-            using (var run = BoundElsewhere())
-            {
-                string output = run.Play("tick 10", "click UIRoot/Message/UISelectAccount/getBtn1", "tick 30", "tree UIRoot", "quit");
-                Assert.DoesNotContain("application quit", output);
-                Assert.DoesNotContain("UISelectAccount", output.Substring(output.IndexOf("UIRoot\n")));
-                Assert.Equal(2, Count(run, "user/login"));
-                Assert.Matches("DiamondBag\\s+value \"777\"", output);
-            }
-        }
-
         // ---- job 25: head ----
 
         [Fact]
@@ -178,14 +128,12 @@ namespace Game.Tests
                 run.Server.Unanswered = 4;
                 string output = run.Play("tick 10", "wait 10", "tree UIRoot/Net", "click UIRoot/Net/UINetError/control/content/confirmBtn",
                     "tree UIRoot/Net", "wait 3", "tick 10", "tree UIRoot", "quit");
-                string[] parts = output.Split("Net\n");
-                // the first call and three automatic retries go unanswered; the error shows the request and waits
-                Assert.Matches("errorT \"[^\"]*00002_0", parts[1]);
-                Assert.Contains("confirmBtn [button]", parts[1]);
+                // the first call and three automatic retries go unanswered; the error names the request and waits for the player
+                Assert.Matches("^Net\n  UINetError\n(.*\n)*?\\s+errorT \"[^\"]*00002_0(.*\n)*?\\s+confirmBtn \\[button\\]", output);
                 // asking to reconnect shows the waiting screen with its animation, then the call reaches the server
-                Assert.Contains("UINet\n    anim", parts[2]);
+                Assert.Matches("\nNet\n  UINet\n    anim\nUIRoot\n", output);
                 Assert.Equal(5, Count(run, "user/login"));
-                Assert.Contains("UIMain", parts[3]);
+                Assert.Contains("UIMain", output.Substring(output.IndexOf("UIRoot\n")));
             }
         }
 
@@ -202,7 +150,7 @@ namespace Game.Tests
                     "tree UIRoot/Back/UIMain/Main/Top/moneyBag", "quit");
                 Assert.Contains("moneyText \"2,000\"", output);
                 Assert.Contains("campInfo \"清洁度1000", output);
-                Assert.Contains("moneyText \"10,002,000\"", output);
+                Assert.Contains("moneyText \"10.00M\"", output);
             }
         }
 

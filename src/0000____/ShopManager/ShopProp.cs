@@ -135,7 +135,7 @@ public class ShopProp
         listDtoResArray = _data.shopListDtos ?? new listDtoRes[0];
         remainRefresh = _data.remainRefresh;
         refreshCoolingEnd = Now + Mathf.Max(0, _data.remainCooling);
-        GlobalNotifier.Notify(EventProp.RefreshResEvent.Name, new EventProp.RefreshResEvent(30));
+        GlobalNotifier.Notify(EventProp.UIShopEvent.Name, new EventProp.UIShopEvent(2));
     }
 
     /// <summary>
@@ -159,6 +159,7 @@ public class ShopProp
             if (item.itemIndex == _itemIndex)
                 item.status = 1;
         }
+        GlobalNotifier.Notify(EventProp.UIShopEvent.Name, new EventProp.UIShopEvent(2));
     }
     #endregion
 

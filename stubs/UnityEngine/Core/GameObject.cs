@@ -16,6 +16,8 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal SceneData m_Scene;
         internal bool m_IsPlaceholder;
+        /// <summary>Made by Find/GetChild on a placeholder: a real child of the same name is found before it.</summary>
+        internal bool m_IsFoundPlaceholder;
         internal bool m_Destroying;
         internal string m_Tag = "Untagged";
         internal int m_Layer;

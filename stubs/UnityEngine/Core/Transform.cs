@@ -111,15 +111,21 @@ namespace UnityEngine
 
         internal Transform FindDirectChild(string n)
         {
+            Transform found = null;
             foreach (Transform c in m_Children)
-                if (!c.m_Destroyed && c.m_GameObject.m_Name == n) return c;
-            return null;
+                if (!c.m_Destroyed && c.m_GameObject.m_Name == n)
+                {
+                    if (!c.m_GameObject.m_IsFoundPlaceholder) return c;
+                    if (found == null) found = c;
+                }
+            return found;
         }
 
         internal Transform CreatePlaceholderChild(string n)
         {
             GameObject go = new GameObject(n, true, false);
             go.m_IsPlaceholder = true;
+            go.m_IsFoundPlaceholder = true;
             go.m_Layer = m_GameObject.m_Layer;
             go.m_Scene = m_GameObject.m_Scene;
             go.m_Transform.m_Parent = this;

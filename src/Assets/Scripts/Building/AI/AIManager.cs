@@ -1451,6 +1451,12 @@ public class AIManager
     {
         string aiJson = MapManagerProp.Inst.GetMapCurrent().attribute.aiJson;
         DebugGame.Log("员工：" + aiJson);
+        if (string.IsNullOrEmpty(aiJson) && !GameProp.Inst.IsGuideOpen)
+        {
+            //引导关闭时直接得到引导第三幕创建的员工
+            StartInitializerCallback();
+            return;
+        }
         if (string.IsNullOrEmpty(aiJson))
         {
             DebugGame.LogError("跳转引导  第三幕");

@@ -253,7 +253,7 @@ public class IAPManager : MonoBehaviour, IStoreListener
                 else
                 {
                     Dictionary<string, string> dict = new Dictionary<string, string>();
-                    var json = JsonUtility.ToJson(new AccountIdJson() { id = ReadWrite.Inst.GameID.ToString(), orderNumber = payLoad });
+                    var json = JsonUtility.ToJson(new AccountIdJson() { id = ReadWrite.Inst.GameID.Read().ToString(), orderNumber = payLoad });
                     Debug.LogError(json);
                     dict.Add("accountId", json);
                     Debug.LogError(Application.platform);
