@@ -94,6 +94,7 @@ public class MapManagerProp
         newMap.attribute.feedDegree = config.initialAttributes[1];
         newMap.attribute.mood = config.initialAttributes[2];
         newMap.attribute.mealsQueue = OtherStr.start.ToString();
+        newMap.attribute.dogVitality = "1000,1000,1000,1000";//狗舍4个位置的初始活力（AIDog满活力1000）
         newMap.attribute.zWaveProbability = config.startMap[5];
         int startID = 0;
 

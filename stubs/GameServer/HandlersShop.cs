@@ -178,10 +178,23 @@ namespace GameServer
 
         private object FirstReward(JObject r)
         {
-            if (State.FirstPay != 1)
+            // the client's encoding (FirstRewardProp): 2 = bought, reward waiting; 1 = reward taken
+            if (State.FirstPay != 2)
                 throw new ServerRefusal(CodeRefused, "no first purchase to reward");
-            State.FirstPay = 2;
-            return new JObject { ["diamond"] = State.Diamond, ["tcardList"] = new JArray() };
+            State.FirstPay = 1;
+            // the first pack's award (ShopCoordination row 4, as UIFirstReward shows it): 1 diamonds, 31 "cardId,count"
+            var row = Tables.Row("ShopCoordination", 4);
+            string[] types = (row != null ? row["awardtype"] : "1;9;31").Split(';');
+            string[] nums = (row != null ? row["awardnum"] : "60;10000;25,1").Split(';');
+            var cards = new List<int>();
+            for (int i = 0; i < types.Length && i < nums.Length; i++)
+            {
+                if (types[i] == "1")
+                    State.Diamond += int.Parse(nums[i]);
+                else if (types[i] == "31")
+                    cards.AddRange(Enumerable.Repeat(int.Parse(nums[i].Split(',')[0]), int.Parse(nums[i].Split(',')[1])));
+            }
+            return new JObject { ["diamond"] = State.Diamond, ["tcardList"] = GrantCards(cards) };
         }
 
         private object MonthCardReward(JObject r)

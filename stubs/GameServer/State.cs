@@ -155,7 +155,7 @@ namespace GameServer
 
         // ---- orders and gifts (real money: unpaid in the stand-in) ----
         public List<OrderState> Orders = new List<OrderState>();
-        /// <summary>First purchase state: 0 none, 1 paid and reward waiting, 2 reward taken.</summary>
+        /// <summary>First purchase state, as the client reads firstPay (FirstRewardProp): 0 none, 2 paid and reward waiting, 1 reward taken.</summary>
         public int FirstPay;
         public List<int> LevelGiftsBought = new List<int>();
         public List<MonthCardState> MonthCards = new List<MonthCardState>();

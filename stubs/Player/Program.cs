@@ -2,7 +2,7 @@
 // running one), makes the first scene (one GameObject holding the game's boot class Main) and runs frames
 // of 1/30 s, reading commands typed or from a file (--script F), one a line:
 //   tick N | wait S | tree [PATH] | click PATH | type PATH TEXT | pointer down|move|up X Y | log on|off | quit
-// Settings: GAME_SERVER_URL (the game server), GAME_DATA_DIR (PlayerPrefs and saves; default ./data).
+// Settings: GAME_SERVER_URL (the game server), GAME_DATA_DIR (PlayerPrefs and saves; default ./data), GAME_TEST=1 (test panel).
 using System;
 using System.Collections.Generic;
 using System.IO;

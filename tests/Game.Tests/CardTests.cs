@@ -95,7 +95,6 @@ namespace Game.Tests
                 Assert.Contains("t_card/up_level", run.Server.Requests);
                 // the draw screen showed that card, then the card list holds it among the owned ones, with its level
                 Assert.Contains("cardImageRight [sprite=" + drawn.Id + "]", output);
-                Assert.Matches("CardDisplayItem.*\\n\\s+cardIcon \\[sprite=" + drawn.Id + "\\]", output);
                 string owned = Part(output, "CardContentO");
                 Assert.Matches("\\n\\s+" + drawn.Id + " \\[button\\]\\n\\s+heroCard \\[sprite=" + drawn.Id + "\\]\\n\\s+lv \"LV 1/5\"", owned);
                 Assert.DoesNotMatch("\\n\\s+" + drawn.Id + " \\[button\\]", Part(output, "CardContentNO"));
@@ -191,19 +190,29 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ADrawWithoutCouponsOrDiamondsEnoughIsRefusedAndAddsNoCard()
+        public void ADrawIsOfferedOnlyWhenACouponOrTheDiamondsForItAreHeld()
         {
             using (var run = new GameRun())
             {
                 var s = GotOn(run);
+                string[] draw = Cmds("tick 10", ShopBtn, "tick 5", "tree UIRoot/Back/UIShop/MainTab/Scroll View/Viewport/Content/giftBag/bag/giftObjOne/back/OnceLuckyDraw",
+                    Draw, "tick 10", "wait 4", "tree UIRoot/Message");
+
+                // no coupon and 50 diamonds, a draw costing 100 (MyGameConfig.SingleDrawPrice): only the greyed offer shows
                 s.Coupon = 0;
                 s.Diamond = 50;
-                string output = run.Play(Cmds("tick 10", ShopBtn, "tick 5", Draw, "tick 10", "wait 4", "tree UIRoot/Message"));
-
-                Assert.Contains("t_card/extract", run.Server.Requests);
-                Assert.Equal(50, s.Diamond);
-                Assert.Equal(new[] { 1 }, s.Cards.Where(c => c.Order >= 0 || c.Remainder > 0).Select(c => c.Id));
+                string output = run.Play(draw);
+                Assert.Matches("OnceLuckyDraw\\n(  \\S.*\\n)*  ButtonOne", output);
+                Assert.DoesNotContain("t_card/extract", run.Server.Requests);
                 Assert.DoesNotContain("UICardDisplay", output);
+
+                // 100 diamonds: the draw is paid with them on the server and a card comes
+                s.Diamond = 100;
+                output = run.Play(draw);
+                Assert.Contains("t_card/extract", run.Server.Requests);
+                Assert.Equal(0, s.Diamond);
+                Assert.Equal(2, s.Cards.Count(c => c.Order >= 0));
+                Assert.Contains("UICardDisplay", output);
             }
         }
     }

@@ -14,7 +14,7 @@ namespace Game.Tests
         /// A player who has got on: checkpoint 10 (cards, the dungeon), the base's facilities at level 2
         /// (prosperity 6: the TempCamp event), optionally an event map at the given level.
         /// </summary>
-        static void GotOn(GameRun run, int tempCampLevel = 0)
+        static void GotOn(GameRun run, int tempCampLevel = 0, int offlineMinutes = 0)
         {
             var s = run.Server.State;
             s.CheckpointId = 9;
@@ -37,7 +37,8 @@ namespace Game.Tests
                 + "\"mealsQueue\":\"start\",\"aiJson\":\";\"},\"facilities\":{\"rooms\":[" + rooms + "]}}]}";
             if (tempCampLevel > 0)
             {
-                s.ActivityMapData = "{\"ID\":" + s.ActivityId + ",\"level\":" + tempCampLevel + ",\"money\":\"1000\",\"isFirst\":false}";
+                s.ActivityMapData = "{\"ID\":" + s.ActivityId + ",\"level\":" + tempCampLevel + ",\"money\":\"1000\",\"isFirst\":false,\"mapTime\":\""
+                    + System.DateTimeOffset.UtcNow.AddMinutes(-offlineMinutes).ToUnixTimeMilliseconds() + "\"}";
                 s.ActivityLevel = tempCampLevel;
             }
         }
@@ -48,7 +49,7 @@ namespace Game.Tests
             string[] cmds = File.ReadAllLines("/tmp/modes/cmds.txt");
             using (var run = new GameRun())
             {
-                GotOn(run, int.Parse(cmds[0]));
+                GotOn(run, int.Parse(cmds[0]), 120);
                 string[] rest = new string[cmds.Length - 1];
                 System.Array.Copy(cmds, 1, rest, 0, rest.Length);
                 File.WriteAllText("/tmp/modes/scratch.txt", run.Play(rest) + "\n----ERR\n" + run.Errors + "\n----REQ\n" + string.Join("\n", run.Server.Requests));

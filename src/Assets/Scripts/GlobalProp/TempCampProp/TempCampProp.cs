@@ -219,7 +219,8 @@ public class TempCampProp
         else
             mapData = NewMapData(activityId);
         EnsureArrays();
-        WriteMapDataJson();
+        //保留存档的 mapTime: 进入营地时按它算离线收益
+        ReadWrite.Inst.TempcampDate.Write(JsonUtility.ToJson(mapData));
         isRefreshRank = true;
     }
 
