@@ -356,7 +356,8 @@ namespace GameServer
             int cost = Tables.ChipCost(c.Level, rarity);
             if (cost <= 0)
                 throw new ServerRefusal(CodeRefused, "chip at top level");
-            if (c.Num < cost)
+            // the client's totalNum counts the chip in use: only the copies beyond it are spare (ChipProp.ChipObject.Num)
+            if (c.Num - 1 < cost)
                 throw new ServerRefusal(CodeNotEnough, "not enough chip copies");
             c.Num -= cost;
             c.Level++;

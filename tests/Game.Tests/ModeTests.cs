@@ -43,13 +43,108 @@ namespace Game.Tests
             }
         }
 
+        const string TimeCamp = "UIRoot/Back/UIMain/Main/Top/TimeCamp";
+        const string LevelBtn = "UIRoot/Message/UIMain2/Main/Bottom/selectButton/LevelBtn";
+        const string PortBtn = "UIRoot/Back/UILevel/LevelTab/instancePortBtn";
+        const string Port = "UIRoot/High/UIInstancePort";
+
+        /// <summary>Job 16: the event screen from the main screen, into the camp, its welcome pays the offline output.</summary>
+        [Fact]
+        public void TempCampWelcomePaysTheOfflineOutputOfItsLevel()
+        {
+            using (var run = new GameRun())
+            {
+                GotOn(run, 3, 120);
+                string tree = run.Play("tick 10", "click " + TimeCamp, "tree UIRoot/Back/UITempCamp/Main/title",
+                    "click UIRoot/Back/UITempCamp/Main/Button", "tick 5", "tree UIRoot/Loading",
+                    "click UIRoot/Loading/UITempCampWelcome/MainTab/profitRecord/profitBag/getBtu", "tick 2",
+                    "tree UIRoot/Normal/UITempCampMain/Main/Head", "tree UIRoot/Loading", "quit");
+                // level 3 produces 30 a minute (TempcampOutput row 2): 120 offline minutes give 3600 on top of the 1000 held
+                Assert.Contains("value \"+3,600\"", tree);
+                Assert.Contains("ProfitPerMinText \"30/m\"", tree);
+                Assert.Contains("moneyText \"4,600\"", tree);
+                Assert.EndsWith("Loading", tree.TrimEnd().Split('\n')[tree.TrimEnd().Split('\n').Length - 1].Trim());
+            }
+        }
+
+        /// <summary>Issue 8: the event's stage follows from the levels passed (TempCampAchievement.rewardLimit).</summary>
+        [Fact]
+        public void TempCampStageFollowsFromItsLevel()
+        {
+            foreach (var c in new[] { new[] { 1, 0 }, new[] { 5, 4 } })
+            {
+                using (var run = new GameRun())
+                {
+                    GotOn(run, c[0]);
+                    string tree = run.Play("tick 10", "click " + TimeCamp, "tree UIRoot/Back/UITempCamp/Main/title",
+                        "click UIRoot/Back/UITempCamp/Main/Button", "tick 3", "tree UIRoot/Normal/UITempCampMain/Main/Top/schedule", "quit");
+                    Assert.Matches("title\\s+MultiText \"" + c[1] + "/5\"", tree);
+                    Assert.Contains("txt1 \"" + c[1] + "/5\"", tree);
+                }
+            }
+        }
+
+        /// <summary>Job 16: the event's screens open from the camp's main screen.</summary>
+        [Fact]
+        public void TempCampScreensOpenFromTheCamp()
+        {
+            using (var run = new GameRun())
+            {
+                GotOn(run, 2);
+                const string P = "UIRoot/Normal/UITempCampMain/Main/";
+                string tree = run.Play("tick 10", "click " + TimeCamp, "click UIRoot/Back/UITempCamp/Main/Button", "tick 3",
+                    "click " + P + "Botton/shopBtn", "click " + P + "Botton/skillBtn", "click " + P + "Botton/taskBtn",
+                    "click " + P + "Head/VIPBtn", "click " + P + "Top/machineBtn", "click " + P + "Botton/cardBtn", "tick 2", "tree UIRoot", "quit");
+                foreach (string ui in new[] { "UITempCampShop", "UITempCampScience", "UITempCampTask", "UITempCampVipBuy", "UITempCampSlotMachinePro", "UITempCampCard" })
+                    Assert.Contains(ui, tree);
+                // the shop's free slot coins: 3 a day
+                Assert.Matches("slotCoinObj0\\s+back \\[button\\]\\s+LuckyDraw\\s+freeImage\\s+FreeNumber\\s+Number \"3\"", tree);
+                Assert.DoesNotContain("[Exception]", tree);
+            }
+        }
+
+        /// <summary>Job 17: the dungeon's entry from the level screen; entering loads its scene (absent: nothing hands it on).</summary>
+        [Fact]
+        public void InstancePortEntryShowsTheNextLevelAndItsRewards()
+        {
+            using (var run = new GameRun())
+            {
+                GotOn(run);
+                run.Server.State.DeId = 2;
+                string tree = run.Play("tick 10", "click " + LevelBtn, "tick 2", "click " + PortBtn, "tick 2", "tree " + Port,
+                    "click " + Port + "/AddButton", "tree " + Port + "/Level", "click " + Port + "/RedButton", "tree " + Port,
+                    "click " + Port + "/ConFirmButton", "tick 3", "tree UIRoot/High", "quit");
+                string[] parts = tree.Split(new[] { "Level\n" }, System.StringSplitOptions.None);
+                // two levels passed (deId 2): the third is offered, its first-pass reward not yet taken
+                Assert.Contains("LevelText \"3\"", parts[1]);
+                Assert.Contains("Number \"3/3\"", tree);
+                // no further than one past the unlocked level
+                Assert.Contains("LevelText \"3\"", parts[2]);
+                Assert.Matches("LevelText \"2\"[\\s\\S]*ReceiveSuccessfully", tree);
+                Assert.DoesNotMatch("High\\s+UIInstancePort", tree.Substring(tree.LastIndexOf("High")));
+            }
+        }
+
+        /// <summary>Job 17: below checkpoint 9 the dungeon stays shut.</summary>
+        [Fact]
+        public void InstancePortIsShutBeforeCheckpointNine()
+        {
+            using (var run = new GameRun())
+            {
+                GotOn(run);
+                run.Server.State.CheckpointId = 5;
+                string tree = run.Play("tick 10", "click " + LevelBtn, "tick 2", "click " + PortBtn, "tick 2", "tree UIRoot/High", "quit");
+                Assert.DoesNotContain("UIInstancePort", tree);
+            }
+        }
+
         [Fact]
         public void Scratch()
         {
             string[] cmds = File.ReadAllLines("/tmp/modes/cmds.txt");
             using (var run = new GameRun())
             {
-                GotOn(run, int.Parse(cmds[0]), 120);
+                GotOn(run, int.Parse(cmds[0]), 120); run.Server.State.DeId = 2;
                 string[] rest = new string[cmds.Length - 1];
                 System.Array.Copy(cmds, 1, rest, 0, rest.Length);
                 File.WriteAllText("/tmp/modes/scratch.txt", run.Play(rest) + "\n----ERR\n" + run.Errors + "\n----REQ\n" + string.Join("\n", run.Server.Requests));

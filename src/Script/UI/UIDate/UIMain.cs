@@ -2345,9 +2345,11 @@ public class UIMain : UIBase
             }
             else
             {
-                GuideManager.Inst.EnterGuideOnce(31);
-                _next = false;
-                this.GetComponent<Button>("Main/Top/TimeCamp").interactable = false;
+                if (GuideManager.Inst.EnterGuideOnce(31)) //引导关闭时直接进入
+                {
+                    _next = false;
+                    this.GetComponent<Button>("Main/Top/TimeCamp").interactable = false;
+                }
             }
         }
 
