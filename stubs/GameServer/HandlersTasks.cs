@@ -43,7 +43,11 @@ namespace GameServer
                 if (State.ProsperityClaimed.Contains(pid))
                     throw new ServerRefusal(CodeRefused, "prosperity reward taken");
                 State.ProsperityClaimed.Add(pid);
-                State.Diamond += 20;
+                var row = Tables.Row("Prosperity", pid);
+                if (row != null)
+                    Reward(ServerTables.Int(row, "awardType"), ServerTables.Int(row, "awardNum"));
+                else
+                    State.Diamond += 20;
                 return State.Diamond;
             });
             On("task/checkpoint_award", CheckpointAward);

@@ -71,3 +71,106 @@ namespace Game.Tests
         }
     }
 }
+
+namespace Game.Tests
+{
+    using System;
+    using System.IO;
+    using GamePlayer;
+    using UnityEngine;
+
+    /// <summary>
+    /// Jobs 5 and 6 in-process: the level scene and the prefabs' colliders can't ship (no scene or prefab files), so the
+    /// test lays out what the code reads from them, then plays the battle through the game's own classes.
+    /// </summary>
+    [Collection("InProcess")]
+    public class BattleFightTests
+    {
+        const string Level = "UIRoot/Back/UILevel/LevelTab";
+        const string Battle = "UIRoot/Back/UICheckpoint/MainTab";
+
+        static GameObject Prefab(ABProjectEnum bundle, string name)
+        {
+            return LoadABManager.Inst.LoadAsset<GameObject>(GameProp.Inst.ABGetWay(true), GameProp.Inst.ABGetPath(true), bundle + ".assetbundle", name);
+        }
+
+        static Transform Node(Transform parent, string name, float x, float z)
+        {
+            Transform t = new GameObject(name).transform;
+            t.SetParent(parent);
+            t.position = new Vector3(x, 0, z);
+            return t;
+        }
+
+        /// <summary>
+        /// Level 1's scene (CheckpointMain, Map/level1): four spawn points 20 m out, four roads to the door at the origin;
+        /// the door's plank and the zombies are on their physics layers, as in their prefabs.
+        /// </summary>
+        static void LayOutLevelOne()
+        {
+            foreach (GameLayer layer in Enum.GetValues(typeof(GameLayer))) EngineLoop.SetLayerName((int)layer, layer.ToString());
+            Transform map = GameProp.Inst.ABCreatObj(ABProjectEnum.resource_prefab_checkpoint, "CheckpointMain").transform.Find("Map/level1");
+            Transform door = Node(map.Find("DoorGenerateLocation"), "door", 0, 0);
+            Transform plank = Node(door, "DoorPlank0", 0, 0);
+            plank.gameObject.layer = (int)GameLayer.Door;
+            plank.gameObject.AddComponent<BoxCollider>().size = new Vector3(6, 2, 1);
+            for (int i = 1; i <= 4; i++)
+            {
+                float x = -9 + 6 * (i - 1);
+                Node(map.Find("born"), "born_" + i, x, 20);
+                Transform road = Node(map.Find("path"), "road_" + i, x, 20);
+                Node(Node(road, "0", x, 10), "a", x, 10);
+                Node(Node(road, "1", 0, 1), "a", 0, 1);
+            }
+            for (int kind = 1; kind <= 3; kind++)
+            {
+                GameObject zombie = Prefab(ABProjectEnum.resource_prefab_zombie, "zombie" + AIManager.Inst.GetZombieID(kind));
+                zombie.layer = (int)GameLayer.Zombie;
+                zombie.GetComponent<CapsuleCollider>().radius = 0.4f;
+            }
+        }
+
+        [Fact]
+        public void Explore()
+        {
+            var server = GameServer.StandInServer.Start();
+            string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(data);
+            Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+            Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
+            var log = new StringWriter();
+            try
+            {
+                var host = new PlayerHost(log);
+                host.Boot();
+                host.Execute("tick 10");
+                host.Execute("click UIRoot/Message/UIMain2/Main/Bottom/selectButton/LevelBtn");
+                host.Execute("tick 5");
+                host.Execute("click " + Level + "/main/levels/0");
+                host.Execute("tick 5");
+                LayOutLevelOne();
+                host.Execute("click " + Level + "/LevelInfo/main/GoBtn");
+                host.Execute("tick 30");
+                log.WriteLine("towers " + CheckpointProp.Inst.AITowerList.Count + " cards " + CheckpointProp.Inst.CheckPointCardList.Count);
+                CheckpointManager.Inst.CreatObjType(CheckpointManager.CreatType.hero, 0, new Vector3(0, 0, 4), null, false);
+                host.Execute("tick 2");
+                host.Execute("click " + Battle + "/Prepare/endBtn");
+                host.Execute("tick 5");
+                host.Execute("click " + Battle + "/PopupWindow/Bg/ConfirmButton");
+                for (int i = 0; i < 40; i++)
+                {
+                    host.Execute("tick 15");
+                    foreach (var z in CheckpointAIManager.Inst.ZombiesList) log.WriteLine(i + " " + z.names.name + " " + z.Tran.position + " hp " + z.Hp + " " + z.IsDie);
+                }
+                foreach (var e in EngineLoop.Exceptions) log.WriteLine("EXC " + e);
+                log.Write(host.Tree("CheckpointMain"));
+                log.WriteLine("state " + CheckpointManager.Inst.GameState);
+            }
+            finally
+            {
+                server.Stop();
+                File.WriteAllText("/tmp/battle2/explore.txt", log.ToString());
+            }
+        }
+    }
+}

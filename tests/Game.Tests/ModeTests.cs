@@ -1,4 +1,3 @@
-using System.IO;
 using System.Text;
 using Xunit;
 
@@ -63,7 +62,8 @@ namespace Game.Tests
                 Assert.Contains("value \"+3,600\"", tree);
                 Assert.Contains("ProfitPerMinText \"30/m\"", tree);
                 Assert.Contains("moneyText \"4,600\"", tree);
-                Assert.EndsWith("Loading", tree.TrimEnd().Split('\n')[tree.TrimEnd().Split('\n').Length - 1].Trim());
+                // collected: the welcome is gone
+                Assert.EndsWith("Loading", tree.TrimEnd());
             }
         }
 
@@ -133,21 +133,9 @@ namespace Game.Tests
             {
                 GotOn(run);
                 run.Server.State.CheckpointId = 5;
-                string tree = run.Play("tick 10", "click " + LevelBtn, "tick 2", "click " + PortBtn, "tick 2", "tree UIRoot/High", "quit");
+                string tree = run.Play("tick 10", "click " + LevelBtn, "tick 2", "click " + PortBtn, "tick 2", "tree UIRoot", "quit");
+                Assert.Contains("instancePortBtn [button]", tree);
                 Assert.DoesNotContain("UIInstancePort", tree);
-            }
-        }
-
-        [Fact]
-        public void Scratch()
-        {
-            string[] cmds = File.ReadAllLines("/tmp/modes/cmds.txt");
-            using (var run = new GameRun())
-            {
-                GotOn(run, int.Parse(cmds[0]), 120); run.Server.State.DeId = 2;
-                string[] rest = new string[cmds.Length - 1];
-                System.Array.Copy(cmds, 1, rest, 0, rest.Length);
-                File.WriteAllText("/tmp/modes/scratch.txt", run.Play(rest) + "\n----ERR\n" + run.Errors + "\n----REQ\n" + string.Join("\n", run.Server.Requests));
             }
         }
     }

@@ -16,7 +16,9 @@ namespace UnityEngine.UI
         [SerializeField] private bool m_RaycastTarget = true;
         private float m_CrossFadeAlpha = 1f;
 
-        public static Material defaultGraphicMaterial { get { return null; } }
+        private static Material s_DefaultUI;
+        /// <summary>Unity's "Default UI Material" (Canvas.GetDefaultCanvasMaterial): never null.</summary>
+        public static Material defaultGraphicMaterial { get { return s_DefaultUI ?? (s_DefaultUI = new Material(Shader.Find("UI/Default"))); } }
         public virtual Material defaultMaterial { get { return defaultGraphicMaterial; } }
 
         public virtual Color color { get { return m_Color; } set { m_Color = value; SetVerticesDirty(); } }
