@@ -135,6 +135,7 @@ public class MapManager
                 TaskProp.Inst.OneKeyCompleteChapter();
                 GlobalNotifier.Notify(EventProp.UITaskUpdate.Name, new EventProp.UITaskUpdate(0));
             }
+            ShopManager.Inst.Start();
         }
     }
 

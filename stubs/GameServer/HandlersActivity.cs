@@ -28,7 +28,7 @@ namespace GameServer
         };
         /// <summary>Event length and the pause before the next one (s); diamonds per event level at the end, by rank.</summary>
         public int ActivityLength = 7 * 24 * 3600, ActivityGap = 24 * 3600;
-        public int ActivityDiamondPerLevel = 10, NicknamePrice = 50, ActivityAdCooling = 600;
+        public int ActivityDiamondPerLevel = 10, NicknamePrice = 20, ActivityAdCooling = 600;
         public int[] RankDiamond = { 300, 200, 100, 50, 20 };
 
         private void RegisterActivity()
@@ -144,10 +144,10 @@ namespace GameServer
                 throw new ServerRefusal(CodeRefused, "bad nickname");
             if (Rivals.Any(x => x.Name == name))
                 throw new ServerRefusal(CodeRefused, "nickname taken");
+            // the count is of changes made: the first is free, later ones cost (UIHead, UITempCampRank: "FREE" at 0, else 20)
             if (s.UpNickNameCount > 0)
-                s.UpNickNameCount--;
-            else
                 Spend(NicknamePrice);
+            s.UpNickNameCount++;
             s.Nickname = name;
             return new JObject { ["nickName"] = name, ["remainDiamond"] = s.Diamond, ["count"] = s.UpNickNameCount };
         }

@@ -199,7 +199,7 @@ namespace GameServer
         public string ActivityMapData = "";
         public int ActivityLevel = 1;
         public string Nickname = "";
-        public int UpNickNameCount = 1;
+        public int UpNickNameCount;
         public bool ActivityVip;
         public List<int> ActivityShopIds = new List<int>();
         public int ActivityAdCount = 3;

@@ -122,26 +122,29 @@ namespace Game.Tests
                 Node(Node(road, "0", x, 10), "a", x, 10);
                 Node(Node(road, "1", 0, 1), "a", 0, 1);
             }
-            for (int kind = 1; kind <= 3; kind++)
+            // level 1's kinds 1 (in three looks: AIManager.GetZombieID), 2 and 3
+            foreach (int kind in new[] { 1, 101, 102, 2, 3 })
             {
-                GameObject zombie = Prefab(ABProjectEnum.resource_prefab_zombie, "zombie" + AIManager.Inst.GetZombieID(kind));
+                GameObject zombie = Prefab(ABProjectEnum.resource_prefab_zombie, "zombie" + kind);
                 zombie.layer = (int)GameLayer.Zombie;
                 zombie.GetComponent<CapsuleCollider>().radius = 0.4f;
             }
         }
 
-        [Fact]
-        public void Explore()
+        /// <summary>
+        /// Boots the game in-process against a fresh server stand-in, opens level 1's preparation with the scene laid out,
+        /// places the player's one hero card in front of the door and starts the fight.
+        /// </summary>
+        static void PlayLevelOne(Action<PlayerHost, GameServer.StandInServer> fight)
         {
             var server = GameServer.StandInServer.Start();
             string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(data);
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
-            var log = new StringWriter();
             try
             {
-                var host = new PlayerHost(log);
+                var host = new PlayerHost(TextWriter.Null);
                 host.Boot();
                 host.Execute("tick 10");
                 host.Execute("click UIRoot/Message/UIMain2/Main/Bottom/selectButton/LevelBtn");
@@ -151,26 +154,70 @@ namespace Game.Tests
                 LayOutLevelOne();
                 host.Execute("click " + Level + "/LevelInfo/main/GoBtn");
                 host.Execute("tick 30");
-                log.WriteLine("towers " + CheckpointProp.Inst.AITowerList.Count + " cards " + CheckpointProp.Inst.CheckPointCardList.Count);
-                CheckpointManager.Inst.CreatObjType(CheckpointManager.CreatType.hero, 0, new Vector3(0, 0, 4), null, false);
-                host.Execute("tick 2");
+                Assert.Equal(ProcessState.Prepare, CheckpointManager.Inst.GameState);
+                // what the drop of a dragged card does (TouchCreatManager_Checkpoint)
+                CheckpointManager.Inst.CreatObjType(CheckpointManager.CreatType.hero, 0, new Vector3(0, 0, 2.5f), null, false);
+                // not every slot is used: the game asks first
                 host.Execute("click " + Battle + "/Prepare/endBtn");
-                host.Execute("tick 5");
                 host.Execute("click " + Battle + "/PopupWindow/Bg/ConfirmButton");
-                for (int i = 0; i < 40; i++)
-                {
-                    host.Execute("tick 15");
-                    foreach (var z in CheckpointAIManager.Inst.ZombiesList) log.WriteLine(i + " " + z.names.name + " " + z.Tran.position + " hp " + z.Hp + " " + z.IsDie);
-                }
-                foreach (var e in EngineLoop.Exceptions) log.WriteLine("EXC " + e);
-                log.Write(host.Tree("CheckpointMain"));
-                log.WriteLine("state " + CheckpointManager.Inst.GameState);
+                Assert.Equal(ProcessState.Run, CheckpointManager.Inst.GameState);
+                fight(host, server);
             }
             finally
             {
                 server.Stop();
-                File.WriteAllText("/tmp/battle2/explore.txt", log.ToString());
+                try { Directory.Delete(data, true); } catch (IOException) { }
             }
+        }
+
+        [Fact]
+        public void AZombieWalksItsRoadToTheDoorHitsItAndTheHeroKillsIt()
+        {
+            PlayLevelOne((host, server) =>
+            {
+                host.Execute("wait 2.5");
+                AIZombiesCheckoint first = CheckpointAIManager.Inst.ZombiesList[0];
+                Vector3 born = first.Tran.position;
+                Assert.InRange(born.z, 17.5f, 22.5f);
+                host.Execute("wait 2");
+                Assert.True(first.Tran.position.z < born.z - 1, "walks toward the door: " + first.Tran.position);
+
+                float doorHp = CheckpointAIManager.Inst.aiDoor.Hp;
+                float hp = first.Hp;
+                for (int s = 0; s < 40 && !first.IsDie; s++) host.Execute("wait 1");
+                Assert.True(CheckpointAIManager.Inst.aiDoor.Hp < doorHp, "the zombie hits the door");
+                Assert.True(first.IsDie && first.Hp <= 0, "the hero kills it (hp " + first.Hp + " of " + hp + ")");
+                host.Execute("wait 2");
+                Assert.DoesNotContain(first, CheckpointAIManager.Inst.ZombiesList);
+            });
+        }
+
+        [Fact]
+        public void LevelOneGoesFromPreparationThroughTheFightToAWinWithItsRewards()
+        {
+            PlayLevelOne((host, server) =>
+            {
+                int diamonds = server.State.Diamond;
+                for (int s = 0; s < 120 && CheckpointManager.Inst.GameState == ProcessState.Run; s++) host.Execute("wait 1");
+                foreach (var z in CheckpointAIManager.Inst.ZombiesList) File.AppendAllText("/tmp/battle2/dbg.txt", z.names.name + " " + z.Tran.position + " " + z.Hp + "\n");
+                foreach (var h in CheckpointAIManager.Inst.CardHeroList)
+                {
+                    File.AppendAllText("/tmp/battle2/dbg.txt", "hero " + h.Tran.position + " " + h.Hp + "\n");
+                    for (var t = h.GetType(); t != null; t = t.BaseType)
+                        foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly))
+                            if (f.FieldType.IsPrimitive || f.FieldType.IsEnum || f.FieldType == typeof(Vector3) || f.Name.Contains("target") || f.Name.Contains("strike")) File.AppendAllText("/tmp/battle2/dbg.txt", "  " + f.Name + "=" + f.GetValue(h) + "\n");
+                }
+                foreach (var z in CheckpointAIManager.Inst.ZombiesList) File.AppendAllText("/tmp/battle2/dbg.txt", "tag " + z.AtkTag + " rebel " + z.IsRebel + " col " + z.Tran.GetComponent<ColTools>() + " layer " + z.Tran.gameObject.layer + "\n");
+                foreach (var e in EngineLoop.Exceptions) File.AppendAllText("/tmp/battle2/dbg.txt", e + "\n");
+                File.AppendAllText("/tmp/battle2/dbg.txt", "door " + CheckpointAIManager.Inst.aiDoor.Hp + " left " + CheckpointProp.Inst.ZombiesTargetNumber + "\n");
+                Assert.Equal(ProcessState.End, CheckpointManager.Inst.GameState);
+                Assert.Empty(CheckpointAIManager.Inst.ZombiesList);
+                host.Execute("tick 30");
+                // level 1's rewards: 200 coins and 5 diamonds, counted by the server; level 2 opens
+                Assert.Contains(1, server.State.CheckpointsAwarded);
+                Assert.Equal(diamonds + 5, server.State.Diamond);
+                Assert.Equal(2, CheckpointProp.Inst.GetLevel);
+            });
         }
     }
 }

@@ -104,6 +104,92 @@ namespace Game.Tests
             }
         }
 
+        const string Head = "UIRoot/Message/UIHead/background/HeadPanel";
+        const string NameField = Head + "/CurrentHead/InputField";
+
+        [Fact]
+        public void ANameTypedOnTheHeadScreenIsSentToTheServerAndShownInTheSettings()
+        {
+            using (var run = new GameRun())
+            {
+                string output = run.Play("tick 10", OpenSetting, "click " + Setting + "/ChangeHeadButton", "tick 2",
+                    "type " + NameField + " Bob", "click " + Head + "/ChangeHeadButton", "tick 10",
+                    "tree " + Setting + "/control/HeadFrame", "quit");
+                // the first change is free (the server's count of changes was 0)
+                Assert.Equal("Bob", run.Server.State.Nickname);
+                Assert.Equal(500, run.Server.State.Diamond);
+                Assert.Equal(1, run.Server.State.UpNickNameCount);
+                Assert.Contains("UserName \"Bob\"", output);
+            }
+        }
+
+        [Fact]
+        public void AfterTheFreeChangeANewNameCosts20DiamondsAndIsNotAskedWithFewer()
+        {
+            string[] rename = { "tick 10", OpenSetting, "click " + Setting + "/ChangeHeadButton", "tick 2",
+                "type " + NameField + " Bob", "tree " + Head + "/ChangeHeadButton", "click " + Head + "/ChangeHeadButton", "tick 10", "quit" };
+            using (var run = new GameRun())
+            {
+                run.Server.State.UpNickNameCount = 1;
+                string output = run.Play(rename);
+                Assert.Contains("Txt2 \"500/20\"", output);
+                Assert.Equal("Bob", run.Server.State.Nickname);
+                Assert.Equal(480, run.Server.State.Diamond);
+            }
+            using (var run = new GameRun())
+            {
+                run.Server.State.UpNickNameCount = 1;
+                run.Server.State.Diamond = 19;
+                string output = run.Play(rename);
+                Assert.Contains("Txt2 \"19/20\"", output);
+                Assert.Equal(0, Count(run, "activity/update_nickname"));
+                Assert.NotEqual("Bob", run.Server.State.Nickname);
+            }
+        }
+
+        [Fact]
+        public void TheCardHelpShowsItsTextAndStaysMarkedReadAtTheNextStart()
+        {
+            using (var run = new GameRun())
+            {
+                run.Server.State.CheckpointId = 6;
+                string[] open = { "tick 10", "click UIRoot/Message/UIMain2/Main/Bottom/selectButton/CardBtn", "tick 5",
+                    "click UIRoot/Back/UICard/MainTab/exchangeBtn", "tick 5", "tree UIRoot/Back/UICard/ExchangeTab/Title" };
+                string first = run.Play(open.Concat(new[] { "click UIRoot/Back/UICard/ExchangeTab/Title/tipBtn", "tick 2", "tree UIRoot/Back/UIHelp",
+                    "click UIRoot/Back/UIHelp/TipBag/TextTab/Title/exitBtn", "tick 2", "tree UIRoot/Back/UIHelp", "quit" }).ToArray());
+                Assert.Matches("tipBtn \\[button\\]\\n\\s+red\\n", first);
+                Assert.Matches("TextTab\\n\\s+Main\\n\\s+text1 \"文本8375\"", first);
+                // the exit closes the help
+                Assert.Single(Regex.Matches(first, "\n\\s+TextTab\n"));
+                string second = run.Play(open.Concat(new[] { "quit" }).ToArray());
+                Assert.DoesNotMatch("tipBtn \\[button\\]\\n\\s+red\\n", second);
+            }
+        }
+
+        // ---- job 26: rating prompt ----
+        const string Comment = "UIRoot/Message/UIComment";
+        const string Draw = "click UIRoot/Back/UIShop/MainTab/Scroll View/Viewport/Content/giftBag/bag/giftObjOne/back/OnceLuckyDraw/Button";
+        const string Continue = "click UIRoot/Message/UICardDisplay/CardDisplay/conttinueButton";
+        static readonly string[] DrawAndClose = { Draw, "tick 10", "wait 7", Continue, "tick 5", Continue, "tick 5" };
+
+        [Fact]
+        public void AnEpicCardDrawnInTheShopAsksForARatingOnce()
+        {
+            using (var run = new GameRun())
+            {
+                run.Server.State.CheckpointId = 10;
+                run.Server.DrawWeights = new[] { 0, 0, 1 };
+                var cmds = new[] { "tick 10", "click UIRoot/Message/UIMain2/Main/Bottom/selectButton/ShopBtn", "tick 5" }.Concat(DrawAndClose)
+                    .Concat(new[] { "tree " + Comment, "click " + Comment + "/MainTab/Main/closeBtn", "tick 2", "tree UIRoot/Message" })
+                    .Concat(DrawAndClose).Concat(new[] { "tree UIRoot/Message", "quit" });
+                string output = run.Play(cmds.ToArray());
+                Assert.Equal(2, Count(run, "t_card/extract"));
+                Assert.Matches("(^|\n)UIComment\n  MainTab\n    Main\n(.*\n)*?\\s+closeBtn \\[button\\]", output);
+                // closed, and the second epic draw does not ask again: the prompt was already shown for draws ("uicard")
+                Assert.DoesNotContain("\n  UIComment\n", output);
+            }
+        }
+
         // ---- job 28: network errors ----
 
         [Fact]

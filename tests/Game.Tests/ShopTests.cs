@@ -1,10 +1,13 @@
+using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using GameServer;
 using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Jobs 10 and 11: the shop (chests, gold for diamonds, draws, real-money packs) and the month card.</summary>
+    /// <summary>Jobs 10 and 11: the shop (chests, gold for diamonds, draws, real-money packs, gifts) and the month card;
+    /// jobs 12, 13 and 22: the growth fund, the diamond pig and the first-purchase reward (offered by ShopManager's triggers).</summary>
     public class ShopTests
     {
         const string DiamondAdd = "click UIRoot/Back/UIMain/Main/Top/DiamondBag/addBtn";
@@ -144,6 +147,177 @@ namespace Game.Tests
                 Assert.Equal(500, run.Server.State.Diamond);
                 Assert.Contains("Unactivated", tree);
                 Assert.Contains("GetButton [button disabled]", tree);
+            }
+        }
+
+        const string BagUp = "UIRoot/Back/UIMain/Main/Top/bagUp";
+        const string Home = "click UIRoot/Message/UIMain2/Main/Bottom/selectButton/HomeBtn";
+        const string Fund = "UIRoot/Back/UIGrowthFund/MainTab/BagOne";
+        const string FundItems = Fund + "/bag/Viewport/Content";
+
+        [Fact]
+        public void TheGrowthFundPaysItsFreeRewardAtTheProsperityLevel()
+        {
+            // past level 5 the fund is offered; item 1 asks prosperity 2 (a new camp has 4) and pays 100 diamonds free
+            using (var run = ShopPlayer())
+            {
+                string tree = run.Play("tick 10", "click UIRoot/Back/UIMain/Main/Bottom/bagDown/GrowthBtn", "tick 2",
+                    "click " + FundItems + "/Unlock/UnlockContent/1/rewards0", "tick 5", "tree " + FundItems + "/Unlock/UnlockContent/1",
+                    "tree UIRoot/Back/UIGrowthFund/Title/DiamondBag", "quit");
+                Assert.Equal(new[] { "1,1" }, run.Server.State.GrowthFundReceived);
+                Assert.Equal(600, run.Server.State.Diamond);
+                Assert.Contains("ReceiveSuccessfully", tree);
+                Assert.Matches("value \"600\"", tree);
+            }
+        }
+
+        [Fact]
+        public void AGrowthFundRewardNeedsItsLevelAndThePaidTiersNeedTheUnpaidFund()
+        {
+            using (var run = ShopPlayer())
+            {
+                string tree = run.Play("tick 10", "click UIRoot/Back/UIMain/Main/Bottom/bagDown/GrowthBtn", "tick 2",
+                    "click " + FundItems + "/LockContent/3/rewards0", "tick 3",
+                    "click " + FundItems + "/Unlock/UnlockContent/1/rewards1", "tick 3",
+                    "click " + Fund + "/Up/OneOrderButtonbg/OneOrderButton", "tick 10",
+                    "click " + FundItems + "/Unlock/UnlockContent/1/rewards1", "tick 3",
+                    "tree " + FundItems + "/Unlock/UnlockContent/1/rewards1", "quit");
+                // item 3 asks prosperity 6; tier 2 needs the fund, whose purchase is refused
+                Assert.DoesNotContain("pay/growth_fund_reward", run.Server.Requests);
+                Assert.Equal(40, Assert.Single(run.Server.State.Orders).ShopId);
+                Assert.DoesNotContain("pay/unlock_growth_fund", run.Server.Requests);
+                Assert.Empty(run.Server.State.GrowthFundShopIds);
+                Assert.Equal(500, run.Server.State.Diamond);
+                Assert.Contains("lock", tree);
+            }
+        }
+
+        [Fact]
+        public void TheGiftButtonsFollowTheLevelTriggers()
+        {
+            // ShopCoordination: first pack past level 3, pig past 4, growth fund past 5 (the level is the server's checkpoint + 1)
+            using (var low = ShopPlayer())
+            using (var mid = ShopPlayer())
+            {
+                low.Server.State.CheckpointId = 2;
+                mid.Server.State.CheckpointId = 4;
+                string lowTree = low.Play("tick 10", "tree " + BagUp, "tree UIRoot/Back/UIMain/Main/Bottom/bagDown", "quit");
+                string midTree = mid.Play("tick 10", "tree " + BagUp, "tree UIRoot/Back/UIMain/Main/Bottom/bagDown", "quit");
+                Assert.DoesNotContain("FirstRewardBtn", lowTree);
+                Assert.DoesNotContain("DiamondPigBtn", lowTree);
+                Assert.DoesNotContain("GrowthBtn", lowTree);
+                Assert.Contains("FirstRewardBtn [button]", midTree);
+                Assert.Contains("DiamondPigBtn [button]", midTree);
+                Assert.DoesNotContain("GrowthBtn", midTree);
+            }
+        }
+
+        [Fact]
+        public void AnEmptyDiamondPigCannotBeBought()
+        {
+            using (var run = ShopPlayer())
+            {
+                string tree = run.Play("tick 10", "click " + BagUp + "/DiamondPigBtn/DiamondPigBtn", "tick 2",
+                    "click UIRoot/Back/UIDiamondPig/getBtn", "tick 5", "tree UIRoot/Back/UIDiamondPig", "quit");
+                Assert.Contains("Scheduletext \"0/1000\"", tree);
+                Assert.Contains("getBtn [button disabled]", tree);
+                Assert.Empty(run.Server.State.Orders);
+                Assert.False(run.Server.State.PigActive);
+            }
+        }
+
+        [Fact]
+        public void AFullDiamondPigIsActivatedButBuyingItIsRefused()
+        {
+            using (var run = ShopPlayer())
+            {
+                run.Play("tick 10", "quit");
+                // the pig filled up in that session (lowData.pigNum, kept in the save)
+                string prefs = Path.Combine(run.DataDir, "PlayerPrefs.json");
+                string text = File.ReadAllText(prefs);
+                string patched = Regex.Replace(text, "(.*unPack.*)\\\\\"pigNum\\\\\":0,", "$1\\\"pigNum\\\":1000,");
+                Assert.NotEqual(text, patched);
+                File.WriteAllText(prefs, patched);
+                string tree = run.Play("tick 10", "click " + BagUp + "/DiamondPigBtn/DiamondPigBtn", "tick 2",
+                    "click UIRoot/Back/UIDiamondPig/getBtn", "tick 10", "tree UIRoot/Back/UIDiamondPig",
+                    "tree UIRoot/Back/UIMain/Main/Top/DiamondBag", "quit");
+                Assert.True(run.Server.State.PigActive);
+                Assert.Equal(46, run.Server.State.PigShopId);
+                Assert.Contains("Scheduletext \"1000/1000\"", tree);
+                Assert.Equal(46, Assert.Single(run.Server.State.Orders).ShopId);
+                Assert.DoesNotContain("pay/super_pig_buy", run.Server.Requests);
+                Assert.Equal(500, run.Server.State.Diamond);
+                Assert.Matches("value \"500\"", tree);
+            }
+        }
+
+        [Fact]
+        public void TheFirstPurchaseRewardIsTakenOnce()
+        {
+            using (var run = ShopPlayer())
+            {
+                run.Server.State.FirstPay = 2; // a first purchase was confirmed earlier
+                string tree = run.Play("tick 10", "click " + BagUp + "/FirstRewardBtn", "tick 2",
+                    "click UIRoot/Message/UIFirstReward/getBtn", "tick 5", "tree " + BagUp, "tree UIRoot/Back/UIMain/Main/Top/DiamondBag", "quit");
+                Assert.Equal(1, run.Server.State.FirstPay);
+                Assert.Equal(560, run.Server.State.Diamond);
+                Assert.DoesNotContain("FirstRewardBtn", tree);
+                Assert.Matches("value \"560\"", tree);
+            }
+        }
+
+        [Fact]
+        public void WithoutAPurchaseTheFirstRewardOnlyLeadsToTheShop()
+        {
+            using (var run = ShopPlayer())
+            {
+                string tree = run.Play("tick 10", "click " + BagUp + "/FirstRewardBtn", "tick 2", "tree UIRoot/Message/UIFirstReward",
+                    "click UIRoot/Message/UIFirstReward/getBtn", "click UIRoot/Message/UIFirstReward/BuyBtn", "tick 5", "tree UIRoot/Back", "quit");
+                Assert.Contains("BuyBtn [button]", tree);
+                Assert.DoesNotContain("getBtn [button]", tree);
+                Assert.Contains("\n  UIShop", tree);
+                Assert.DoesNotContain("pay/first_reward", run.Server.Requests);
+                Assert.Equal(0, run.Server.State.FirstPay);
+                Assert.Equal(500, run.Server.State.Diamond);
+            }
+        }
+
+        [Fact]
+        public void TheNewPlayerGiftIsStartedAndItsBuyIsRefused()
+        {
+            using (var run = ShopPlayer())
+            {
+                string tree = run.Play("tick 10", "click " + BagUp + "/newplayer", "tick 2", "tree UIRoot/Message/UINewPlayerGift",
+                    "click UIRoot/Message/UINewPlayerGift/levelGiftBag/bag/giftObj/back", "tick 10", "tree " + BagUp, "quit");
+                Assert.Equal(60, run.Server.State.NewPlayerShopId);
+                Assert.Contains("price \"0.99$\"", tree);
+                Assert.Equal(60, Assert.Single(run.Server.State.Orders).ShopId);
+                Assert.DoesNotContain("pay/new_player_buy", run.Server.Requests);
+                Assert.Equal(500, run.Server.State.Diamond);
+                Assert.Contains("newplayer [button]", tree);
+            }
+        }
+
+        [Fact]
+        public void TheOffersPopUpInTurnAndTheLevelGiftsBuyIsRefused()
+        {
+            // each return home shows one waiting offer: the unlock notices, then the first pack, the new-player gift, the level gift
+            using (var run = ShopPlayer())
+            {
+                string output = run.Play("tick 10",
+                    Home, "tick 30", "click UIRoot/Message/UIUnLock/Back", "tick 30",
+                    Home, "tick 30", "click UIRoot/Message/UIUnLock/Back", "tick 30",
+                    Home, "tick 30", "click UIRoot/Message/UIUnLock/Back", "tick 30",
+                    Home, "tick 30", "tree UIRoot/Message", "click UIRoot/Message/UIFirstReward/bg", "tick 30",
+                    "tree UIRoot/Message", "click UIRoot/Message/UINewPlayerGift", "tick 30", "tree UIRoot/Message",
+                    "click UIRoot/Message/UILevelGift/levelGiftBag/bag/giftObj/back", "tick 10", "quit");
+                int first = output.IndexOf("  UIFirstReward"), player = output.IndexOf("  UINewPlayerGift"), level = output.IndexOf("  UILevelGift");
+                Assert.True(first > 0 && player > first && level > player, output);
+                Assert.Contains("price \"5.97$\"", output);
+                Assert.Equal(15, Assert.Single(run.Server.State.Orders).ShopId);
+                Assert.DoesNotContain("pay/pay_levelGift", run.Server.Requests);
+                Assert.Empty(run.Server.State.LevelGiftsBought);
+                Assert.Equal(500, run.Server.State.Diamond);
             }
         }
     }

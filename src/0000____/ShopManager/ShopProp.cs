@@ -360,6 +360,7 @@ public class ShopProp
             return;
         newplayer_id = _data.shopId;
         Set_Newplayer_remaintime(_data.remainTime);
+        GlobalNotifier.Notify(EventProp.RefreshResEvent.Name, new EventProp.RefreshResEvent(42));
     }
 
     public void Set_Newplayer_remaintime(int _remainTime)

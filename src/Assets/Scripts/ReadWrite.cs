@@ -228,6 +228,7 @@ public class ReadWrite
         }
         MapManagerProp.Inst.SetLowData(MapManagerProp.Inst.isCorrection ? _data.lowData : LowData.Read(), _data.sysRes.currentTime);
         ShopManager.Inst.Awake();
+        ScienceManage.Inst.STMuseumInit(_data.scienceDtoRes);
         ScienceManage.Inst.Start();
         CardManage.Inst.StartCreat();
 

@@ -10,6 +10,8 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject m_GameObject;
+        /// <summary>Added by the placeholder rule (GetComponent on a placeholder), not by the code.</summary>
+        internal bool m_PlaceholderAdded;
 
         public GameObject gameObject { get { return m_GameObject; } }
         public Transform transform { get { return m_GameObject != null ? m_GameObject.m_Transform : null; } }

@@ -91,7 +91,31 @@ namespace UnityEngine
         internal Component GetOrPlaceholder(Type type)
         {
             Component c = FindComponent(type);
-            if (c == null && m_IsPlaceholder && !m_Destroyed && CanAutoAdd(type)) c = AddComponent(type);
+            if (c == null && m_IsPlaceholder && !m_Destroyed && CanAutoAdd(type)) c = AddPlaceholderComponent(type);
+            return c;
+        }
+
+        // The placeholder rule's add. A component the rule added earlier under a base type of the asked one (a Text, then the
+        // game's Text subclass) stood for the same part of the prefab: the new one takes its place, order, values and enabled
+        // state, so GetComponent of either type finds the one component (a holder of the old one sees it destroyed).
+        Component AddPlaceholderComponent(Type type)
+        {
+            Component c = AddComponent(type);
+            if (c == null) return null;
+            c.m_PlaceholderAdded = true;
+            foreach (Component old in m_Components.ToArray())
+            {
+                if (ReferenceEquals(old, c) || old.m_Destroyed || !old.m_PlaceholderAdded || !old.GetType().IsAssignableFrom(type)) continue;
+                for (Type t = old.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        f.SetValue(c, f.GetValue(old));
+                if (old is Behaviour) ((Behaviour)c).enabled = ((Behaviour)old).enabled;
+                int i = m_Components.IndexOf(old);
+                DestroyComponent(old);
+                m_Components.Remove(c);
+                m_Components.Insert(i, c);
+                break;
+            }
             return c;
         }
 

@@ -196,6 +196,8 @@ namespace UnityEngine
         {
             get
             {
+                // as for material: a renderer made on a placeholder object gets its plain material
+                if (m_SharedMaterials.Length == 0 && material == null) return new Material[0];
                 for (int i = 0; i < m_SharedMaterials.Length; i++) OwnCopy(i);
                 return (Material[])m_SharedMaterials.Clone();
             }

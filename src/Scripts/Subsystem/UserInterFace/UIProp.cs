@@ -468,6 +468,12 @@ public class UIProp
     {
         int roomID;
         if (!int.TryParse(_roomID, out roomID)) return "";
+        //未解锁的房间打开建造界面
+        if (MapManagerProp.Inst.GetRoom(roomID) == null)
+        {
+            UIManager.Show<UIBuild>(roomID);
+            return nameof(UIBuild);
+        }
         if (string.IsNullOrEmpty(_tab))
             UIManager.Show<UIRoom>(roomID);
         else

@@ -96,6 +96,7 @@ public class ProsperityProp
             return;
         Prosperity p = ProsperityReader.Lookup(level);
         iconIndex = p != null ? p.awardType : 0;
+        GrowthFundProp.Inst.RefreshInfo();
         GlobalNotifier.Notify(EventProp.ProsperityEvent.Name, new EventProp.ProsperityEvent(0, !isLoaded));
         if (!isLoaded)
         {
