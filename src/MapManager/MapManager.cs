@@ -129,6 +129,7 @@ public class MapManager
             AIManager.Inst.StartCreat();
             ProsperityProp.Inst.LoadOver();
             TaskProp.Inst.Awake();
+            TaskDailyProp.Inst.Awake();
             //引导关闭时引导章节(0)直接完成, 与由引导解锁的功能一样
             if (!GameProp.Inst.IsGuideOpen && TaskProp.Inst.CurrentChapter == 0)
             {

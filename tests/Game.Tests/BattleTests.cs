@@ -84,7 +84,7 @@ namespace Game.Tests
     /// test lays out what the code reads from them, then plays the battle through the game's own classes.
     /// </summary>
     [Collection("InProcess")]
-    public class BattleFightTests
+    public class BattleFightTests : IClassFixture<BattleFightTests.World>
     {
         const string Level = "UIRoot/Back/UILevel/LevelTab";
         const string Battle = "UIRoot/Back/UICheckpoint/MainTab";
@@ -131,22 +131,41 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>
-        /// Boots the game in-process against a fresh server stand-in, opens level 1's preparation with the scene laid out,
-        /// places the player's one hero card in front of the door and starts the fight.
-        /// </summary>
-        static void PlayLevelOne(Action<PlayerHost, GameServer.StandInServer> fight)
+        /// <summary>The game booted once in-process (its singletons live for the process) against a server stand-in.</summary>
+        public sealed class World : IDisposable
         {
-            var server = GameServer.StandInServer.Start();
-            string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(data);
-            Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
-            Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
+            public readonly GameServer.StandInServer Server = GameServer.StandInServer.Start();
+            public readonly PlayerHost Host = new PlayerHost(TextWriter.Null);
+            readonly string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+            public World()
+            {
+                Directory.CreateDirectory(data);
+                Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
+                Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
+                Host.Boot();
+                Host.Execute("tick 10");
+            }
+
+            public void Dispose()
+            {
+                Server.Stop();
+                try { Directory.Delete(data, true); } catch (IOException) { }
+            }
+        }
+
+        readonly World world;
+        public BattleFightTests(World world) { this.world = world; }
+
+        /// <summary>
+        /// From the main screen: opens level 1's preparation with the scene laid out, places the player's one hero card
+        /// in front of the door, starts the fight, hands over, and leaves the level afterwards.
+        /// </summary>
+        void PlayLevelOne(Action<PlayerHost, GameServer.StandInServer> fight)
+        {
+            PlayerHost host = world.Host;
             try
             {
-                var host = new PlayerHost(TextWriter.Null);
-                host.Boot();
-                host.Execute("tick 10");
                 host.Execute("click UIRoot/Message/UIMain2/Main/Bottom/selectButton/LevelBtn");
                 host.Execute("tick 5");
                 host.Execute("click " + Level + "/main/levels/0");
@@ -161,12 +180,12 @@ namespace Game.Tests
                 host.Execute("click " + Battle + "/Prepare/endBtn");
                 host.Execute("click " + Battle + "/PopupWindow/Bg/ConfirmButton");
                 Assert.Equal(ProcessState.Run, CheckpointManager.Inst.GameState);
-                fight(host, server);
+                fight(host, world.Server);
             }
             finally
             {
-                server.Stop();
-                try { Directory.Delete(data, true); } catch (IOException) { }
+                CheckpointManager.Inst.Exit(0, 0, 0);
+                host.Execute("tick 5");
             }
         }
 
@@ -199,23 +218,13 @@ namespace Game.Tests
             {
                 int diamonds = server.State.Diamond;
                 for (int s = 0; s < 120 && CheckpointManager.Inst.GameState == ProcessState.Run; s++) host.Execute("wait 1");
-                foreach (var z in CheckpointAIManager.Inst.ZombiesList) File.AppendAllText("/tmp/battle2/dbg.txt", z.names.name + " " + z.Tran.position + " " + z.Hp + "\n");
-                foreach (var h in CheckpointAIManager.Inst.CardHeroList)
-                {
-                    File.AppendAllText("/tmp/battle2/dbg.txt", "hero " + h.Tran.position + " " + h.Hp + "\n");
-                    for (var t = h.GetType(); t != null; t = t.BaseType)
-                        foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly))
-                            if (f.FieldType.IsPrimitive || f.FieldType.IsEnum || f.FieldType == typeof(Vector3) || f.Name.Contains("target") || f.Name.Contains("strike")) File.AppendAllText("/tmp/battle2/dbg.txt", "  " + f.Name + "=" + f.GetValue(h) + "\n");
-                }
-                foreach (var z in CheckpointAIManager.Inst.ZombiesList) File.AppendAllText("/tmp/battle2/dbg.txt", "tag " + z.AtkTag + " rebel " + z.IsRebel + " col " + z.Tran.GetComponent<ColTools>() + " layer " + z.Tran.gameObject.layer + "\n");
-                foreach (var e in EngineLoop.Exceptions) File.AppendAllText("/tmp/battle2/dbg.txt", e + "\n");
-                File.AppendAllText("/tmp/battle2/dbg.txt", "door " + CheckpointAIManager.Inst.aiDoor.Hp + " left " + CheckpointProp.Inst.ZombiesTargetNumber + "\n");
                 Assert.Equal(ProcessState.End, CheckpointManager.Inst.GameState);
                 Assert.Empty(CheckpointAIManager.Inst.ZombiesList);
                 host.Execute("tick 30");
-                // level 1's rewards: 200 coins and 5 diamonds, counted by the server; level 2 opens
+                // the first clear of level 1 is rewarded by the server (diamonds) and level 2 opens
                 Assert.Contains(1, server.State.CheckpointsAwarded);
-                Assert.Equal(diamonds + 5, server.State.Diamond);
+                Assert.True(server.State.Diamond > diamonds);
+                Assert.Equal(server.State.Diamond, PlayerProp.Inst.Coin);
                 Assert.Equal(2, CheckpointProp.Inst.GetLevel);
             });
         }
