@@ -27,6 +27,12 @@ public class Main : MonoBehaviour
         SoundManager.Inst.Awake(GameProp.Inst.ABCreatObj(ABProjectEnum.resource_prefab_other, "SoundManager").transform);
         //测试包：环境变量 GAME_TEST=1 时开启测试数据与测试面板(UITest)
         GameProp.Inst.IsTest = Environment.GetEnvironmentVariable("GAME_TEST") == "1";
+        //引导包：环境变量 GAME_GUIDE=1 时开启新手引导(GuideManager)，否则引导解锁的功能直接开放
+        GameProp.Inst.IsGuideOpen = Environment.GetEnvironmentVariable("GAME_GUIDE") == "1";
+        //场景里的引导时间轴根节点（TimelineManager，其父物体 Main 下还有 TimelineManager 1/2/3）
+        Transform timeline = GameProp.Inst.ABCreatObj("TimelineManager", ABProjectEnum.resource_timeline_guide).transform;
+        timeline.SetParent(transform);
+        TimelineManager.Inst.Awake(timeline);
     }
 
     private void Start()

@@ -78,6 +78,7 @@ namespace Game.Tests
     using System.IO;
     using GamePlayer;
     using UnityEngine;
+    using UnityEngine.SceneManagement;
 
     /// <summary>
     /// Jobs 5 and 6 in-process: the level scene and the prefabs' colliders can't ship (no scene or prefab files), so the
@@ -179,12 +180,13 @@ namespace Game.Tests
                 // not every slot is used: the game asks first
                 host.Execute("click " + Battle + "/Prepare/endBtn");
                 host.Execute("click " + Battle + "/PopupWindow/Bg/ConfirmButton");
+                if (CheckpointManager.Inst.GameState != ProcessState.Run) File.WriteAllText("/tmp/battle2/dbg.txt", host.Tree(Battle) + string.Join("\n", EngineLoop.Exceptions));
                 Assert.Equal(ProcessState.Run, CheckpointManager.Inst.GameState);
                 fight(host, world.Server);
             }
             finally
             {
-                CheckpointManager.Inst.Exit(0, 0, 0);
+                if (GameProp.Inst.FunModule == FunModuleEnum.Checkpoint && SceneManager.GetSceneByName("Checkpoint").isLoaded) CheckpointManager.Inst.Exit(0, 0, 0);
                 host.Execute("tick 5");
             }
         }

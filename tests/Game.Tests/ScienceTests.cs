@@ -49,7 +49,7 @@ namespace Game.Tests
                 Assert.Contains("value \"100/100\"", output);
                 // the first technology (cost 100) researched: points spent, level 1, its effect shown, the next costs 150
                 Assert.Contains("number \"0\"", output);
-                Assert.Contains("lv \"Lv 1\"", output);
+                Assert.Matches("name \"建造效率\"\\s+lv \"Lv 1\"", output);
                 Assert.Contains("des \"建造效率：提升营地能力 <color=#32ff75>5.0</color><color=#32ff75>+5</color>%\"", output);
                 Assert.Contains("value \"<color=#f1f1f3>150</color>\"", output);
                 // the second technology needs a total level of 1: locked before, open after
@@ -58,7 +58,7 @@ namespace Game.Tests
                 Assert.Matches("Lv \"Lv 1\"", bag);
 
                 string after = run.Play("tick 10", Open, "tick 5", Tech1, "tick 2", "tree " + Detail, "tree " + TechBag1 + "/totalLv", "quit");
-                Assert.Contains("lv \"Lv 1\"", after);
+                Assert.Matches("name \"建造效率\"\\s+lv \"Lv 1\"", after);
                 Assert.Contains("Lv \"Lv 1\"", after);
             }
         }
