@@ -104,11 +104,12 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Level 1's scene (CheckpointMain, Map/level1): four spawn points 20 m out, four roads to the door at the origin;
+        /// The scene of levels 1..5 (CheckpointMain, Map/level1): four spawn points 20 m out, four roads to the door at the origin;
         /// the door's plank and the zombies are on their physics layers, as in their prefabs.
         /// </summary>
-        static void LayOutLevelOne()
+        static void LayOutLevel()
         {
+            // the project's physics layers (Unity's TagManager), as GameLayer numbers them
             foreach (GameLayer layer in Enum.GetValues(typeof(GameLayer))) EngineLoop.SetLayerName((int)layer, layer.ToString());
             Transform map = GameProp.Inst.ABCreatObj(ABProjectEnum.resource_prefab_checkpoint, "CheckpointMain").transform.Find("Map/level1");
             Transform door = Node(map.Find("DoorGenerateLocation"), "door", 0, 0);
@@ -123,8 +124,8 @@ namespace Game.Tests
                 Node(Node(road, "0", x, 10), "a", x, 10);
                 Node(Node(road, "1", 0, 1), "a", 0, 1);
             }
-            // level 1's kinds 1 (in three looks: AIManager.GetZombieID), 2 and 3
-            foreach (int kind in new[] { 1, 101, 102, 2, 3 })
+            // the kinds of levels 1..5 (kind 1 in three looks: AIManager.GetZombieID)
+            foreach (int kind in new[] { 1, 101, 102, 2, 3, 4, 5, 6 })
             {
                 GameObject zombie = Prefab(ABProjectEnum.resource_prefab_zombie, "zombie" + kind);
                 zombie.layer = (int)GameLayer.Zombie;
@@ -136,11 +137,13 @@ namespace Game.Tests
         public sealed class World : IDisposable
         {
             public readonly GameServer.StandInServer Server = GameServer.StandInServer.Start();
-            public readonly PlayerHost Host = new PlayerHost(TextWriter.Null);
+            public readonly StringWriter Output = new StringWriter();
+            public readonly PlayerHost Host;
             readonly string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
             public World()
             {
+                Host = new PlayerHost(Output);
                 Directory.CreateDirectory(data);
                 Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
                 Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
@@ -159,19 +162,21 @@ namespace Game.Tests
         public BattleFightTests(World world) { this.world = world; }
 
         /// <summary>
-        /// From the main screen: opens level 1's preparation with the scene laid out, places the player's one hero card
+        /// From the main screen: opens the current level's preparation with the scene laid out, places the player's one hero card
         /// in front of the door, starts the fight, hands over, and leaves the level afterwards.
         /// </summary>
-        void PlayLevelOne(Action<PlayerHost, GameServer.StandInServer> fight)
+        void PlayCurrentLevel(Action<PlayerHost, GameServer.StandInServer> fight)
         {
             PlayerHost host = world.Host;
             try
             {
-                host.Execute("click UIRoot/Message/UIMain2/Main/Bottom/selectButton/LevelBtn");
+                // the level screen is open after an earlier level; only the player's current level can be chosen
+                if (PlayerHost.FindPath("UIRoot/Back/UILevel") == null || !PlayerHost.FindPath("UIRoot/Back/UILevel").activeSelf)
+                    host.Execute("click UIRoot/Message/UIMain2/Main/Bottom/selectButton/LevelBtn");
                 host.Execute("tick 5");
-                host.Execute("click " + Level + "/main/levels/0");
+                host.Execute("click " + Level + "/main/levels/" + (CheckpointProp.Inst.GetLevel - 1));
                 host.Execute("tick 5");
-                LayOutLevelOne();
+                LayOutLevel();
                 host.Execute("click " + Level + "/LevelInfo/main/GoBtn");
                 host.Execute("tick 30");
                 Assert.Equal(ProcessState.Prepare, CheckpointManager.Inst.GameState);
@@ -180,7 +185,6 @@ namespace Game.Tests
                 // not every slot is used: the game asks first
                 host.Execute("click " + Battle + "/Prepare/endBtn");
                 host.Execute("click " + Battle + "/PopupWindow/Bg/ConfirmButton");
-                if (CheckpointManager.Inst.GameState != ProcessState.Run) File.WriteAllText("/tmp/battle2/dbg.txt", host.Tree(Battle) + string.Join("\n", EngineLoop.Exceptions));
                 Assert.Equal(ProcessState.Run, CheckpointManager.Inst.GameState);
                 fight(host, world.Server);
             }
@@ -194,7 +198,7 @@ namespace Game.Tests
         [Fact]
         public void AZombieWalksItsRoadToTheDoorHitsItAndTheHeroKillsIt()
         {
-            PlayLevelOne((host, server) =>
+            PlayCurrentLevel((host, server) =>
             {
                 host.Execute("wait 2.5");
                 AIZombiesCheckoint first = CheckpointAIManager.Inst.ZombiesList[0];
@@ -214,20 +218,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LevelOneGoesFromPreparationThroughTheFightToAWinWithItsRewards()
+        public void ALevelGoesFromPreparationThroughTheFightToAWinWithItsRewards()
         {
-            PlayLevelOne((host, server) =>
+            PlayCurrentLevel((host, server) =>
             {
-                int diamonds = server.State.Diamond;
+                int level = CheckpointProp.Inst.GetLevel, diamonds = server.State.Diamond;
                 for (int s = 0; s < 120 && CheckpointManager.Inst.GameState == ProcessState.Run; s++) host.Execute("wait 1");
                 Assert.Equal(ProcessState.End, CheckpointManager.Inst.GameState);
                 Assert.Empty(CheckpointAIManager.Inst.ZombiesList);
                 host.Execute("tick 30");
-                // the first clear of level 1 is rewarded by the server (diamonds) and level 2 opens
-                Assert.Contains(1, server.State.CheckpointsAwarded);
+                // the first clear is rewarded by the server (diamonds, which the client takes over) and the next level opens
+                Assert.Contains(level, server.State.CheckpointsAwarded);
                 Assert.True(server.State.Diamond > diamonds);
                 Assert.Equal(server.State.Diamond, PlayerProp.Inst.Coin);
-                Assert.Equal(2, CheckpointProp.Inst.GetLevel);
+                Assert.Equal(level + 1, CheckpointProp.Inst.GetLevel);
             });
         }
     }

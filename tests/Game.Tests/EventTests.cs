@@ -26,7 +26,7 @@ namespace Game.Tests
             {
                 string output = run.Play("tick 10", "click " + Bottom + "/DailyButton", "tick 3", "tree " + Paper,
                     "click " + Paper + "/Main/DailyPaperButton", "tick 3", "tree " + Paper, "quit");
-                string[] trees = output.Split("\nUIDailyPaper\n");
+                string[] trees = output.Split("UIDailyPaper\n  back");
                 // a new camp (prosperity 4) has the daily paper, unlocked at prosperity 3; it opens on the (empty) log
                 Assert.Equal(3, trees.Length);
                 Assert.Contains("TitleText \"日志\"", trees[1]);

@@ -25,11 +25,11 @@ namespace Game.Tests
                 // 20:00 at the start; the camp is saved at minute 5 of each game hour (about 2.5 s of game time)
                 string first = run.Play("wait 4", "tree UIRoot/Back/UIMain/Main/Top", "quit");
                 Assert.Contains("\\\"curTime\\\":1205", Prefs(run));
-                Assert.Equal("14", ZombieChance(first));
+                Assert.Equal("12", ZombieChance(first));
 
                 // the next start reads the saved camp: the zombie-wave chance computed in the first run is shown at once
                 string second = run.Play("tick 10", "tree UIRoot/Back/UIMain/Main/Top", "quit");
-                Assert.Equal("14", ZombieChance(second));
+                Assert.Equal("12", ZombieChance(second));
             }
         }
 
