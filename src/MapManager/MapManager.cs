@@ -125,6 +125,11 @@ public class MapManager
         if (!isLoadOver && startIndex <= 0 && MapCreat != null)
         {
             isLoadOver = true;
+            //存档里房间的运行数据(打扫顺序, 大门hp, 堂食, 洗衣机)读回到已创建的房间与设施
+            MapManagerProp.Inst.GetDateClean();
+            MapManagerProp.Inst.GetDateDoorHP();
+            MapManagerProp.Inst.GetDateMeals();
+            MapManagerProp.Inst.GetDateWashMac();
             TimeManager.Inst.Start();
             AIManager.Inst.StartCreat();
             ProsperityProp.Inst.LoadOver();
