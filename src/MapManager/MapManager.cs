@@ -144,6 +144,9 @@ public class MapManager
                 TaskProp.Inst.OneKeyCompleteChapter();
                 GlobalNotifier.Notify(EventProp.UITaskUpdate.Name, new EventProp.UITaskUpdate(0));
             }
+            //七日活动由引导第20步激活(引导关闭时直接激活); 已激活时服务器返回原激活时间, 主界面此时已在监听刷新
+            if (!GameProp.Inst.IsGuideOpen || GuideProp.Inst.Check_Timeline(20))
+                DateHandle.Inst.GetTaskSevenDayTaskActivate(() => { });
             ShopManager.Inst.Start();
         }
     }

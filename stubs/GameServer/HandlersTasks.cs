@@ -295,7 +295,18 @@ namespace GameServer
             if (level <= 0)
                 throw new ServerRefusal(CodeRefused, "unknown checkpoint");
             bool first = !State.CheckpointsAwarded.Contains(level);
-            int diamonds = first ? 20 : 0;
+            // the level's awards from the Checkpoint table: type 1 coins, type 2 diamonds
+            int diamonds = 0, gold = 0;
+            var row = Tables.Row("Checkpoint", level);
+            if (first && row != null)
+            {
+                foreach (var n in new[] { "1", "2" })
+                {
+                    int amount = (int)Math.Round(double.Parse(row["award" + n], System.Globalization.CultureInfo.InvariantCulture));
+                    if (row["awardtype" + n] == "1") gold += amount;
+                    else if (row["awardtype" + n] == "2") diamonds += amount;
+                }
+            }
             int coupons = first && level % 5 == 0 ? 1 : 0;
             State.Diamond += diamonds;
             State.Coupon += coupons;
@@ -305,7 +316,7 @@ namespace GameServer
             return new JObject
             {
                 ["awardDiamond"] = diamonds,
-                ["gold"] = 0,
+                ["gold"] = gold,
                 ["remainDiamond"] = State.Diamond,
                 ["remainCoupon"] = State.Coupon,
                 ["awardCoupon"] = coupons,

@@ -1,6 +1,7 @@
 // Stand-in for Unity's player loop: the one place that advances the engine. Used by stubs/Player and the tests.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -17,6 +18,7 @@ namespace UnityEngine
     ///   timeScale 1, none at 0) → Update → <c>Updating</c> event (engine components, tweens) → due Invokes → coroutines (yield null,
     ///   WaitForSeconds, nested, Coroutine, AsyncOperation) → LateUpdate → WaitForEndOfFrame → Destroy (queued and delayed).
     ///   <c>Frames(n)</c> runs n frames; <c>Seconds(s)</c> runs the frames that cover s seconds of unscaled time.</item>
+    /// <item><c>ApplicationPause(paused)</c>: the app goes to the background or comes back (OnApplicationFocus/OnApplicationPause).</item>
     /// <item><c>RootObjects</c>: the active scene's root GameObjects in order (creation order unless sibling order was changed);
     ///   <c>AllRootObjects</c> adds the other loaded scenes and the DontDestroyOnLoad scene.</item>
     /// <item><c>Exceptions</c>: every exception thrown by game code in a lifecycle call, Invoke, coroutine or async callback since the
@@ -104,6 +106,23 @@ namespace UnityEngine
         }
 
         public static void Frames(int n) { for (int i = 0; i < n; i++) Frame(); }
+
+        /// <summary>
+        /// The app goes to the background (<c>paused</c> true) or comes back (false), between frames: every MonoBehaviour
+        /// on a live object gets Unity's messages, going OnApplicationFocus(false) then OnApplicationPause(true), coming
+        /// back OnApplicationPause(false) then OnApplicationFocus(true).
+        /// </summary>
+        public static void ApplicationPause(bool paused)
+        {
+            if (s_InFrame) throw new InvalidOperationException("EngineLoop.ApplicationPause called from inside a frame");
+            foreach (string name in paused ? new[] { "OnApplicationFocus", "OnApplicationPause" } : new[] { "OnApplicationPause", "OnApplicationFocus" })
+                foreach (MonoBehaviour mb in s_Behaviours.ToArray())
+                {
+                    if (!mb.m_Awoken || mb.m_Destroyed || mb.m_GameObject == null || !mb.m_GameObject.IsLive) continue;
+                    MethodInfo m = ScriptCalls.FindMethod(mb.GetType(), name, name == "OnApplicationFocus" ? !paused : paused);
+                    if (m != null) ScriptCalls.Call(mb, m, m.GetParameters().Length == 0 ? new object[0] : new object[] { name == "OnApplicationFocus" ? !paused : paused });
+                }
+        }
 
         public static void Seconds(float seconds)
         {
