@@ -195,7 +195,7 @@ public class GameProp
 
     public void Reset(long _t)
     {
-        if (isGuide || !GuideProp.Inst.Check_Timeline(11))
+        if (isGuide || (IsGuideOpen && !GuideProp.Inst.Check_Timeline(11)))
         {
             return;
         }

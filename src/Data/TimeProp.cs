@@ -198,6 +198,7 @@ public class TimeManager
                 break;
             case 2:
                 AIManager.Inst.HumanAverageAttribute();
+                MapManagerProp.Inst.AverageAttribute();//士气随员工属性刷新(塔的攻击力按士气)
                 break;
             case 3:
                 AIManager.Inst.RefreshHourly();

@@ -133,6 +133,8 @@ public class MapManager
             TimeManager.Inst.Start();
             AIManager.Inst.StartCreat();
             ProsperityProp.Inst.LoadOver();
+            //空投点(繁荣度7级起)按箱子状态显示
+            AirDropProp.Inst.LateStart();
             TaskProp.Inst.Awake();
             TaskDailyProp.Inst.Awake();
             //引导开启时: 新营地(无员工)从第一幕开始, 否则按任务章节恢复引导场景
@@ -149,6 +151,10 @@ public class MapManager
                 DateHandle.Inst.GetTaskSevenDayTaskActivate(() => { });
             ShopManager.Inst.Start();
         }
+        //房间与其设施(塔, 门板...)的每帧更新(BaseRoom.Update: 场景update调用)
+        if (isLoadOver)
+            foreach (var room in MapManagerProp.Inst.BaseRoomDic)
+                room.Value.Update();
     }
 
     public void Exit()

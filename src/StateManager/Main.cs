@@ -41,12 +41,23 @@ public class Main : MonoBehaviour
         StateManager.TranslateTo<StateLogin>();
     }
 
+    //切到后台的时间；回到前台时按这段离开时间重置(离线收益，GameProp.Reset)
+    private long pauseTime;
+
+    private void OnApplicationPause(bool pause)
+    {
+        if (pause)
+            pauseTime = PublicFunction.TimestampLongMs();
+        else
+            GameProp.Inst.Reset(pauseTime);
+    }
+
     private void FixedUpdate()
     {
         StateManager.FixedUpdate();
         UIManager.FixedUpdate();
-        //主界面打开后关闭登录界面
-        if (UIManager.GetTranOpen<UILogin>() && UIManager.GetTranOpen<UIMain>())
+        //主界面打开后关闭登录界面(首次登录；切回前台时的重置登录界面一秒后自行关闭)
+        if (GameProp.Inst.isLoginShow && UIManager.GetTranOpen<UIMain>())
         {
             UIManager.Hide<UILogin>();
             if (GameProp.Inst.IsTest)

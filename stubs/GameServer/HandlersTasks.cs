@@ -274,7 +274,7 @@ namespace GameServer
             var row = Tables.Row(task ? "TaskSevenDay" : "TaskSevenDayAward", id);
             int type = row == null ? 2 : ServerTables.Int(row, task ? "RweardType" : "Type");
             int num = row == null ? 20 : ServerTables.Int(row, task ? "RweardNum" : "Num");
-            if (type == 5 && Tables.CardRarity.ContainsKey(num))
+            if (type == 4 && Tables.CardRarity.ContainsKey(num))
             {
                 int count = row != null && task ? Math.Max(1, ServerTables.Int(row, "RweardNum2")) : 1;
                 var c = Card(num);

@@ -1,7 +1,8 @@
 // Stand-in for Unity's player: starts the game server stand-in on loopback (unless GAME_SERVER_URL names a
 // running one), makes the first scene (one GameObject holding the game's boot class Main) and runs frames
 // of 1/30 s, reading commands typed or from a file (--script F), one a line:
-//   tick N | wait S | tree [PATH] | click PATH | type PATH TEXT | pointer down|move|up X Y | log on|off | quit
+//   tick N | wait S | tree [PATH] | click PATH | type PATH TEXT | pointer down|move|up X Y | pause S | log on|off | quit
+// (pause S: the app goes to the background for S seconds of wall time, no frames run, then comes back)
 // Settings: GAME_SERVER_URL (the game server), GAME_DATA_DIR (PlayerPrefs and saves; default ./data), GAME_TEST=1 (test panel).
 using System;
 using System.Collections.Generic;
@@ -96,6 +97,11 @@ namespace GamePlayer
                             Pointer(p[0], float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(p[2], System.Globalization.CultureInfo.InvariantCulture));
                             break;
                         }
+                    case "pause":
+                        EngineLoop.ApplicationPause(true);
+                        System.Threading.Thread.Sleep(TimeSpan.FromSeconds(double.Parse(rest, System.Globalization.CultureInfo.InvariantCulture)));
+                        EngineLoop.ApplicationPause(false);
+                        break;
                     case "log": EngineLoop.LogEnabled = rest == "on"; break;
                     case "quit": return false;
                     default: output.WriteLine("unknown command: " + cmd); break;

@@ -103,7 +103,7 @@ namespace Game.Tests
                 {
                     var rooms = m["facilities"]["rooms"];
                     rooms[0]["allContent_Level"] = new JArray(3, 3, 3, 1, 0);
-                    rooms[3]["allContent_Level"] = new JArray(2, 0);
+                    rooms[3]["allContent_Level"] = new JArray(2, 0, 1);
                     rooms[36]["allContent_Level"] = new JArray(1, 1, 1, 1);
                 });
                 int diamond = run.Server.State.Diamond;

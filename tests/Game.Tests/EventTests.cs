@@ -6,7 +6,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>Job 19: the daily paper and its log (UIDailyPaper, DailyPaperManager); job 14: daily and weekly tasks (UITaskDaily,
-    /// TaskDailyProp); job 18: the tutorial guide (GuideManager, GuideProp, TimelineManager) with the guide switched on.</summary>
+    /// TaskDailyProp) and the seven-day activity (UIActivitySevenDay, ActivitySevenDayProp); job 18: the tutorial guide (GuideManager,
+    /// GuideProp, TimelineManager) with the guide switched on.</summary>
     public class EventTests
     {
         const string Bottom = "UIRoot/Back/UIMain/Main/Bottom";
@@ -63,6 +64,8 @@ namespace Game.Tests
                 Assert.DoesNotContain("UIMain2", tree);
                 Assert.DoesNotContain("TaskParent", tree);
                 Assert.Contains("1,", Prefs(run));
+                // the seven-day activity waits for the guide's step 20
+                Assert.DoesNotContain("task/seven_day_task_activate", run.Server.Requests);
 
                 tree = run.Play("tick 10", "wait 2", "tree UIRoot", "quit");
                 Assert.DoesNotContain("UIMain2", tree);
@@ -81,6 +84,207 @@ namespace Game.Tests
                 Assert.Contains("DailyButton [button]", tree);
                 Assert.Equal("", run.Server.State.GuideData);
             }
+        }
+
+        const string SevenDay = "UIRoot/Back/UIActivitySevenDay/Main";
+        const string SevenDayBtn = Bottom + "/bagDown/SevenDayBtn";
+
+        [Fact]
+        public void WithTheGuideOffTheSevenDayActivityStartsCountsTheCampsStaffAndPaysItsTask()
+        {
+            using (var run = new GameRun())
+            {
+                // the guide (whose step 20 starts the activity) is off: the camp's load starts it, its button shows
+                string first = run.Play("tick 10", "wait 1", "tree " + Bottom + "/bagDown", "quit");
+                Assert.Contains("SevenDayBtn [button]", first);
+                Assert.NotEqual(0, run.Server.State.CreateSevenDay);
+                Assert.Contains("task/seven_day_task_activate", run.Server.Requests);
+
+                // a minute later the camp loads again: its six staff count toward day 1's "camp has 4 staff", which pays 5 diamonds
+                run.Server.State.CreateSevenDay -= 60000;
+                int diamonds = run.Server.State.Diamond;
+                string output = run.Play("tick 10", "wait 1", "click " + SevenDayBtn, "tick 5", "tree " + SevenDay,
+                    "click " + SevenDay + "/taskBag/Viewport/Content/12/getBtn", "tick 5", "tree " + SevenDay, "quit");
+                string[] trees = output.Split("Main\n  closeBtn");
+                Assert.Equal(3, trees.Length);
+                // day 1 is open and chosen (with a claimable task: red), the other six closed
+                Assert.Matches("0 \\[button\\] \\[sprite=btn_7th_qy_01\\]\\s+Text \"第1天\"\\s+red\\s+1 \\[button\\] \\[sprite=btn_7th_qy_03\\]", trees[1]);
+                Assert.Matches("12 \\[sprite=table_common_box_05\\]\\s+getBtn \\[button\\](\\s+\\S.*)*?\\s+describeTxt \"营地有4名员工\"\\s+amountTxt \"<color=#50FF8A>4</color>/4\"", trees[1]);
+                Assert.Matches("11 \\[sprite=table_common_box_05\\]\\s+jumpBtn \\[button\\](\\s+\\S.*)*?\\s+describeTxt \"通过第1关\"\\s+amountTxt \"0/1\"", trees[1]);
+                // claimed: the server pays and keeps it, the task shows as received and its 10 points fill the progress
+                Assert.Equal(new[] { 12 }, run.Server.State.SevenDaysIds);
+                Assert.Equal(diamonds + 5, run.Server.State.Diamond);
+                Assert.Matches("12 \\[sprite=table_common_box_06\\]\\s+receivedBtn", trees[2]);
+                Assert.Matches("progressT\\s+MultiText \"10\"", trees[2]);
+            }
+        }
+
+        const string Top = "UIRoot/Back/UIMain/Main/Top";
+        const string Chests = SevenDay + "/awardAmount/ScrollView/Viewport/Content/Mask/getBtn";
+
+        /// <summary>The activity started the given time ago, with these tasks already claimed (10 points each).</summary>
+        static void SevenDayStarted(GameRun run, System.TimeSpan ago, params int[] claimed)
+        {
+            run.Server.State.CreateSevenDay = System.DateTimeOffset.UtcNow.Subtract(ago).ToUnixTimeMilliseconds();
+            run.Server.State.SevenDaysIds.AddRange(claimed);
+            run.Server.State.SevenDayClaimed.AddRange(claimed.Select(id => "t" + id));
+        }
+
+        [Fact]
+        public void AProgressChestOpensOnlyAtItsPointsAndIsPaidOnce()
+        {
+            using (var run = new GameRun())
+            {
+                // tasks 11 and 12 taken: 20 points, the first chest's (100 coins); the second needs 40
+                SevenDayStarted(run, System.TimeSpan.FromMinutes(1), 11, 12);
+                string output = run.Play("tick 10", "wait 1", "tree " + Top, "click " + SevenDayBtn, "tick 5",
+                    "click " + Chests + "/2", "tick 5", "click " + Chests + "/1", "tick 5", "tree " + Chests, "tree " + Top, "quit");
+                Assert.Equal(1, run.Server.Requests.Count(r => r == "task/seven_day_task_receive"));
+                Assert.Equal(new[] { "t11", "t12", "a1" }, run.Server.State.SevenDayClaimed);
+                string[] tops = output.Split("moneyText");
+                Assert.StartsWith(" \"2,000\"", tops[1]);
+                Assert.StartsWith(" \"2,100\"", tops[2]);
+                Assert.Matches("1 \\[button\\]\\s+Icon \\[sprite=10\\]\\s+Text \"100\"\\s+complete\\s+2 \\[button\\]\\s+Icon \\[sprite=24\\]\\s+Text \"200\"\\s+3 ", output);
+
+                // after a restart the chest is still taken (kept in the camp's data) and is not paid again
+                output = run.Play("tick 10", "wait 1", "click " + SevenDayBtn, "tick 5", "click " + Chests + "/1", "tick 5", "tree " + Chests, "quit");
+                Assert.Matches("1 \\[button\\]\\s+Icon \\[sprite=10\\]\\s+Text \"100\"\\s+complete", output);
+                Assert.Equal(1, run.Server.Requests.Count(r => r == "task/seven_day_task_receive"));
+            }
+        }
+
+        [Fact]
+        public void TheLastChestGivesTheSevenDayHeroCard()
+        {
+            using (var run = new GameRun())
+            {
+                // ten tasks of days 1..5 taken: 100 points, the last chest's (hero card 25)
+                SevenDayStarted(run, System.TimeSpan.FromDays(5), 11, 12, 21, 22, 31, 32, 41, 42, 51, 52);
+                string output = run.Play("tick 10", "wait 1", "click " + SevenDayBtn, "tick 5", "click " + Chests + "/5", "tick 5",
+                    "tree " + Chests + "/5", "tree UIRoot/Message", "quit");
+                Assert.Contains("a5", run.Server.State.SevenDayClaimed);
+                Assert.Equal(1, run.Server.State.Cards.Single(c => c.Id == 25).Remainder);
+                Assert.Matches("5 \\[button\\]\\s+Icon \\[sprite=25\\]\\s+Text\\s+complete", output);
+                Assert.Contains("UICardDisplay", output);
+            }
+        }
+
+        [Fact]
+        public void TheActivityOpensADayEachDayAndEndsAfterTheSeventh()
+        {
+            using (var run = new GameRun())
+            {
+                const string Days = SevenDay + "/DayScrollView/Viewport/Content/dayShow/";
+                SevenDayStarted(run, System.TimeSpan.FromHours(25));
+                string[] trees = run.Play("tick 10", "wait 1", "click " + SevenDayBtn, "tick 5", "tree " + SevenDay,
+                    "click " + Days + "1", "tick 3", "tree " + SevenDay, "click " + Days + "2", "tick 3", "tree " + SevenDay, "quit").Split("Main\n  closeBtn");
+                Assert.Equal(4, trees.Length);
+                // on day 2 the first two days are open (day 1 chosen), day 3 is closed
+                Assert.Matches("0 \\[button\\] \\[sprite=btn_7th_qy_01\\](\\s+\\S.*)*?\\s+1 \\[button\\] \\[sprite=btn_7th_qy_02\\](\\s+\\S.*)*?\\s+2 \\[button\\] \\[sprite=btn_7th_qy_03\\]", trees[1]);
+                Assert.Contains("describeTxt \"营地有4名员工\"", trees[1]);
+                // day 2 shows its own tasks
+                Assert.Matches("0 \\[button\\] \\[sprite=btn_7th_qy_02\\](\\s+\\S.*)*?\\s+1 \\[button\\] \\[sprite=btn_7th_qy_01\\]", trees[2]);
+                Assert.Contains("describeTxt \"营地有5名员工\"", trees[2]);
+                Assert.Contains("describeTxt \"通过第2关\"", trees[2]);
+                Assert.DoesNotContain("describeTxt \"营地有4名员工\"", trees[2]);
+                // the closed day 3 cannot be chosen
+                Assert.Contains("describeTxt \"营地有5名员工\"", trees[3]);
+                Assert.DoesNotContain("describeTxt \"营地有6名员工\"", trees[3]);
+
+                // eight days on the activity is over and its button gone
+                SevenDayStarted(run, System.TimeSpan.FromDays(8));
+                string tree = run.Play("tick 10", "wait 1", "tree " + Bottom, "quit");
+                Assert.Contains("bagDown", tree);
+                Assert.DoesNotContain("SevenDayBtn", tree);
+            }
+        }
+    }
+}
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Job 27 in-process: the guide's timelines are blank placeholders, so the test builds a timeline as the editor would (a
+    /// Dialog track whose clip is named after its Guide row) and lets the guide's director play it. The ticker's message slots are
+    /// the children of the main screen's Main/Top/message/TextBag, which the blank prefab lacks: only the message it is handed is seen.
+    /// </summary>
+    [Xunit.Collection("InProcess")]
+    public class TickerAndCutSceneTests : Xunit.IClassFixture<TickerAndCutSceneTests.Camp>
+    {
+        /// <summary>The game booted once in-process (guide off) against a server stand-in.</summary>
+        public sealed class Camp : System.IDisposable
+        {
+            public readonly GameServer.StandInServer Server = GameServer.StandInServer.Start();
+            public readonly GamePlayer.PlayerHost Host = new GamePlayer.PlayerHost(new StringWriter());
+            readonly string data = Path.Combine(Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N"));
+
+            public Camp()
+            {
+                Directory.CreateDirectory(data);
+                System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
+                System.Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
+                Host.Boot();
+                Host.Execute("tick 10");
+            }
+
+            public void Dispose()
+            {
+                Server.Stop();
+                try { Directory.Delete(data, true); } catch (IOException) { }
+            }
+        }
+
+        readonly Camp camp;
+        public TickerAndCutSceneTests(Camp camp) { this.camp = camp; }
+
+        [Xunit.Fact]
+        public void TheTickerAnnouncesHiresAndLeavesWithTheStaffKind()
+        {
+            var messages = new System.Collections.Generic.List<EventProp.UIMainNewMessageEvent>();
+            System.Action<NotifyEvent> listen = e => messages.Add((EventProp.UIMainNewMessageEvent)e);
+            GlobalNotifier.Attach(EventProp.UIMainNewMessageEvent.Name, listen);
+            try
+            {
+                BoardcastManager.Inst.Boarding(BoardCastEnum.hire, "维修工");
+                BoardcastManager.Inst.Boarding(BoardCastEnum.fire, "厨师");
+            }
+            finally { GlobalNotifier.Detach(EventProp.UIMainNewMessageEvent.Name, listen); }
+            Assert.Equal(new[] { "新的维修工加入了营地", "厨师离开了营地" }, messages.Select(m => m.messageStr));
+            Assert.Equal(new[] { "bc_2", "bc_1" }, messages.Select(m => m.iconId));
+        }
+
+        [Xunit.Fact]
+        public void ADialogClipOfTheGuidesTimelineShowsItsLinesAndHoldsTheTimelineUntilRead()
+        {
+            var timeline = UnityEngine.ScriptableObject.CreateInstance<UnityEngine.Timeline.TimelineAsset>();
+            var clip = timeline.CreateTrack<Dialog_Track>("Dialog").CreateClip<Dialog_Asset>();
+            clip.displayName = "301";
+            clip.start = 0.5;
+            UnityEngine.Playables.PlayableDirector director = TimelineManager.Inst.MDirector;
+            director.playableAsset = timeline;
+            director.Play();
+            camp.Host.Execute("wait 1");
+            // at the clip the guide's dialog opens on its first line (GuideLangue 1..2) and the timeline waits
+            Assert.Equal(UnityEngine.Playables.PlayState.Paused, director.state);
+            Assert.Equal(0.5, director.time, 2);
+            Assert.Matches("UIGuide\\s+DialogTab\\s+dialog", camp.Host.Tree("UIRoot/Loading"));
+            // the player reads on (each click ends the line being typed, then turns to the next): after the last the timeline goes on
+            const string Text = "UIRoot/Loading/UIGuide/DialogTab/dialog/texttab/text";
+            string first = camp.Host.Tree(Text);
+            camp.Host.Execute("click " + Text);
+            camp.Host.Execute("tick 3");
+            string typing = camp.Host.Tree(Text);
+            camp.Host.Execute("click " + Text);
+            camp.Host.Execute("tick 3");
+            string second = camp.Host.Tree(Text);
+            Assert.NotEqual(first, second);
+            Assert.StartsWith(typing.TrimEnd('"', '\n'), second);
+            Assert.Equal(UnityEngine.Playables.PlayState.Paused, director.state);
+            camp.Host.Execute("click " + Text);
+            camp.Host.Execute("tick 3");
+            Assert.Equal(UnityEngine.Playables.PlayState.Playing, director.state);
+            Assert.True(director.time > 0.5);
+            director.Stop();
         }
     }
 }

@@ -19,7 +19,7 @@ namespace Game.Tests
             s.CheckpointId = 9;
             var rooms = new StringBuilder();
             // room id: levels of its facilities (0 = not built); locked rooms are absent
-            string[] built = { "1:2,2,2,2,0", "2:2,0", "3:2,0", "4:2,0", "6:2,2,0", "7:2", "8:2,0", "9:2", "10:2", "11:2", "12:2",
+            string[] built = { "1:2,2,2,2,0", "2:2,0", "3:2,0", "4:2,0,1", "6:2,2,0", "7:2", "8:2,0", "9:2", "10:2", "11:2", "12:2",
                 "13:2", "14:2", "15:2", "16:2,0,2,2", "17:2,0", "18:2,0", "27:2,0,2,2", "28:2,0", "29:2,0", "37:2,2,2,0" };
             for (int id = 1; id <= 37; id++)
             {

@@ -247,6 +247,7 @@ public class AIDog : AIHuman
         public override void OnExit()
         {
             this.ai.RecyleTempProgressBar(this.ai.vitality * 0.001f, 0f, false, false);
+            this.ai.m_room.LeaveStopover(this.stayPoint);//离开自由活动时让出停留点（否则到21点清空前停留点被占满, GetStopoverName 找不到空位）
             this.ai.isEnterState = false;
             this.ai = null;
         }

@@ -198,6 +198,7 @@ public class ActivitySevenDayProp
     {
         dayDic.Clear();
         taskDic.Clear();
+        isJsonLoaded = false;
         for (int i = 1; i <= DayCount; i++)
             dayDic[i] = new List<int>();
         List<int> keys = TaskSevenDayReader.GetAllKey();
