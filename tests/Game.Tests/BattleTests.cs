@@ -85,7 +85,7 @@ namespace Game.Tests
     /// test lays out what the code reads from them, then plays the battle through the game's own classes.
     /// </summary>
     [Collection("InProcess")]
-    public class BattleFightTests : IClassFixture<BattleFightTests.World>
+    public class BattleFightTests
     {
         const string Level = "UIRoot/Back/UILevel/LevelTab";
         const string Battle = "UIRoot/Back/UICheckpoint/MainTab";
@@ -95,23 +95,32 @@ namespace Game.Tests
             return LoadABManager.Inst.LoadAsset<GameObject>(GameProp.Inst.ABGetWay(true), GameProp.Inst.ABGetPath(true), bundle + ".assetbundle", name);
         }
 
+        /// <summary>
+        /// Where the level's scene lies: apart from the camp's Map (whose blank rooms put their towers at the origin, reaching
+        /// 7-8 m), as the two scenes are in the game: a camp tower never watches a level's zombie (AIZombiesCheckoint.OnDie takes
+        /// every tower watching it for a level tower).
+        /// </summary>
+        static readonly Vector3 LevelOrigin = new Vector3(1000, 0, 0);
+
         static Transform Node(Transform parent, string name, float x, float z)
         {
             Transform t = new GameObject(name).transform;
             t.SetParent(parent);
-            t.position = new Vector3(x, 0, z);
+            t.position = LevelOrigin + new Vector3(x, 0, z);
             return t;
         }
 
         /// <summary>
-        /// The scene of levels 1..5 (CheckpointMain, Map/level1): four spawn points 20 m out, four roads to the door at the origin;
+        /// The scene of levels 1..5 (CheckpointMain, Map/level1): four spawn points 20 m out, four roads to the door at the level's origin;
         /// the door's plank and the zombies are on their physics layers, as in their prefabs.
         /// </summary>
         static void LayOutLevel()
         {
             // the project's physics layers (Unity's TagManager), as GameLayer numbers them
             foreach (GameLayer layer in Enum.GetValues(typeof(GameLayer))) EngineLoop.SetLayerName((int)layer, layer.ToString());
-            Transform map = GameProp.Inst.ABCreatObj(ABProjectEnum.resource_prefab_checkpoint, "CheckpointMain").transform.Find("Map/level1");
+            Transform main = GameProp.Inst.ABCreatObj(ABProjectEnum.resource_prefab_checkpoint, "CheckpointMain").transform;
+            main.position = LevelOrigin;
+            Transform map = main.Find("Map/level1");
             Transform door = Node(map.Find("DoorGenerateLocation"), "door", 0, 0);
             Transform plank = Node(door, "DoorPlank0", 0, 0);
             plank.gameObject.layer = (int)GameLayer.Door;
@@ -133,33 +142,8 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>The game booted once in-process (its singletons live for the process) against a server stand-in.</summary>
-        public sealed class World : IDisposable
-        {
-            public readonly GameServer.StandInServer Server = GameServer.StandInServer.Start();
-            public readonly StringWriter Output = new StringWriter();
-            public readonly PlayerHost Host;
-            readonly string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-
-            public World()
-            {
-                Host = new PlayerHost(Output);
-                Directory.CreateDirectory(data);
-                Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
-                Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
-                Host.Boot();
-                Host.Execute("tick 10");
-            }
-
-            public void Dispose()
-            {
-                Server.Stop();
-                try { Directory.Delete(data, true); } catch (IOException) { }
-            }
-        }
-
-        readonly World world;
-        public BattleFightTests(World world) { this.world = world; }
+        readonly InProcessGame world;
+        public BattleFightTests(InProcessGame world) { this.world = world; }
 
         /// <summary>
         /// From the main screen: opens the current level's preparation with the scene laid out, places the player's one hero card
@@ -181,7 +165,7 @@ namespace Game.Tests
                 host.Execute("tick 30");
                 Assert.Equal(ProcessState.Prepare, CheckpointManager.Inst.GameState);
                 // what the drop of a dragged card does (TouchCreatManager_Checkpoint)
-                CheckpointManager.Inst.CreatObjType(CheckpointManager.CreatType.hero, 0, new Vector3(0, 0, 2.5f), null, false);
+                CheckpointManager.Inst.CreatObjType(CheckpointManager.CreatType.hero, 0, LevelOrigin + new Vector3(0, 0, 2.5f), null, false);
                 // not every slot is used: the game asks first
                 host.Execute("click " + Battle + "/Prepare/endBtn");
                 host.Execute("click " + Battle + "/PopupWindow/Bg/ConfirmButton");

@@ -12,7 +12,7 @@ namespace Game.Tests
     /// (zombie start points, the gate's gathering point, the rooms' facility spots), then lets the night come.
     /// </summary>
     [Collection("InProcess")]
-    public class DefenceTests : IClassFixture<DefenceTests.Camp>
+    public class DefenceTests
     {
         static GameObject Prefab(ABProjectEnum bundle, string name)
         {
@@ -29,7 +29,7 @@ namespace Game.Tests
         /// the gathering point in front of it, four zombie start points 20 m out, the rats' four areas, room 3's automatic turret
         /// behind the gate (its range reaches just past the gate); the planks and zombies on their physics layers.
         /// </summary>
-        static void LayOutCamp()
+        internal static void LayOutCamp()
         {
             foreach (GameLayer layer in Enum.GetValues(typeof(GameLayer))) EngineLoop.SetLayerName((int)layer, layer.ToString());
             Transform map = Prefab(ABProjectEnum.resource_prefab_other, "Map").transform;
@@ -54,34 +54,8 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>The game booted once in-process against a server stand-in, with the camp laid out before it is built.</summary>
-        public sealed class Camp : IDisposable
-        {
-            public readonly GameServer.StandInServer Server = GameServer.StandInServer.Start();
-            public readonly StringWriter Output = new StringWriter();
-            public readonly PlayerHost Host;
-            readonly string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-
-            public Camp()
-            {
-                Host = new PlayerHost(Output);
-                Directory.CreateDirectory(data);
-                Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
-                Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
-                Host.Boot();
-                LayOutCamp();
-                Host.Execute("tick 10");
-            }
-
-            public void Dispose()
-            {
-                Server.Stop();
-                try { Directory.Delete(data, true); } catch (IOException) { }
-            }
-        }
-
-        readonly Camp camp;
-        public DefenceTests(Camp camp) { this.camp = camp; }
+        readonly InProcessGame camp;
+        public DefenceTests(InProcessGame camp) { this.camp = camp; }
 
         /// <summary>Lets the camp's clock run (a game hour is 30 s) until it shows h:m.</summary>
         void WaitUntil(int h, int m)
@@ -103,6 +77,7 @@ namespace Game.Tests
             AITower turret = towers.GetAITower(1);
             Assert.IsType<AITurret>(turret);
 
+            float killsBefore = StatisticManager.Inst.GetData(StatisticType.ZombieKillNum);
             // 21:00 the night begins with the fixed first wave (GuideZombiesGenerateData), kind 1 from the first start point first
             WaitUntil(21, 6);
             Assert.Equal(new[] { 1, 1, 2, 1, 2, 1, 3, 2 }, AIManager.Inst.zombiesGeneratedList.Select(z => z.ID));
@@ -115,7 +90,7 @@ namespace Game.Tests
             WaitUntil(23, 0);
             Assert.True(gate.Hp < gate.HpMax, "the gate is hit: " + gate.Hp);
             Assert.Equal(0, AIManager.Inst.ZombiesNum);
-            Assert.Equal(8, StatisticManager.Inst.GetData(StatisticType.ZombieKillNum));
+            Assert.Equal(8, StatisticManager.Inst.GetData(StatisticType.ZombieKillNum) - killsBefore);
             Assert.True(StatisticManager.Inst.GetData(StatisticType.TowerDamage, turret.ID) >= 100 + 100 + 80 + 100 + 80 + 100 + 300 + 80);
         }
 

@@ -209,33 +209,10 @@ namespace Game.Tests
     /// the children of the main screen's Main/Top/message/TextBag, which the blank prefab lacks: only the message it is handed is seen.
     /// </summary>
     [Xunit.Collection("InProcess")]
-    public class TickerAndCutSceneTests : Xunit.IClassFixture<TickerAndCutSceneTests.Camp>
+    public class TickerAndCutSceneTests
     {
-        /// <summary>The game booted once in-process (guide off) against a server stand-in.</summary>
-        public sealed class Camp : System.IDisposable
-        {
-            public readonly GameServer.StandInServer Server = GameServer.StandInServer.Start();
-            public readonly GamePlayer.PlayerHost Host = new GamePlayer.PlayerHost(new StringWriter());
-            readonly string data = Path.Combine(Path.GetTempPath(), "game-test-" + System.Guid.NewGuid().ToString("N"));
-
-            public Camp()
-            {
-                Directory.CreateDirectory(data);
-                System.Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
-                System.Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
-                Host.Boot();
-                Host.Execute("tick 10");
-            }
-
-            public void Dispose()
-            {
-                Server.Stop();
-                try { Directory.Delete(data, true); } catch (IOException) { }
-            }
-        }
-
-        readonly Camp camp;
-        public TickerAndCutSceneTests(Camp camp) { this.camp = camp; }
+        readonly InProcessGame camp;
+        public TickerAndCutSceneTests(InProcessGame camp) { this.camp = camp; }
 
         [Xunit.Fact]
         public void TheTickerAnnouncesHiresAndLeavesWithTheStaffKind()

@@ -20,7 +20,6 @@ namespace Game.Tests
         [Fact]
         public void ShowLoadsOnceShowsOnItsLayerAndHideClosesIt()
         {
-            EngineLoop.Reset();
             ProbeScreen screen = UIManager.Show<ProbeScreen>(1);
             UIManager.Hide<ProbeScreen>();
             Assert.False(UIManager.GetTranOpen<ProbeScreen>());
