@@ -24,22 +24,7 @@ namespace Game.Tests
         {
             var s = run.Server.State;
             s.CheckpointId = 6;
-            var rooms = new StringBuilder();
-            string[] built = { "1:1,1,1,1,0", "2:1,0", "3:1,0", "4:1,0,1", "6:1,1,0", "7:1", "8:1,0", "9:1", "10:1", "11:1", "12:1",
-                "13:1", "14:1", "15:1", "16:1,0,1,1", "17:1,0", "18:1,0", "27:1,0,1,1", "28:1,0", "29:1,0", "37:1,1,1,0" };
-            for (int id = 1; id <= 37; id++)
-            {
-                string levels = "0,0";
-                bool open = false;
-                foreach (string b in built)
-                    if (b.StartsWith(id + ":")) { levels = b.Substring(b.IndexOf(':') + 1); open = true; }
-                if (rooms.Length > 0) rooms.Append(',');
-                rooms.Append("{\"id\":" + id + ",\"health\":" + (open ? "1000.0" : "0.0") + ",\"isUnlock\":" + (open ? "true" : "false")
-                    + ",\"allContent_Level\":[" + levels + "],\"towerOn\":[]}");
-            }
-            s.MapData = "{\"map\":[{\"ID\":0,\"attribute\":{\"awardCoupon\":0,\"money\":500.0,\"curTime\":1200,\"morale\":50.0,\"health\":1000.0,"
-                + "\"fitness\":800.0,\"feedDegree\":800.0,\"mood\":800.0,\"contact\":0.3,\"noise\":0.2,\"resources\":2000.0,\"zWaveProbability\":0.1,"
-                + "\"mealsQueue\":\"start\",\"aiJson\":\";\"},\"facilities\":{\"rooms\":[" + rooms + "]}}]}";
+            s.MapData = GameRun.CampSave(1);
             s.Chips.Single(c => c.Id == 1).Num = chipCopies;
             return s;
         }

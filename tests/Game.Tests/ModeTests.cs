@@ -17,23 +17,7 @@ namespace Game.Tests
         {
             var s = run.Server.State;
             s.CheckpointId = 9;
-            var rooms = new StringBuilder();
-            // room id: levels of its facilities (0 = not built); locked rooms are absent
-            string[] built = { "1:2,2,2,2,0", "2:2,0", "3:2,0", "4:2,0,1", "6:2,2,0", "7:2", "8:2,0", "9:2", "10:2", "11:2", "12:2",
-                "13:2", "14:2", "15:2", "16:2,0,2,2", "17:2,0", "18:2,0", "27:2,0,2,2", "28:2,0", "29:2,0", "37:2,2,2,0" };
-            for (int id = 1; id <= 37; id++)
-            {
-                string levels = "0,0";
-                bool open = false;
-                foreach (string b in built)
-                    if (b.StartsWith(id + ":")) { levels = b.Substring(b.IndexOf(':') + 1); open = true; }
-                if (rooms.Length > 0) rooms.Append(',');
-                rooms.Append("{\"id\":" + id + ",\"health\":" + (open ? "1000.0" : "0.0") + ",\"isUnlock\":" + (open ? "true" : "false")
-                    + ",\"allContent_Level\":[" + levels + "],\"towerOn\":[]}");
-            }
-            s.MapData = "{\"map\":[{\"ID\":0,\"attribute\":{\"awardCoupon\":0,\"money\":500.0,\"curTime\":1200,\"morale\":50.0,\"health\":1000.0,"
-                + "\"fitness\":800.0,\"feedDegree\":800.0,\"mood\":800.0,\"contact\":0.3,\"noise\":0.2,\"resources\":2000.0,\"zWaveProbability\":0.1,"
-                + "\"mealsQueue\":\"start\",\"aiJson\":\";\"},\"facilities\":{\"rooms\":[" + rooms + "]}}]}";
+            s.MapData = GameRun.CampSave(2);
             if (tempCampLevel > 0)
             {
                 s.ActivityMapData = "{\"ID\":" + s.ActivityId + ",\"level\":" + tempCampLevel + ",\"money\":\"1000\",\"isFirst\":false,\"mapTime\":\""

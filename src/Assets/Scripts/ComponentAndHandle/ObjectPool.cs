@@ -7,9 +7,9 @@ using UnityEngine;
 public class ObjectPool
 {
     private static ObjectPool instance;
-    private readonly Dictionary<string, List<GameObject>> pool = new Dictionary<string, List<GameObject>>();
+    protected readonly Dictionary<string, List<GameObject>> pool = new Dictionary<string, List<GameObject>>();
 
-    private ObjectPool() { }
+    protected ObjectPool() { }
 
     public static ObjectPool GetInstance()
     {
