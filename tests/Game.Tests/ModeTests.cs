@@ -124,3 +124,34 @@ namespace Game.Tests
         }
     }
 }
+
+namespace Game.Tests
+{
+    /// <summary>Issue 8's TempCamp rule, in-process: a stage and its resources follow from the camp's level.</summary>
+    [Collection("InProcess")]
+    public class TempCampRuleTests
+    {
+        public TempCampRuleTests(InProcessGame game) { }
+
+        [Fact]
+        public void TheStageAndItsResourcesFollowFromTheLevelsPassed()
+        {
+            TempcampMap map = TempCampProp.Inst.MapData;
+            int saved = map.level;
+            try
+            {
+                // TempCampAchievement: stage N needs N levels passed; stages 2 and 4 reward discount 20 and 40, stages 1 and 3 coins
+                map.level = 5;
+                Assert.Equal(4, TempCampProp.Inst.GetStageWithLevel());
+                Assert.Equal(60f, TempCampProp.Inst.GetResourcesWithLevel());
+                map.level = 2;
+                Assert.Equal(1, TempCampProp.Inst.GetStageWithLevel());
+                Assert.Equal(0f, TempCampProp.Inst.GetResourcesWithLevel());
+            }
+            finally
+            {
+                map.level = saved;
+            }
+        }
+    }
+}
