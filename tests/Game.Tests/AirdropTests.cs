@@ -19,10 +19,10 @@ namespace Game.Tests
         {
             var rooms = new StringBuilder();
             // facilities of each room (Room.tsv RoomContent); rooms with an unlock price stay locked
-            int[] counts = { 0, 5, 2, 2, 3, 3, 3, 1, 2, 1, 1, 1, 1, 1, 1, 1, 4, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 4, 2, 2, 2, 2, 2, 2, 2, 2, 2, 4 };
-            for (int id = 1; id <= 37; id++)
+            int[] counts = { 0, 5, 2, 2, 3, 3, 3, 1, 2, 1, 1, 1, 1, 1, 4, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 2, 4, 2, 2, 2, 2, 2, 2, 2, 2, 2, 4, 2, 2, 2, 2, 2, 2, 1, 1 };
+            for (int id = 1; id <= 45; id++)
             {
-                bool open = id != 5 && !(id >= 19 && id <= 26) && !(id >= 30 && id <= 36);
+                bool open = id != 5 && id != 15 && !(id >= 19 && id <= 26) && !(id >= 30 && id <= 36) && !(id >= 38 && id <= 43);
                 var levels = new StringBuilder();
                 for (int i = 0; i < counts[id]; i++) levels.Append(i > 0 ? "," : "").Append(open ? 3 : 0);
                 if (rooms.Length > 0) rooms.Append(',');

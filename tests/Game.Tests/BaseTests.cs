@@ -37,8 +37,8 @@ namespace Game.Tests
             using (var run = new GameRun())
             {
                 string tree = run.Play("wait 1", "tree UIRoot/Back/UIMain/Main/Top", "quit");
-                // the staff a new camp gets (6 people); the two built dormitory rooms of each shift give 8 beds
-                Assert.Matches("CampPeopleText \"6/8\"", tree);
+                // the staff a new camp gets (6 people); the built dormitory rooms (3 day, 2 night, 2 beds each) give 10 beds
+                Assert.Matches("CampPeopleText \"6/10\"", tree);
             }
         }
 
@@ -81,11 +81,11 @@ namespace Game.Tests
                     "tree " + Top, "tree " + Room2 + "/Main/FacTab", BuyBtn, "tick 5", "tree " + Top, "quit");
                 string[] tops = Trees(output, "Top");
                 Assert.Contains("moneyText \"2,000\"", tops[1]);
-                Assert.Contains("amountTxt \"310/500\"", tops[1]);
+                Assert.Contains("amountTxt \"320/500\"", tops[1]);
                 Assert.Matches("name \"燃烧瓶\"[\\s\\S]*value \"<color=#FFF907>100</color>\"[\\s\\S]*lv \"Lv0\"", tops[1]);
                 // built: 100 coins paid, 10 construction points (its TRoomcontent row) added
                 Assert.Contains("moneyText \"1,900\"", tops[2]);
-                Assert.Contains("amountTxt \"320/500\"", tops[2]);
+                Assert.Contains("amountTxt \"330/500\"", tops[2]);
                 var camp = SavedCamp(run);
                 Assert.Equal(1900, (double)camp["attribute"]["resources"]);
                 Assert.Equal("[1,1]", camp["facilities"]["rooms"][1]["allContent_Level"].ToString(Newtonsoft.Json.Formatting.None));
@@ -98,13 +98,12 @@ namespace Game.Tests
             using (var run = new GameRun())
             {
                 run.Play("tick 10", "quit");
-                // 490 construction points: the gate's planks at level 3, room 4's first facility at 2, the dining hall's fridge built
+                // 490 construction points: the gate's planks at level 3, room 4's first facility at 2
                 EditCamp(run, m =>
                 {
                     var rooms = m["facilities"]["rooms"];
                     rooms[0]["allContent_Level"] = new JArray(3, 3, 3, 1, 0);
                     rooms[3]["allContent_Level"] = new JArray(2, 0, 1);
-                    rooms[36]["allContent_Level"] = new JArray(1, 1, 1, 1);
                 });
                 int diamond = run.Server.State.Diamond;
                 string output = run.Play("wait 1", "tree " + Top, TaskBtn, "tick 10", "click UIRoot/Message/UITask/taskItem/4/jumpBtn", "tick 5",
@@ -133,7 +132,7 @@ namespace Game.Tests
                 Assert.Contains("buyBtn [button disabled]", output);
                 Assert.Contains("value \"<color=#ff0013>100</color>\"", output);
                 Assert.Contains("moneyText \"50\"", output);
-                Assert.Contains("amountTxt \"310/500\"", output);
+                Assert.Contains("amountTxt \"320/500\"", output);
                 Assert.Equal("[1,0]", SavedCamp(run)["facilities"]["rooms"][1]["allContent_Level"].ToString(Newtonsoft.Json.Formatting.None));
             }
         }
@@ -169,16 +168,21 @@ namespace Game.Tests
                     "tree UIRoot/Back/UICamp/MainTab/Main/Viewport/Content/EmployeeInfo",
                     "click UIRoot/Back/UICamp/MainTab/Main/Viewport/Content/EmployeeInfo/Content/2/hireBtn", "tick 10",
                     "click " + employ + "/MainTab/main/panel/hireBtn", "tick 5", "tree " + employ,
-                    "click " + employ + "/OpptionsTab/opptions/bag/1", "tick 10", "tree " + Top, "quit");
+                    "click " + employ + "/OpptionsTab/opptions/bag/1", "tick 10", "tree " + Top,
+                    "click " + employ + "/MainTab/main/panel/hireBtn", "tick 5", "tree " + employ,
+                    "click " + employ + "/OpptionsTab/opptions/bag/0", "tick 10", "tree " + Top, "quit");
                 // the staff each kind has of its Employee.Max (the explorer, repairman, cook... the camp started with)
                 Assert.Matches("employeeName \"维修工\"", output);
                 Assert.Matches("people \"1/4\"\\s+employeeName \"维修工\"", output);
-                // a refugee offers the jobs it can do; the repairman's day shift has no free bed
+                // a refugee offers the jobs it can do; the repairman takes the day shift's free bed (6 beds, 5 starters); then the day shift
+                // has no free bed for the next refugee's cook
                 Assert.Matches("1 \\[button\\]\\s+icon \\[sprite=employee_2\\]\\s+name \"维修工\"", output);
+                Assert.Matches("0 \\[button\\]\\s+icon \\[sprite=employee_4\\]\\s+name \"厨师\"", output.Substring(output.IndexOf("7/10")));
                 string[] tops = Trees(output, "Top");
-                Assert.Matches("CampPeopleText \"(\\d+)/8\"", tops[1]);
-                Assert.Equal(Regex.Match(tops[1], "CampPeopleText \"[^\"]+\"").Value, Regex.Match(tops[2], "CampPeopleText \"[^\"]+\"").Value);
-                Assert.Contains("moneyText \"2,000\"", tops[2]);
+                Assert.Contains("CampPeopleText \"6/10\"", tops[1]);
+                Assert.Contains("CampPeopleText \"7/10\"", tops[2]);
+                Assert.Equal(Regex.Match(tops[2], "CampPeopleText \"[^\"]+\"").Value, Regex.Match(tops[3], "CampPeopleText \"[^\"]+\"").Value);
+                Assert.Equal(Regex.Match(tops[2], "moneyText \"[^\"]+\"").Value, Regex.Match(tops[3], "moneyText \"[^\"]+\"").Value);
             }
         }
     }

@@ -33,8 +33,8 @@ namespace Game.Tests
             var rooms = new System.Text.StringBuilder();
             // room id: levels of its facilities (0 = not built); L = the given level; locked rooms are absent
             string[] built = { "1:L,L,L,L,0", "2:L,0", "3:L,0", "4:L,0,1", "6:L,L,0", "7:L", "8:L,0", "9:L", "10:L", "11:L", "12:L",
-                "13:L", "14:L", "15:L", "16:L,0,L,L", "17:L,0", "18:L,0", "27:L,0,L,L", "28:L,0", "29:L,0", "37:L,L,L,0" };
-            for (int id = 1; id <= 37; id++)
+                "13:L", "14:L,0,L,L", "16:L,0", "17:L,0", "18:L,0", "27:L,0,L,L", "28:L,0", "29:L,0", "37:L,L,L,0", "44:L", "45:L" };
+            for (int id = 1; id <= 45; id++)
             {
                 string levels = "0,0";
                 bool open = false;

@@ -18,7 +18,7 @@ namespace Game.Tests
                 string output = run.Play("tick 10", "tree " + PeopleText, "tree UIRoot/Message/UIMain2/Main/Bottom/selectButton",
                     "click " + CampBtn, "tick 5", "tree " + Employees + "/1", "quit");
                 // CampDate 1's Initializer: explorer, repairman, cleaner, cook, warehouse keeper, guard
-                Assert.Contains("CampPeopleText \"6/8\"", output);
+                Assert.Contains("CampPeopleText \"6/10\"", output);
                 Assert.Contains("CampBtn [button]", output);
                 Assert.Matches("employeeName \"探索者\"", output);
                 Assert.Matches("people \"1/4\"", output);
@@ -43,6 +43,17 @@ namespace Game.Tests
                 Assert.Equal("6", CurrentRow(parts[3]));
                 Assert.Contains("time \"08:0", parts[1]);
                 Assert.Contains("time \"11:0", parts[3]);
+            }
+        }
+
+        [Fact]
+        public void TheStaffSurviveARestart()
+        {
+            using (var run = new GameRun())
+            {
+                // the five day-shift starters (explorer, repairman, cleaner, cook, warehouse keeper) each get a day bed, so all are saved
+                Assert.Contains("CampPeopleText \"6/10\"", run.Play("tick 10", "tree " + PeopleText, "quit"));
+                Assert.Contains("CampPeopleText \"6/10\"", run.Play("tick 10", "tree " + PeopleText, "quit"));
             }
         }
 

@@ -71,6 +71,8 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t)
         {
             if (ReferenceEquals(obj, null) || obj.m_Destroyed) return;
+            // a component the placeholder rule made up on a GetComponent (the real prefab has none) goes at once: it never ran in Unity
+            if (t <= 0f && obj is Component && ((Component)obj).m_PlaceholderAdded) { DestroyNow(obj); return; }
             EngineLoop.ScheduleDestroy(obj, t);
         }
         public static void Destroy(Object obj) { Destroy(obj, 0f); }

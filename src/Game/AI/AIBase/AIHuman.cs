@@ -132,6 +132,7 @@ public class AIHuman : AIManBase
         isRoomUp = _isUp;
         workRoom = _workRoom;
         bindingFacID = _facID;
+        PathPoints[1] = _dorBaseRoom.ToString();
     }
 
     /// <summary>
@@ -222,7 +223,7 @@ public class AIHuman : AIManBase
     protected void ReturnRecordPosition()
     {
         int room;
-        roomID = int.TryParse(PathPoints[1], out room) ? room : 0;
+        targetRoom = roomID = int.TryParse(PathPoints[1], out room) ? room : 0;
         startStr = endStr = PathPoints[0];
         findWayName.Clear();
         FindWayPath finder = GetFinder(roomID);
@@ -707,6 +708,7 @@ public class AIHuman : AIManBase
     /// </summary>
     protected void ResetFindWay(string _startName, string _endName, int _roomID = 0, bool _isImmediately = false)
     {
+        if (_roomID != roomID) targetRoom = _roomID;
         roomID = _roomID;
         findWayName.Clear();
         endStr = _endName;
@@ -891,7 +893,8 @@ public class AIHuman : AIManBase
         }
         // 到达门口，进入房间
         roomID = targetRoom;
-        startStr = endStr = PathStr.input.ToString();
+        startStr = input;
+        endStr = PathStr.input.ToString();
         FindWayPath room = GetFinder(roomID);
         if (room != null && room.IsPath(endStr) && moveAI != null)
         {
