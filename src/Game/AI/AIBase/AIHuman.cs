@@ -527,11 +527,18 @@ public class AIHuman : AIManBase
     }
 
     /// <summary>
-    /// 回宿舍睡觉，恢复体力
+    /// 回宿舍，走到宿舍里的点后在那里恢复某项属性
     /// </summary>
-    protected class StateSleep : IStateAI
+    protected abstract class StateInDormitory : IStateAI
     {
-        private AIHuman ai;
+        protected AIHuman ai;
+
+        /// <summary>宿舍里要去的点</summary>
+        protected abstract string Point { get; }
+        /// <summary>到点后的动作</summary>
+        protected abstract AnimType Anim { get; }
+        /// <summary>在点上每帧的恢复</summary>
+        protected abstract void Rest();
 
         public override void OnEnter(AIBase _ai)
         {
@@ -557,7 +564,7 @@ public class AIHuman : AIManBase
             {
                 return;
             }
-            string point = PathStr.sleep + "_" + ai.dorRoom;
+            string point = Point;
             if (!ai.isEnterState && ai.endStr != point && ai.GetFinder(ai.roomID) != null && ai.GetFinder(ai.roomID).IsPath(point))
             {
                 ai.ResetFindWayRoom(point);
@@ -567,57 +574,30 @@ public class AIHuman : AIManBase
             if (!ai.isEnterState)
             {
                 ai.isEnterState = true;
-                ai.ChangeAnim(AnimType.sleep1);
+                ai.ChangeAnim(Anim);
             }
-            ai.FitnessControl(Time.deltaTime * 10f, true);
+            Rest();
         }
+    }
+
+    /// <summary>
+    /// 回宿舍睡觉，恢复体力
+    /// </summary>
+    protected class StateSleep : StateInDormitory
+    {
+        protected override string Point { get { return PathStr.sleep + "_" + ai.dorRoom; } }
+        protected override AnimType Anim { get { return AnimType.sleep1; } }
+        protected override void Rest() { ai.FitnessControl(Time.deltaTime * 10f, true); }
     }
 
     /// <summary>
     /// 娱乐/洗漱/饭后：在宿舍的娱乐点休闲
     /// </summary>
-    protected class StatePlay : IStateAI
+    protected class StatePlay : StateInDormitory
     {
-        private AIHuman ai;
-
-        public override void OnEnter(AIBase _ai)
-        {
-            ai = _ai as AIHuman;
-            ai.isEnterState = false;
-            ai.ChangeSkin(true);
-            ai.targetRoom = ai.dorBaseRoom;
-            if (ai.TryGetPathRoom(ai.dorBaseRoom))
-            {
-                ai.ChangeAnimWalk();
-            }
-        }
-
-        public override void OnExit()
-        {
-            ai.isEnterState = false;
-            ai = null;
-        }
-
-        public override void OnFixedUpdate()
-        {
-            if (!ai.IsWalkOut)
-            {
-                return;
-            }
-            string point = PathStr.play + "_" + ai.dorRoom + "_" + 1;
-            if (!ai.isEnterState && ai.endStr != point && ai.GetFinder(ai.roomID) != null && ai.GetFinder(ai.roomID).IsPath(point))
-            {
-                ai.ResetFindWayRoom(point);
-                ai.ChangeAnimWalk();
-                return;
-            }
-            if (!ai.isEnterState)
-            {
-                ai.isEnterState = true;
-                ai.ChangeAnim(AnimType.moyu);
-            }
-            ai.MoodControl(Time.deltaTime * 5f, true);
-        }
+        protected override string Point { get { return PathStr.play + "_" + ai.dorRoom + "_" + 1; } }
+        protected override AnimType Anim { get { return AnimType.moyu; } }
+        protected override void Rest() { ai.MoodControl(Time.deltaTime * 5f, true); }
     }
 
     /// <summary>
