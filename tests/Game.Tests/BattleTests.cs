@@ -90,11 +90,6 @@ namespace Game.Tests
         const string Level = "UIRoot/Back/UILevel/LevelTab";
         const string Battle = "UIRoot/Back/UICheckpoint/MainTab";
 
-        static GameObject Prefab(ABProjectEnum bundle, string name)
-        {
-            return LoadABManager.Inst.LoadAsset<GameObject>(GameProp.Inst.ABGetWay(true), GameProp.Inst.ABGetPath(true), bundle + ".assetbundle", name);
-        }
-
         /// <summary>
         /// Where the level's scene lies: apart from the camp's Map (whose blank rooms put their towers at the origin, reaching
         /// 7-8 m), as the two scenes are in the game: a camp tower never watches a level's zombie (AIZombiesCheckoint.OnDie takes
@@ -112,12 +107,10 @@ namespace Game.Tests
 
         /// <summary>
         /// The scene of levels 1..5 (CheckpointMain, Map/level1): four spawn points 20 m out, four roads to the door at the level's origin;
-        /// the door's plank and the zombies are on their physics layers, as in their prefabs.
+        /// the door's plank on its physics layer, as in its prefab (the zombies' prefabs ship: src/Resources/resource_prefab_zombie).
         /// </summary>
         static void LayOutLevel()
         {
-            // the project's physics layers (Unity's TagManager), as GameLayer numbers them
-            foreach (GameLayer layer in Enum.GetValues(typeof(GameLayer))) EngineLoop.SetLayerName((int)layer, layer.ToString());
             Transform main = GameProp.Inst.ABCreatObj(ABProjectEnum.resource_prefab_checkpoint, "CheckpointMain").transform;
             main.position = LevelOrigin;
             Transform map = main.Find("Map/level1");
@@ -132,13 +125,6 @@ namespace Game.Tests
                 Transform road = Node(map.Find("path"), "road_" + i, x, 20);
                 Node(Node(road, "0", x, 10), "a", x, 10);
                 Node(Node(road, "1", 0, 1), "a", 0, 1);
-            }
-            // the kinds of levels 1..5 (kind 1 in three looks: AIManager.GetZombieID)
-            foreach (int kind in new[] { 1, 101, 102, 2, 3, 4, 5, 6 })
-            {
-                GameObject zombie = Prefab(ABProjectEnum.resource_prefab_zombie, "zombie" + kind);
-                zombie.layer = (int)GameLayer.Zombie;
-                zombie.GetComponent<CapsuleCollider>().radius = 0.4f;
             }
         }
 

@@ -8,52 +8,12 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Job 5 in-process: the camp's Map prefab can't ship, so the test lays out the nodes the base-defence code reads from it
-    /// (zombie start points, the gate's gathering point, the rooms' facility spots), then lets the night come.
+    /// Job 5 in-process, on the shipped camp map (src/Resources/resource_prefab_other/Map.layout: the gate at the origin with its
+    /// four planks, zombie start points 20 m out, room 3's turret spot behind the gate): the night comes.
     /// </summary>
     [Collection("InProcess")]
     public class DefenceTests
     {
-        static GameObject Prefab(ABProjectEnum bundle, string name)
-        {
-            return LoadABManager.Inst.LoadAsset<GameObject>(GameProp.Inst.ABGetWay(true), GameProp.Inst.ABGetPath(true), bundle + ".assetbundle", name);
-        }
-
-        static void Place(Transform map, string path, float x, float z)
-        {
-            map.Find(path).position = new Vector3(x, 0, z);
-        }
-
-        /// <summary>
-        /// The camp map (Map, resource_prefab_other): the gate (room 1) at the origin with its four planks side by side,
-        /// the gathering point in front of it, four zombie start points 20 m out, the rats' four areas, room 3's automatic turret
-        /// behind the gate (its range reaches just past the gate); the planks and zombies on their physics layers.
-        /// </summary>
-        internal static void LayOutCamp()
-        {
-            foreach (GameLayer layer in Enum.GetValues(typeof(GameLayer))) EngineLoop.SetLayerName((int)layer, layer.ToString());
-            Transform map = Prefab(ABProjectEnum.resource_prefab_other, "Map").transform;
-            for (int i = 1; i <= 4; i++)
-            {
-                Place(map, "path/zombie/startOrd" + i, -9 + 6 * (i - 1), 20);
-                Place(map, "root/1/dot/" + i, -3 + 2 * (i - 1), 0);
-                Place(map, "other/mouse/" + i + "/0", -20 + 8 * i, -10);
-            }
-            Place(map, "other/atkWith_1", 0, 1.5f);
-            Place(map, "root/2/dot/10", -6, -1);
-            Place(map, "root/3/dot/13", 0, -5);
-            // facilities are loaded asynchronously, as an Object (BaseRoom.CreatAIInstrument)
-            GameObject plank = (GameObject)LoadABManager.Inst.LoadAsset<UnityEngine.Object>(GameProp.Inst.ABGetWay(true), GameProp.Inst.ABGetPath(true), ABProjectEnum.resource_prefab_instrument + ".assetbundle", "doorplank_1");
-            plank.layer = (int)GameLayer.Door;
-            plank.AddComponent<BoxCollider>().size = new Vector3(2, 2, 1);
-            foreach (int kind in new[] { 1, 101, 102, 2, 3 })
-            {
-                GameObject zombie = Prefab(ABProjectEnum.resource_prefab_zombie, "zombie" + kind);
-                zombie.layer = (int)GameLayer.Zombie;
-                zombie.GetComponent<CapsuleCollider>().radius = 0.4f;
-            }
-        }
-
         readonly InProcessGame camp;
         public DefenceTests(InProcessGame camp) { this.camp = camp; }
 
@@ -89,8 +49,10 @@ namespace Game.Tests
             // they walk to the gate and beat on its planks; the turret shoots them there (tower damage counted, all 8 killed)
             WaitUntil(23, 0);
             Assert.True(gate.Hp < gate.HpMax, "the gate is hit: " + gate.Hp);
-            Assert.Equal(0, AIManager.Inst.ZombiesNum);
-            Assert.Equal(8, StatisticManager.Inst.GetData(StatisticType.ZombieKillNum) - killsBefore);
+            // the first night is a zombie tide: lairs rise at the map's lair points and send more; the wave's 8 are down by now
+            Assert.Contains(AIManager.Inst.GetZombiesListPosList(), p => p == MapManager.Inst.path.Find("zombieLair/0").position
+                || p == MapManager.Inst.path.Find("zombieLair/1").position || p == MapManager.Inst.path.Find("zombieLair/2").position);
+            Assert.True(StatisticManager.Inst.GetData(StatisticType.ZombieKillNum) - killsBefore >= 8);
             Assert.True(StatisticManager.Inst.GetData(StatisticType.TowerDamage, turret.ID) >= 100 + 100 + 80 + 100 + 80 + 100 + 300 + 80);
         }
 

@@ -7,8 +7,8 @@ namespace Game.Tests
 {
     /// <summary>
     /// The game booted once for every in-process test class ([Collection("InProcess")]): its singletons live for the process, so a
-    /// second boot in the same process would start over a half-stale game. Booted against a server stand-in with the camp's Map laid
-    /// out before it is built (DefenceTests.LayOutCamp: the prefab can't ship); the classes share it, each leaving it as it found it.
+    /// second boot in the same process would start over a half-stale game. Booted against a server stand-in; the classes share it,
+    /// each leaving it as it found it.
     /// </summary>
     public sealed class InProcessGame : IDisposable
     {
@@ -24,7 +24,6 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", Server.Url);
             Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
             Host.Boot();
-            DefenceTests.LayOutCamp();
             Host.Execute("tick 10");
         }
 

@@ -29,8 +29,7 @@ namespace UnityEngine
     ///   <c>SetKey(KeyCode, held)</c>, <c>SetAxis(name, value)</c> (e.g. "Mouse ScrollWheel"); state holds until changed; Down/Up edges
     ///   are computed at the start of the next Frame.</item>
     /// <item>Setup: <c>AddResourceRoot(dir)</c> adds a folder whose files Resources.Load reads (by default
-    ///   &lt;AppContext.BaseDirectory&gt;/Resources plus every "Resources" folder under the folders in GAME_RESOURCES_DIRS);
-    ///   <c>SetLayerName(index, name)</c> names a physics layer (Unity's TagManager) for LayerMask.NameToLayer/GetMask.</item>
+    ///   &lt;AppContext.BaseDirectory&gt;/Resources plus every "Resources" folder under the folders in GAME_RESOURCES_DIRS).</item>
     /// <item>Records: <c>QuitRequested</c> (Application.Quit was called), <c>OpenedURLs</c> (Application.OpenURL).</item>
     /// </list>
     /// Environment: GAME_DATA_DIR (Application.persistentDataPath, default ./data), GAME_RESOURCES_DIRS, GAME_APP_VERSION
@@ -283,6 +282,5 @@ namespace UnityEngine
         public static void SetAxis(string axisName, float value) { Input.s_Axes[axisName] = value; }
 
         public static void AddResourceRoot(string dir) { Resources.AddRoot(dir); }
-        public static void SetLayerName(int layer, string name) { LayerMask.SetName(layer, name); }
     }
 }

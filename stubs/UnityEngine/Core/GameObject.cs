@@ -18,6 +18,8 @@ namespace UnityEngine
         internal bool m_IsPlaceholder;
         /// <summary>Made by Find/GetChild on a placeholder: a real child of the same name is found before it.</summary>
         internal bool m_IsFoundPlaceholder;
+        /// <summary>A list holder of a prefab layout: Find/GetChild do not make up its missing children.</summary>
+        internal bool m_IsHolder;
         internal bool m_Destroying;
         internal string m_Tag = "Untagged";
         internal int m_Layer;

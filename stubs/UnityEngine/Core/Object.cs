@@ -258,6 +258,7 @@ namespace UnityEngine
             go.m_Tag = src.m_Tag;
             go.m_Layer = src.m_Layer;
             go.m_IsPlaceholder = src.m_IsPlaceholder;
+            go.m_IsHolder = src.m_IsHolder;
             go.hideFlags = src.hideFlags;
 
             Transform st = src.m_Transform, t = go.m_Transform;

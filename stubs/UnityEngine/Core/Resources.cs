@@ -4,6 +4,8 @@
 // (the same object on each load). A GameObject placeholder is a template outside any scene, marked as placeholder: on it (and on
 // its copies) Transform.Find / GetChild create the missing child and GetComponent<T>() adds T. Asset bundles are placeholder
 // bundles whose LoadAsset follows the same rule. A missing TextAsset loads as null, as in Unity.
+// Prefab layouts (DESIGN.md): a prefab that ships as "<name>.layout" (in a bundle's case, under a folder named after the bundle)
+// is built from that file instead (PrefabLayout); what it does not list stays placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -106,8 +108,8 @@ namespace UnityEngine
             if (s_Cache.TryGetValue(key, out cached) && cached != null) return cached;
             string file = FindFile(path);
             Object asset = file != null ? FromFile(file, type) : null;
-            if (asset == null && (file == null || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
-                asset = Placeholders.Make(Path.GetFileName(path.TrimEnd('/')), type);
+            if (asset == null && (file == null || type == typeof(GameObject) || type == typeof(Object) || typeof(Component).IsAssignableFrom(type)))
+                asset = Placeholders.Make(Path.GetFileName(path.TrimEnd('/')), type, file);
             if (asset != null) s_Cache[key] = asset;
             return asset;
         }
@@ -159,6 +161,7 @@ namespace UnityEngine
             string name = Path.GetFileNameWithoutExtension(file);
             string ext = Path.GetExtension(file).ToLowerInvariant();
             bool image = ext == ".png" || ext == ".jpg" || ext == ".jpeg";
+            if (ext == PrefabLayout.Extension && type != typeof(TextAsset)) return null;
             if (type == typeof(TextAsset) || (type == typeof(Object) && !image)) return new TextAsset(name, File.ReadAllBytes(file));
             if (image && (type == typeof(Texture2D) || type == typeof(Texture) || type == typeof(Object) || type == typeof(Sprite)))
             {
@@ -202,16 +205,17 @@ namespace UnityEngine
         public Object asset { get { return m_Asset; } }
     }
 
-    // Blank stand-ins for assets that are not on disk.
+    // Blank stand-ins for assets that are not on disk; a prefab whose layout file is found is built from it.
     internal static class Placeholders
     {
-        internal static Object Make(string name, Type type)
+        internal static Object Make(string name, Type type, string file = null)
         {
-            if (type == typeof(Object) || type == typeof(GameObject)) return MakeGameObject(name);
+            bool layout = file != null && file.EndsWith(PrefabLayout.Extension, StringComparison.OrdinalIgnoreCase);
+            if (type == typeof(Object) || type == typeof(GameObject)) return layout ? PrefabLayout.Build(file, name) : MakeGameObject(name);
             if (typeof(Component).IsAssignableFrom(type))
             {
                 if (type.IsAbstract || type.IsInterface) return null;
-                return MakeGameObject(name).GetOrPlaceholder(type);
+                return (layout ? PrefabLayout.Build(file, name) : MakeGameObject(name)).GetOrPlaceholder(type);
             }
             if (type == typeof(Sprite))
                 return Sprite.Create(new Texture2D(name, 100, 100), new Rect(0f, 0f, 100f, 100f), new Vector2(0.5f, 0.5f));
@@ -242,6 +246,61 @@ namespace UnityEngine
             GameObject go = new GameObject(name, true, false);
             go.m_IsPlaceholder = true;
             return go;
+        }
+    }
+
+    /// <summary>
+    /// A prefab shipped as a readable layout (DESIGN.md, "Prefab layouts"): one node a line, its path from the prefab's root ("." is the
+    /// root) and only what the code reads of it, as words: pos=x,y,z rot=x,y,z (local, Euler) scale=x,y,z layer=Name active=0
+    /// box=x,y,z sphere=r capsule=r (colliders) holder (a list holder: its children are only those listed and those the code adds, so
+    /// Find of another name answers null). '#' lines are comments. The nodes are placeholders like the rest of a missing prefab.
+    /// </summary>
+    internal static class PrefabLayout
+    {
+        internal const string Extension = ".layout";
+
+        internal static GameObject Build(string file, string name)
+        {
+            GameObject root = Placeholders.MakeGameObject(name);
+            foreach (string raw in File.ReadAllLines(file))
+            {
+                string[] words = raw.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0 || words[0].StartsWith("#")) continue;
+                Transform t = root.m_Transform;
+                if (words[0] != ".")
+                    foreach (string part in words[0].Split('/'))
+                    {
+                        t = t.FindDirectChild(part) ?? t.CreatePlaceholderChild(part);
+                        t.m_GameObject.m_IsFoundPlaceholder = false;
+                    }
+                for (int i = 1; i < words.Length; i++) Apply(t, words[i], file);
+            }
+            return root;
+        }
+
+        static void Apply(Transform t, string word, string file)
+        {
+            int eq = word.IndexOf('=');
+            string key = eq < 0 ? word : word.Substring(0, eq), value = eq < 0 ? "" : word.Substring(eq + 1);
+            string[] n = value.Split(',');
+            Func<int, float> f = i => float.Parse(n[i], System.Globalization.CultureInfo.InvariantCulture);
+            GameObject go = t.m_GameObject;
+            switch (key)
+            {
+                case "pos": t.localPosition = new Vector3(f(0), f(1), f(2)); break;
+                case "rot": t.localEulerAngles = new Vector3(f(0), f(1), f(2)); break;
+                case "scale": t.localScale = new Vector3(f(0), f(1), f(2)); break;
+                case "layer":
+                    go.m_Layer = LayerMask.NameToLayer(value);
+                    if (go.m_Layer < 0) throw new FormatException(file + ": no layer named " + value);
+                    break;
+                case "active": go.m_ActiveSelf = value != "0"; break;
+                case "box": go.AddComponent<BoxCollider>().size = new Vector3(f(0), f(1), f(2)); break;
+                case "sphere": go.AddComponent<SphereCollider>().radius = f(0); break;
+                case "capsule": go.AddComponent<CapsuleCollider>().radius = f(0); break;
+                case "holder": go.m_IsHolder = true; break;
+                default: throw new FormatException(file + ": unknown word " + word);
+            }
         }
     }
 
@@ -315,7 +374,7 @@ namespace UnityEngine
             string key = type.FullName + "|" + n;
             Object o;
             if (m_Assets.TryGetValue(key, out o) && o != null) return o;
-            o = Placeholders.Make(n, type);
+            o = Placeholders.Make(n, type, Resources.FindFile(Path.GetFileNameWithoutExtension(m_Name) + "/" + n));
             if (o != null) m_Assets[key] = o;
             return o;
         }

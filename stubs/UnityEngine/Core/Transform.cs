@@ -81,7 +81,7 @@ namespace UnityEngine
         public Transform GetChild(int index)
         {
             if (index >= 0 && index < m_Children.Count) return m_Children[index];
-            if (index >= 0 && index < 10000 && m_GameObject != null && m_GameObject.m_IsPlaceholder)
+            if (index >= 0 && index < 10000 && m_GameObject != null && m_GameObject.m_IsPlaceholder && !m_GameObject.m_IsHolder)
             {
                 while (m_Children.Count <= index) CreatePlaceholderChild(m_Children.Count.ToString());
                 return m_Children[index];
@@ -98,7 +98,7 @@ namespace UnityEngine
             {
                 if (part.Length == 0) continue;
                 Transform next = part == ".." ? t.m_Parent : t.FindDirectChild(part);
-                if (next == null && t.m_GameObject != null && t.m_GameObject.m_IsPlaceholder && part != "..")
+                if (next == null && t.m_GameObject != null && t.m_GameObject.m_IsPlaceholder && !t.m_GameObject.m_IsHolder && part != "..")
                     next = t.CreatePlaceholderChild(part);
                 if (next == null) return null;
                 t = next;

@@ -218,15 +218,22 @@ namespace UnityEngine
     {
         int m_Mask;
 
-        // Unity's built-in layers; the player (or the start) names the project's own layers with SetLayerName.
+        // Unity's built-in layers, then the project's own from its settings (ProjectSettings/TagManager.txt beside the build:
+        // "index name" a line, '#' lines comments), as Unity's TagManager names them.
         static readonly string[] s_Names = new string[32];
         static LayerMask() { ResetNames(); }
         internal static void ResetNames()
         {
             for (int i = 0; i < 32; i++) s_Names[i] = "";
             s_Names[0] = "Default"; s_Names[1] = "TransparentFX"; s_Names[2] = "Ignore Raycast"; s_Names[4] = "Water"; s_Names[5] = "UI";
+            string file = System.IO.Path.Combine(AppContext.BaseDirectory, "ProjectSettings", "TagManager.txt");
+            if (!System.IO.File.Exists(file)) return;
+            foreach (string line in System.IO.File.ReadAllLines(file))
+            {
+                string[] f = line.Split((char[])null, 2, StringSplitOptions.RemoveEmptyEntries);
+                if (f.Length == 2 && !f[0].StartsWith("#")) s_Names[int.Parse(f[0])] = f[1].Trim();
+            }
         }
-        internal static void SetName(int layer, string name) { if (layer >= 0 && layer < 32) s_Names[layer] = name ?? ""; }
 
         public int value { get { return m_Mask; } set { m_Mask = value; } }
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
