@@ -2,6 +2,7 @@
 // running one), makes the first scene (one GameObject holding the game's boot class Main) and runs frames
 // of 1/30 s, reading commands typed or from a file (--script F), one a line:
 //   tick N | wait S | tree [PATH] | click PATH | type PATH TEXT | pointer down|move|up X Y | pause S | log on|off | quit
+// (type "PATH" TEXT: a path that holds spaces is written in double quotes)
 // (pause S: the app goes to the background for S seconds of wall time, no frames run, then comes back)
 // Settings: GAME_SERVER_URL (the game server), GAME_DATA_DIR (PlayerPrefs and saves; default ./data), GAME_TEST=1 (test panel).
 using System;
@@ -87,8 +88,8 @@ namespace GamePlayer
                     case "click": Click(rest); break;
                     case "type":
                         {
-                            string[] p = rest.Split(' ', 2);
-                            Type(p[0], p.Length > 1 ? p[1] : "");
+                            string[] p = rest.StartsWith("\"") ? rest.Substring(1).Split('"', 2) : rest.Split(' ', 2);
+                            Type(p[0], p.Length > 1 ? p[1].TrimStart() : "");
                             break;
                         }
                     case "pointer":

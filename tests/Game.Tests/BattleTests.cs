@@ -210,6 +210,8 @@ namespace Game.Tests
                 for (int s = 0; s < 120 && CheckpointManager.Inst.GameState == ProcessState.Run; s++) host.Execute("wait 1");
                 Assert.Equal(ProcessState.End, CheckpointManager.Inst.GameState);
                 Assert.Empty(CheckpointAIManager.Inst.ZombiesList);
+                // the statistics screen's pass time: the seconds from the start to the end (the clock the game reads)
+                Assert.InRange(StatisticManager.Inst.GetData(StatisticType.LevelPassTime), 0, 600);
                 host.Execute("tick 30");
                 // the first clear is rewarded by the server (diamonds, which the client takes over) and the next level opens
                 Assert.Contains(level, server.State.CheckpointsAwarded);

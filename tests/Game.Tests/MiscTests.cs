@@ -90,6 +90,31 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void LoggingInWhereTheBoundAccountsCampIsOnAnotherDeviceShowsBothCampsAndKeepingLocalStays()
+        {
+            const string Select = "UIRoot/Message/UISelectAccount";
+            using (var run = new GameRun())
+            {
+                run.Play("tick 10", OpenSetting, "click " + Setting + "/control/Account/Button", "tick 10", "quit");
+                string device = run.Server.State.FacilityId;
+                // the account's camp was last on another phone, and this one logs in again (its token gone)
+                run.Server.State.FacilityId = "OtherPhone";
+                run.Server.State.Gold = "4321";
+                run.Server.State.Increase = "120";
+                JObject prefs = Prefs(run);
+                prefs.Remove(AuthorizationKey);
+                File.WriteAllText(Path.Combine(run.DataDir, "PlayerPrefs.json"), prefs.ToString());
+                string output = run.Play("tick 10", "wait 2", "tree " + Select + "/message",
+                    "click " + Select + "/getBtn1", "tick 10", "tree UIRoot/Message", "quit");
+                // this camp (read from the loaded camp) beside the other device's (from the login's user info)
+                Assert.Matches("^message\\n  0\\n(.*\\n)*?\\s+money\\n\\s+numTxt \"2000\"\\n(.*\\n)*?  1\\n(.*\\n)*?\\s+money\\n\\s+numTxt \"4321\"\\n\\s+increase\\n\\s+numTxt \"120\"", output);
+                // keeping this camp tells the server to drop the other device, and the choice is gone
+                Assert.Equal(device, run.Server.State.FacilityId);
+                Assert.DoesNotContain("UISelectAccount", output.Substring(output.LastIndexOf("\nMessage")));
+            }
+        }
+
         // ---- job 25: head ----
 
         [Fact]
@@ -237,6 +262,20 @@ namespace Game.Tests
                 Assert.Contains("moneyText \"2,000\"", output);
                 Assert.Contains("campInfo \"清洁度1000", output);
                 Assert.Contains("moneyText \"10.00M\"", output);
+            }
+        }
+
+        [Fact]
+        public void TheTestPanelGivesTheTypedItemsTheTypedCount()
+        {
+            const string Prop = "UIRoot/Net/UITest/allBg/propBtn";
+            using (var run = new GameRun())
+            {
+                run.Settings["GAME_TEST"] = "1";
+                run.Play("tick 10", "click UIRoot/Net/UITest/testBtu", "type " + Prop + "/InputField 1,2",
+                    "type \"" + Prop + "/InputField (1)\" 3", "click " + Prop, "tick 2", "quit");
+                string saved = Prefs(run).Properties().Select(p => (string)p.Value["value"] ?? "").First(v => v.Contains("functionalPropObjs"));
+                Assert.Equal(new[] { 3, 3, 0 }, JObject.Parse(saved)["functionalPropObjs"].Take(3).Select(i => (int)i["num"]));
             }
         }
 

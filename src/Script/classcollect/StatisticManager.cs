@@ -107,7 +107,7 @@ public class StatisticManager
     //获取levelStatictic中的统计数据
     public float GetData(StatisticType _type)
     {
-        if (_type == StatisticType.LevelStartTime && levelStatistic.ContainsKey(StatisticType.LevelStartTime))
+        if (_type == StatisticType.LevelPassTime && levelStatistic.ContainsKey(StatisticType.LevelStartTime))
         {
             double _time=0;
             if (!levelStatistic.ContainsKey(StatisticType.LevelPassTime))
