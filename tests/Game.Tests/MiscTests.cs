@@ -76,17 +76,17 @@ namespace Game.Tests
             {
                 string first = run.Play("tick 10", OpenSetting, "tree " + Setting + "/control/Account",
                     "click " + Setting + "/control/Account/Button", "tick 10", "tree " + Setting + "/control/Account", "quit");
-                Assert.Matches("Button \\[button\\]\\n\\s+Text \"文本3211\"", first);
+                Assert.Matches("Button \\[button\\]\\n\\s+Text \"绑定账号\"", first);
                 Assert.True(run.Server.State.AccountBanding);
                 // the account bound is the one the Google sign-in gave, kept for the next logins
                 Assert.StartsWith("google-", run.Server.State.Account);
                 Assert.Equal(run.Server.State.Account, Pref(run, UserIdKey));
                 Assert.Equal(1, Count(run, "user/account_banding"));
-                Assert.Matches("Button \\[button disabled\\]\\n\\s+Text \"文本3212\"", first);
+                Assert.Matches("Button \\[button disabled\\]\\n\\s+Text \"已绑定\"", first);
 
                 // the server's answer at the next start says the account is bound: nothing more to bind
                 string second = run.Play("tick 10", OpenSetting, "tree " + Setting + "/control/Account", "quit");
-                Assert.Matches("Button \\[button disabled\\]\\n\\s+Text \"文本3212\"", second);
+                Assert.Matches("Button \\[button disabled\\]\\n\\s+Text \"已绑定\"", second);
             }
         }
 

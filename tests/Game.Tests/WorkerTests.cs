@@ -16,10 +16,13 @@ namespace Game.Tests
             using (var run = new GameRun())
             {
                 string output = run.Play("tick 10", "tree " + PeopleText, "tree UIRoot/Message/UIMain2/Main/Bottom/selectButton",
-                    "click " + CampBtn, "tick 5", "tree " + Employees + "/1", "quit");
+                    "click " + CampBtn, "tick 5", "tree " + Employees + "/1",
+                    "tree UIRoot/Back/UICamp/MainTab/Main/Viewport/Content/TotalInfo/campInfo/description", "quit");
                 // CampDate 1's Initializer: explorer, repairman, cleaner, cook, warehouse keeper, guard
                 Assert.Contains("CampPeopleText \"6/10\"", output);
                 Assert.Contains("CampBtn [button]", output);
+                // a new camp's cleanliness, food, mood and health are high: the best of the camp's descriptions
+                Assert.Contains("text \"营地状况良好\"", output);
                 Assert.Matches("employeeName \"探索者\"", output);
                 Assert.Matches("people \"1/4\"", output);
                 Assert.DoesNotContain("[Exception]", output);
