@@ -328,17 +328,20 @@ namespace GameServer
         {
             var s = State;
             int deId = Int(r, "deId");
+            // the level's diamonds from the InstancePortDifficulty table: PassReward1 each win, FirstPassReward on the first
+            var row = Tables.Row("InstancePortDifficulty", deId);
+            int pass = row != null ? int.Parse(row["passreward1"]) : 0;
             if (deId == s.DeId + 1)
             {
                 s.DeId = deId; // a new level cleared
-                s.Diamond += 20;
+                s.Diamond += pass + (row != null ? int.Parse(row["firstpassreward"]) : 0);
             }
             else if (deId >= 1 && deId <= s.DeId)
             {
                 if (s.DeCount <= 0)
                     throw new ServerRefusal(CodeRefused, "no challenge left today");
                 s.DeCount--;
-                s.Diamond += 5;
+                s.Diamond += pass;
             }
             else
                 throw new ServerRefusal(CodeRefused, "level " + deId + " locked");

@@ -155,3 +155,123 @@ namespace Game.Tests
         }
     }
 }
+
+namespace Game.Tests
+{
+    using System;
+    using GamePlayer;
+    using UnityEngine;
+    using UnityEngine.SceneManagement;
+
+    /// <summary>
+    /// Job 17 in-process: the InstancePort scenes can't ship, so the test lays out what the code reads of them when they load;
+    /// the scene's camera (TouchInstancePort) then starts the run as in Unity, and the run is played to its end.
+    /// </summary>
+    [Collection("InProcess")]
+    public class InstancePortRunTests
+    {
+        /// <summary>Where the dungeon lies: apart from the camp's Map (as BattleFightTests' level).</summary>
+        static readonly Vector3 Origin = new Vector3(-1000, 0, 0);
+
+        static Transform Node(Transform parent, string path, float x = 0, float z = 0)
+        {
+            Transform t = parent;
+            foreach (string name in path.Split('/'))
+            {
+                Transform child = t.Find(name);
+                if (child == null) { child = new GameObject(name).transform; child.SetParent(t); child.position = t.position; }
+                t = child;
+            }
+            t.position = t.parent.position + new Vector3(x, 0, z);
+            return t;
+        }
+
+        /// <summary>
+        /// The two scenes: InstancePortPre's team stand (LittleMainPre/Map/body/start/0..4); InstancePort's LittleMain with its map
+        /// (two tower spots, four resource spots, ten zombie spawn points 15 m ahead, the team's five start points), AIManager's
+        /// parents, the camera holding TouchInstancePort two levels below LittleMain, and the first level's UIEffectInstance2.
+        /// </summary>
+        static void LayOut(Scene scene, LoadSceneMode mode)
+        {
+            if (scene.name == "InstancePortPre")
+            {
+                Transform pre = new GameObject("LittleMainPre").transform;
+                SceneManager.MoveGameObjectToScene(pre.gameObject, scene);
+                pre.position = Origin + new Vector3(0, 0, -50);
+                for (int i = 0; i < 5; i++) Node(pre, "Map/body/start/" + i, 2 * i);
+            }
+            else if (scene.name == "InstancePort")
+            {
+                Transform main = new GameObject("LittleMain").transform;
+                SceneManager.MoveGameObjectToScene(main.gameObject, scene);
+                main.position = Origin;
+                Node(main, "AIManager/ZombiesParent");
+                Node(main, "AIManager/CardsParent");
+                Node(main, "Map/body/tower/1", -4, 2);
+                Node(main, "Map/body/tower/2", 4, 2);
+                for (int i = 1; i <= 4; i++) Node(main, "Map/body/resource/" + i, -9 + 6 * (i - 1), -8);
+                for (int i = 1; i <= 10; i++) Node(main, "Map/body/zombieBorn/" + i, -9 + 2 * (i - 1), 15);
+                for (int i = 0; i < 5; i++) Node(main, "Map/body/cardBorn/" + i, i - 2);
+                Transform camera = Node(main, "GameCamera/Camera", 0, -21.38f);
+                camera.gameObject.AddComponent<Camera>();
+                camera.gameObject.AddComponent<TouchInstancePort>();
+                SceneManager.MoveGameObjectToScene(new GameObject("UIEffectInstance2"), scene);
+            }
+        }
+
+        readonly InProcessGame world;
+        public InstancePortRunTests(InProcessGame world) { this.world = world; }
+
+        [Fact]
+        public void ARunGoesFromTheEntryThroughTheFightToAWinThatTheServerPays()
+        {
+            PlayerHost host = world.Host;
+            GameServer.PlayerState server = world.Server.State;
+            const string Main = "UIRoot/Back/UIInstancePortMain/";
+            int checkpoint = CheckpointProp.Inst.Level, diamonds = server.Diamond;
+            SceneManager.sceneLoaded += LayOut;
+            try
+            {
+                // a player past checkpoint 9 opens the dungeon from the level screen and enters its first level
+                CheckpointProp.Inst.SetLevel(9);
+                if (PlayerHost.FindPath("UIRoot/Back/UILevel") == null || !PlayerHost.FindPath("UIRoot/Back/UILevel").activeSelf)
+                    host.Execute("click UIRoot/Message/UIMain2/Main/Bottom/selectButton/LevelBtn");
+                host.Execute("tick 5");
+                host.Execute("click UIRoot/Back/UILevel/LevelTab/instancePortBtn");
+                host.Execute("click UIRoot/High/UIInstancePort/ConFirmButton");
+                host.Execute("tick 10");
+                // the scene's camera has handed the scene over: the team is chosen, the fight begins
+                Assert.Equal(1, InstancePortProp.Inst.Level);
+                host.Execute("click " + Main + "Prepare/bottom/autoBtn");
+                host.Execute("click " + Main + "Prepare/bottom/startBtn");
+                host.Execute("tick 15");
+                Assert.Equal(ProcessStateAug.Run, InstancePortManager.Inst.GameState);
+                Assert.Null(GameObject.Find("LittleMainPre"));
+                // level 1's three waves and its boss come from the spawn points; the two towers and the team clear them
+                for (int s = 0; s < 200 && InstancePortManager.Inst.GameState == ProcessStateAug.Run; s++) host.Execute("wait 1");
+                Assert.Equal(ProcessStateAug.End, InstancePortManager.Inst.GameState);
+                Assert.Equal(InstancePortAIManager.Inst.CurZombiesCount, InstancePortAIManager.Inst.CurZombiesDiedNum);
+                host.Execute("tick 60");
+                // the first clear: the server pays its first-pass and pass diamonds (InstancePortDifficulty 1: 100 + 50)
+                Assert.Equal(1, server.DeId);
+                Assert.Equal(diamonds + 150, server.Diamond);
+                Assert.Equal(server.Diamond, PlayerProp.Inst.Coin);
+                Assert.True(PlayerHost.FindPath(Main + "End/Victory/Main/Viewport/Content/Diamond1").activeInHierarchy);
+                // back to the camp's level screen, the dungeon's entry offering level 2
+                host.Execute("click " + Main + "End/Victory");
+                host.Execute("tick 5");
+                Assert.Equal(FunModuleEnum.Main, GameProp.Inst.FunModule);
+                Assert.Null(GameObject.Find("LittleMain"));
+                Assert.True(PlayerHost.FindPath("UIRoot/Message/UIMain2").activeSelf);
+                Assert.Equal("2", PlayerHost.FindPath("UIRoot/High/UIInstancePort/Level/LevelText").GetComponent<UnityEngine.UI.Text>().text);
+            }
+            finally
+            {
+                SceneManager.sceneLoaded -= LayOut;
+                if (GameProp.Inst.IsInstancePort) InstancePortManager.Inst.Exit();
+                host.Execute("click UIRoot/High/UIInstancePort/background");
+                CheckpointProp.Inst.SetLevel(checkpoint);
+            }
+        }
+    }
+}

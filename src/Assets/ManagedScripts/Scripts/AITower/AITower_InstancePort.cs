@@ -59,7 +59,7 @@ public class AITower_InstancePort : AITower
                 return 0;
             }
 
-            return attr.GetMyBuffer_AddValue((int)AITower.TowerAttr.atk);
+            return attr.GetMyBuffer_AddValue((int)ContentEffectEnum.AttackSpeed);
         }
     }
     public float NextAtkInterval
@@ -83,7 +83,7 @@ public class AITower_InstancePort : AITower
                 return 0;
             }
 
-            return attr.GetMyBuffer_AddValue((int)AITower.TowerAttr.atkrange);
+            return attr.GetMyBuffer_AddValue((int)ContentEffectEnum.AddZombieCancelRange);
         }
     }
 
@@ -178,9 +178,9 @@ public class AITower_InstancePort : AITower
                     {
                         basicAtk = 0;
                     }
-                    if (this.attr.MyBufferDic.ContainsKey((int)AITower.TowerAttr.atk))
+                    if (this.attr.MyBufferDic.ContainsKey((int)ContentEffectEnum.AttackSpeed))
                     {
-                        basicAtk = this.attr.GetMyBufferValue((int)AITower.TowerAttr.atk);
+                        basicAtk = this.attr.GetMyBufferValue((int)ContentEffectEnum.AttackSpeed);
                     }
                     else
                     {
@@ -193,9 +193,9 @@ public class AITower_InstancePort : AITower
                 }
             case AITower.TowerAttr.atkrange:
                 {
-                    if (this.attr.MyBufferDic.ContainsKey((int)AITower.TowerAttr.atkrange))
+                    if (this.attr.MyBufferDic.ContainsKey((int)ContentEffectEnum.AddZombieCancelRange))
                     {
-                        atkRange = this.attr.GetMyBufferValue((int)AITower.TowerAttr.atkrange);
+                        atkRange = this.attr.GetMyBufferValue((int)ContentEffectEnum.AddZombieCancelRange);
                         Tran.parent.parent.GetComponent<CapsuleCollider>().radius = this.AtkRange;
                         if (mrange != null)
                         {
