@@ -154,7 +154,7 @@ public class AIZombies_TempCamp : AIZombies
 			return;
 		}
 		AIRoadblockSkill_Tempcamp airoadblockSkill_Tempcamp = null;
-		if (base.IsFindCol(GameLayer.Door))
+		if (this.IsFindCol(GameLayer.Door))
 		{
 			airoadblockSkill_Tempcamp = (this.targetAI as AIRoadblockSkill_Tempcamp);
 			if (airoadblockSkill_Tempcamp != null && airoadblockSkill_Tempcamp.AIRoadblockEnum == AIRoadblockEnum.Draggable)
@@ -168,7 +168,7 @@ public class AIZombies_TempCamp : AIZombies
 		}
 		if (airoadblockSkill_Tempcamp == null || airoadblockSkill_Tempcamp.AIRoadblockEnum != AIRoadblockEnum.DoorPlank)
 		{
-			base.IsFindCol(GameLayer.Door);
+			this.IsFindCol(GameLayer.Door);
 		}
 	}
 

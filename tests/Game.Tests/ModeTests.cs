@@ -42,7 +42,7 @@ namespace Game.Tests
                     "click UIRoot/Back/UITempCamp/Main/Button", "tick 5", "tree UIRoot/Loading",
                     "click UIRoot/Loading/UITempCampWelcome/MainTab/profitRecord/profitBag/getBtu", "tick 2",
                     "tree UIRoot/Normal/UITempCampMain/Main/Head", "tree UIRoot/Loading", "quit");
-                // level 3 produces 30 a minute (TempcampOutput row 2): 120 offline minutes give 3600 on top of the 1000 held
+                // level 3 produces 30 a minute (TempcampOutput row 3): 120 offline minutes give 3600 on top of the 1000 held
                 Assert.Contains("value \"+3,600\"", tree);
                 Assert.Contains("ProfitPerMinText \"30/m\"", tree);
                 Assert.Contains("moneyText \"4,600\"", tree);
@@ -152,6 +152,171 @@ namespace Game.Tests
             {
                 map.level = saved;
             }
+        }
+    }
+}
+
+namespace Game.Tests
+{
+    using GamePlayer;
+    using UnityEngine;
+    using UnityEngine.SceneManagement;
+
+    /// <summary>
+    /// Job 16 in-process: a TempCamp fight. The TempCamp scene can't ship (no scene files), so the test lays out what the code reads
+    /// from it once the game has loaded it, and lets the day camera's TouchTempCamp start the camp as Unity would.
+    /// </summary>
+    [Collection("InProcess")]
+    public class TempCampFightTests
+    {
+        const string Camp = "UIRoot/Normal/UITempCampMain/";
+        /// <summary>Where the scene lies: apart from the camp's Map and a level's scene (BattleFightTests).</summary>
+        static readonly Vector3 Origin = new Vector3(2000, 0, 0);
+
+        readonly InProcessGame world;
+        public TempCampFightTests(InProcessGame world) { this.world = world; }
+
+        static Transform Node(Transform parent, string path, float x = 0, float z = 0)
+        {
+            foreach (string name in path.Split('/'))
+            {
+                Transform child = parent.Find(name);
+                if (child == null) { child = new GameObject(name).transform; child.SetParent(parent); child.position = Origin; }
+                parent = child;
+            }
+            parent.position = Origin + new Vector3(x, 0, z);
+            return parent;
+        }
+
+        /// <summary>
+        /// The TempCamp scene: its cameras, the gate (Map/root/1: its body on the door layer, then its day and night looks) with the
+        /// card places in front of it, four zombie start points 20 m out, the supply car and its stop, the AI holders, and the
+        /// chapter name plates of UIEffectTempManager. The day camera's TouchTempCamp comes last: its Start hands the scene over.
+        /// </summary>
+        static void LayOutScene()
+        {
+            Scene scene = SceneManager.GetSceneByName("TempCamp");
+            Transform main = new GameObject("TempCamp").transform, plates = new GameObject("UIEffectTempManager").transform;
+            main.position = Origin;
+            SceneManager.MoveGameObjectToScene(main.gameObject, scene);
+            SceneManager.MoveGameObjectToScene(plates.gameObject, scene);
+            Node(main, "CameraManager/night").gameObject.AddComponent<Camera>();
+            GameObject change = Node(main, "CameraManager/change").gameObject;
+            change.AddComponent<Camera>();
+            change.AddComponent<Animator>();
+            GameObject gate = Node(main, "Map/root/1/gate").gameObject;
+            gate.layer = (int)GameLayer.Door;
+            gate.AddComponent<BoxCollider>().size = new Vector3(1, 2, 1);
+            Node(main, "Map/root/1/day");
+            Node(main, "Map/root/1/night");
+            for (int i = 0; i < 4; i++)
+            {
+                Node(main, "Map/Place/Card/" + i + "/0", -3 + 2 * i, 3);
+                Node(main, "Map/Place/Card/" + i + "/1", -3 + 2 * i, 1);
+                Node(main, "Map/born/" + i, -9 + 6 * i, 20);
+                if (i > 1) Node(main, "Map/root/" + i, -4 + 8 * (i - 2), -3);
+            }
+            Node(main, "Map/body/support_car/huowu");
+            Node(main, "Map/body/support_car").gameObject.AddComponent<Animator>();
+            foreach (string path in new[] { "Map/path/carAdd", "Map/Place/obstacles", "Map/other/guidepoint1", "Map/carParent", "AIManager/CardsParent",
+                "AIManager/ZombiesParent", "AIManager/TowerParent", "AIManager/RoadBackParent", "AIManager/SkilParent", "AIManager/Skill4" })
+                Node(main, path);
+            for (int i = 1; i <= 2; i++) Node(plates, "roomName/" + i + "/nameImg/nameT").gameObject.AddComponent<UnityEngine.UI.Text>();
+            GameObject day = Node(main, "CameraManager/day", 0, -10).gameObject;
+            day.AddComponent<Camera>();
+            day.AddComponent<YF.DiteScrpts.Dev.TelveTixCameraBaseMate>();
+            day.AddComponent<TouchTempCamp>();
+        }
+
+        /// <summary>
+        /// From the event screen's button into the camp with its scene laid out, then the fight from the camp's start button; hands over,
+        /// and leaves the camp (and its level) as they were afterwards.
+        /// </summary>
+        void Fight(System.Action<PlayerHost, AIDoorPlank_Tempcamp> fight)
+        {
+            PlayerHost host = world.Host;
+            int level = TempCampProp.Inst.Level;
+            try
+            {
+                // what the main screen's TimeCamp button does (ModeTests); then the event screen's own button
+                UIManager.Show<UITempCamp>();
+                host.Execute("tick 2");
+                host.Execute("click UIRoot/Back/UITempCamp/Main/Button");
+                host.Execute("tick 2");
+                Assert.True(SceneManager.GetSceneByName("TempCamp").isLoaded);
+                LayOutScene();
+                host.Execute("tick 2");
+                AIDoorPlank_Tempcamp gate = TempCampAIManager.Inst.GetDoor();
+                Assert.Equal(8000, gate.MaxHp);
+                host.Execute("click " + Camp + "Main/Botton/startBtn");
+                host.Execute("wait 3");
+                Assert.Equal(ProcessStateAug.Run, TempCampManage.Inst.GameState);
+                fight(host, gate);
+            }
+            finally
+            {
+                if (GameProp.Inst.FunModule == FunModuleEnum.TempCamp) TempCampManage.Inst.Exit();
+                TempCampProp.Inst.SetLevel(level, false);
+                host.Execute("tick 5");
+            }
+        }
+
+        /// <summary>
+        /// The level's zombies beat on the gate until the time is up; the gate holds, so the level is won and the next one is credited on
+        /// the server; the camp shows again, and its exit leads back to the main screen.
+        /// </summary>
+        [Fact]
+        public void AFightHeldToTheEndWinsTheLevelOnTheServerAndTheCampShowsAgain()
+        {
+            Fight((host, gate) =>
+            {
+                int level = TempCampProp.Inst.Level;
+                for (int s = 0; s < 130 && TempCampManage.Inst.GameState == ProcessStateAug.Run; s++) host.Execute("wait 1");
+                Assert.Equal(ProcessStateAug.End, TempCampManage.Inst.GameState);
+                Assert.True(TempCampManage.Inst.IsWin);
+                // the level's four zombies reached the gate and beat on it (TempcampZombie 1..4)
+                Assert.InRange(gate.Hp, 1, 7000);
+                host.Execute("tick 2");
+                Assert.Equal(level + 1, TempCampProp.Inst.Level);
+                Assert.Equal(level + 1, world.Server.State.ActivityLevel);
+                Assert.Contains("\"level\":" + (level + 1), world.Server.State.ActivityMapData);
+                // the victory screen: the output per minute before and after (TempcampOutput rows 1 and 2)
+                string end = host.Tree(Camp + "End/Victory/VictoryMain/main/earnings");
+                Assert.Contains("oldNumber \"10/m\"", end);
+                Assert.Contains("newNumber \"20/m\"", end);
+
+                host.Execute("click " + Camp + "End/Victory/VictoryMain/bg");
+                host.Execute("wait 2");
+                Assert.Equal(ProcessStateAug.Prepare, TempCampManage.Inst.GameState);
+                Assert.True(PlayerHost.FindPath(Camp + "Main").activeInHierarchy);
+                host.Execute("click " + Camp + "Main/Top/exitBtn");
+                host.Execute("click UIRoot/Message/UITIPS/BG/ConFirmButton");
+                host.Execute("tick 3");
+                Assert.Equal(FunModuleEnum.Main, GameProp.Inst.FunModule);
+                Assert.False(SceneManager.GetSceneByName("TempCamp").isLoaded);
+                Assert.True(PlayerHost.FindPath("UIRoot/Back/UIMain").activeInHierarchy);
+            });
+        }
+
+        /// <summary>Leaving a fight through its exit button loses it: the level stays, and the camp comes back to its preparation.</summary>
+        [Fact]
+        public void AFightLeftEarlyIsLostAndTheLevelStays()
+        {
+            Fight((host, gate) =>
+            {
+                int level = TempCampProp.Inst.Level, onServer = world.Server.State.ActivityLevel;
+                host.Execute("click " + Camp + "Game/Top/ExitBtn");
+                host.Execute("click UIRoot/Message/UITIPS/BG/ConFirmButton");
+                host.Execute("tick 2");
+                Assert.Equal(ProcessStateAug.End, TempCampManage.Inst.GameState);
+                Assert.False(TempCampManage.Inst.IsWin);
+                Assert.True(PlayerHost.FindPath(Camp + "End/Lose").activeInHierarchy);
+                Assert.Equal(level, TempCampProp.Inst.Level);
+                Assert.Equal(onServer, world.Server.State.ActivityLevel);
+                host.Execute("wait 3");
+                Assert.Equal(ProcessStateAug.Prepare, TempCampManage.Inst.GameState);
+                Assert.True(PlayerHost.FindPath(Camp + "Main").activeInHierarchy);
+            });
         }
     }
 }

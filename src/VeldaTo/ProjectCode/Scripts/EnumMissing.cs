@@ -87,7 +87,7 @@ public enum ContentEffectEnum
     damage = 10,
     atkSpd = 11,
     atkRange = 12,
-    hp = 14,
+    hp = 15,
     gateRepairSpeed = 16,
     atkSlow = 17,
     patorlSpdAdd = 18,

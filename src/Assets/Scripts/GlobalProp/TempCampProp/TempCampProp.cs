@@ -64,7 +64,7 @@ public class TempCampProp
     /// <summary>
     /// 当前等级的产出
     /// </summary>
-    public TempcampOutput tempOut { get { return TempcampOutputReader.Lookup(Mathf.Clamp(Level - 1, 0, Mathf.Max(0, TempcampOutputReader.dataCount - 1))); } }
+    public TempcampOutput tempOut { get { return TempcampOutputReader.Lookup(Mathf.Clamp(Level, 1, Mathf.Max(1, TempcampOutputReader.dataCount))); } }
 
     /// <summary>
     /// 当前等级的战斗数据

@@ -92,6 +92,7 @@ public class TempCampManage
     {
         CameraManager.Inst.Tran.gameObject.SetActive(false);
         TempCampProp.Inst.Start();
+        TempCampSkillManager.Inst.Awake();
         SoundManager.Inst.EnterLevel();
         UIManager.Show<UIMask>();
         UIManager.Hide<UITempCamp>();
