@@ -140,6 +140,8 @@ public class MapManager
             //引导开启时: 新营地(无员工)从第一幕开始, 否则按任务章节恢复引导场景
             if (GameProp.Inst.IsGuideOpen)
                 GuideManager.Inst.Start();
+            else //引导关闭时如引导退出(GuideManager.ExitGuide)一样打开提示界面
+                UIManager.Show<UIHintMessage>();
             //引导关闭时引导章节(0)直接完成, 与由引导解锁的功能一样
             if (!GameProp.Inst.IsGuideOpen && TaskProp.Inst.CurrentChapter == 0)
             {

@@ -170,7 +170,7 @@ namespace Game.Tests
                     "click " + employ + "/MainTab/main/panel/hireBtn", "tick 5", "tree " + employ,
                     "click " + employ + "/OpptionsTab/opptions/bag/1", "tick 10", "tree " + Top,
                     "click " + employ + "/MainTab/main/panel/hireBtn", "tick 5", "tree " + employ,
-                    "click " + employ + "/OpptionsTab/opptions/bag/0", "tick 10", "tree " + Top, "quit");
+                    "click " + employ + "/OpptionsTab/opptions/bag/0", "tick 10", "tree " + Top, "tree UIRoot/Net", "quit");
                 // the staff each kind has of its Employee.Max (the explorer, repairman, cook... the camp started with)
                 Assert.Matches("employeeName \"维修工\"", output);
                 Assert.Matches("people \"1/4\"\\s+employeeName \"维修工\"", output);
@@ -183,6 +183,8 @@ namespace Game.Tests
                 Assert.Contains("CampPeopleText \"7/10\"", tops[2]);
                 Assert.Equal(Regex.Match(tops[2], "CampPeopleText \"[^\"]+\"").Value, Regex.Match(tops[3], "CampPeopleText \"[^\"]+\"").Value);
                 Assert.Equal(Regex.Match(tops[2], "moneyText \"[^\"]+\"").Value, Regex.Match(tops[3], "moneyText \"[^\"]+\"").Value);
+                // the refusal is told on the hint screen (opened at the camp's start as the guide's exit would)
+                Assert.Contains("hintText \"文本10039\"", output);
             }
         }
     }

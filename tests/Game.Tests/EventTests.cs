@@ -94,17 +94,12 @@ namespace Game.Tests
         {
             using (var run = new GameRun())
             {
-                // the guide (whose step 20 starts the activity) is off: the camp's load starts it, its button shows
-                string first = run.Play("tick 10", "wait 1", "tree " + Bottom + "/bagDown", "quit");
-                Assert.Contains("SevenDayBtn [button]", first);
-                Assert.NotEqual(0, run.Server.State.CreateSevenDay);
-                Assert.Contains("task/seven_day_task_activate", run.Server.Requests);
-
-                // a minute later the camp loads again: its six staff count toward day 1's "camp has 4 staff", which pays 5 diamonds
-                run.Server.State.CreateSevenDay -= 60000;
+                // the guide (whose step 20 starts the activity) is off: the new camp's load starts it; once day 1 opens its six
+                // staff count toward "camp has 4 staff", which pays 5 diamonds (shown in the top bar)
                 int diamonds = run.Server.State.Diamond;
-                string output = run.Play("tick 10", "wait 1", "click " + SevenDayBtn, "tick 5", "tree " + SevenDay,
-                    "click " + SevenDay + "/taskBag/Viewport/Content/12/getBtn", "tick 5", "tree " + SevenDay, "quit");
+                string output = run.Play("tick 10", "wait 30", "click " + SevenDayBtn, "tick 5", "tree " + SevenDay,
+                    "click " + SevenDay + "/taskBag/Viewport/Content/12/getBtn", "tick 5", "tree " + SevenDay, "tree " + Top + "/DiamondBag", "quit");
+                Assert.Contains("task/seven_day_task_activate", run.Server.Requests);
                 string[] trees = output.Split("Main\n  closeBtn");
                 Assert.Equal(3, trees.Length);
                 // day 1 is open and chosen (with a claimable task: red), the other six closed
@@ -116,6 +111,7 @@ namespace Game.Tests
                 Assert.Equal(diamonds + 5, run.Server.State.Diamond);
                 Assert.Matches("12 \\[sprite=table_common_box_06\\]\\s+receivedBtn", trees[2]);
                 Assert.Matches("progressT\\s+MultiText \"10\"", trees[2]);
+                Assert.Contains("value \"" + (diamonds + 5) + "\"", trees[2].Substring(trees[2].LastIndexOf("DiamondBag")));
             }
         }
 
@@ -246,16 +242,22 @@ namespace Game.Tests
             Assert.Equal(0.5, director.time, 2);
             Assert.Matches("UIGuide\\s+DialogTab\\s+dialog", camp.Host.Tree("UIRoot/Loading"));
             // the player reads on (each click ends the line being typed, then turns to the next): after the last the timeline goes on
-            const string Text = "UIRoot/Loading/UIGuide/DialogTab/dialog/texttab/text";
-            string first = camp.Host.Tree(Text);
+            const string Tab = "UIRoot/Loading/UIGuide/DialogTab", Text = Tab + "/dialog/texttab/text";
+            string first = camp.Host.Tree(Text), firstTab = camp.Host.Tree(Tab);
             camp.Host.Execute("click " + Text);
             camp.Host.Execute("tick 3");
-            string typing = camp.Host.Tree(Text);
+            string typing = camp.Host.Tree(Text), typingTab = camp.Host.Tree(Tab);
             camp.Host.Execute("click " + Text);
             camp.Host.Execute("tick 3");
-            string second = camp.Host.Tree(Text);
+            string second = camp.Host.Tree(Text), secondTab = camp.Host.Tree(Tab);
             Assert.NotEqual(first, second);
             Assert.StartsWith(typing.TrimEnd('"', '\n'), second);
+            // each line names its speaker on its side (GuideLangue ImgPos: 28001 left, 28002 right); a line typed out shows the over mark
+            Assert.Matches("2\\s+name \"向导\"", firstTab);
+            Assert.Matches("1\\s+name \"向导\"", secondTab);
+            Assert.Contains("  over\n", firstTab);
+            Assert.DoesNotContain("  over\n", typingTab);
+            Assert.Contains("  over\n", secondTab);
             Assert.Equal(UnityEngine.Playables.PlayState.Paused, director.state);
             camp.Host.Execute("click " + Text);
             camp.Host.Execute("tick 3");

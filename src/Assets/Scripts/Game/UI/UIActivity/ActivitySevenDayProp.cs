@@ -184,7 +184,7 @@ public class ActivitySevenDayProp
         }
         InitDayDic();
         RefreshActivateTime();
-        lastDay = CurrentDay();
+        lastDay = -1; //主界面下次刷新时按当天重算(计入营地已有的员工)
         DebugRed();
         GlobalNotifier.Notify(RefreshSevenDayTask.Name, new RefreshSevenDayTask(RefreshSevenDayTask.EventState_RefreshAll));
     }
@@ -242,7 +242,7 @@ public class ActivitySevenDayProp
 
     bool IsDayOpen(int _day)
     {
-        return activateTimeedStart > (_day - 1) * (long)GameProp.Inst.dayS;
+        return activateTimeedStart >= (_day - 1) * (long)GameProp.Inst.dayS;
     }
 
     #region 存档
@@ -434,6 +434,8 @@ public class ActivitySevenDayProp
                 TaskSevenDay table = TaskSevenDayReader.Lookup(_id);
                 if (table != null && table.RweardType == 1)
                     DoTweenManager.Inst.UITween_Ueattifly(0, table.RweardNum, 0, 0);
+                else if (table != null && table.RweardType == 2) //钻石由服务器发放, 刷新主界面钻石
+                    DoTweenManager.Inst.UITween_Ueattifly(1, table.RweardNum, 0, 0);
                 SetJson();
                 DebugRed();
                 GlobalNotifier.Notify(RefreshSevenDayTask.Name, new RefreshSevenDayTask(RefreshSevenDayTask.EventState_RefreshOneAndDraw));
@@ -450,6 +452,8 @@ public class ActivitySevenDayProp
                 haveAwardList.Add(_id);
                 if (table.Type == 1)
                     DoTweenManager.Inst.UITween_Ueattifly(0, table.Num, 0, 0);
+                else if (table.Type == 2)
+                    DoTweenManager.Inst.UITween_Ueattifly(1, table.Num, 0, 0);
                 SetJson();
                 DebugRed();
                 GlobalNotifier.Notify(RefreshSevenDayTask.Name, new RefreshSevenDayTask(RefreshSevenDayTask.EventState_RefreshOneAndDraw));
@@ -475,6 +479,8 @@ public class ActivitySevenDayProp
         int day = CurrentDay();
         if (day == lastDay) return false;
         lastDay = day;
+        //营地人数只在变化时判定: 新开的一天(及激活/登录后)计入营地已有的员工
+        if (MapReady) TaskJudgment(TaskType.type2, AIManager.Inst.HumanNum);
         DebugRed();
         return true;
     }

@@ -4,7 +4,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// 引导对话的打字机文本：依次显示语言id从 startId 到 endId 的每句话，逐字打出；
+/// 引导对话的打字机文本：依次显示语言id从 startId 到 endId 的每句话，逐字打出(每句通知 UIGuide 换说话人，打完显示结束标记)；
 /// 点击屏幕(或点击文本)时若正在打字则整句显示，否则进入下一句；最后一句之后再点击回调对话结束。
 /// </summary>
 public class TextShow : MonoBehaviour, IPointerClickHandler
@@ -40,6 +40,9 @@ public class TextShow : MonoBehaviour, IPointerClickHandler
         line = UIMainProp.Inst.GetLanguage(curId) ?? "";
         shown = 0;
         text.text = "";
+        //说话人(头像、左右、名字: GuideLangue)与结束标记
+        GuideManager.Inst.Switch_overtag(false);
+        GlobalNotifier.Notify(EventProp.UIGuideEvent.Name, new EventProp.UIGuideEvent(1, curId));
     }
 
     private void Update()
@@ -50,7 +53,11 @@ public class TextShow : MonoBehaviour, IPointerClickHandler
             Click();
             return;
         }
-        if (shown >= line.Length) return;
+        if (shown >= line.Length)
+        {
+            GuideManager.Inst.Switch_overtag(true);//本句已打完
+            return;
+        }
         shown = Mathf.Min(line.Length, shown + CharsPerSecond * Time.deltaTime);
         text.text = line.Substring(0, (int)shown);
     }
