@@ -63,12 +63,18 @@ namespace GameServer
                 return State.Diamond;
             });
 
+            // the items found (an explore's finds, ExploreManager.ExploreComplete) are added; the answer is what was credited
             On("props/update_get_list", r =>
             {
                 State.Gold = Keep(r, "gold", State.Gold);
+                var credited = new JArray();
                 foreach (JToken p in r["propList"] as JArray ?? new JArray())
-                    State.Props[(int?)p["id"] ?? 0] = Math.Max(0, (int?)p["num"] ?? 0);
-                return PropList();
+                {
+                    int id = (int?)p["id"] ?? 0, num = Math.Max(0, (int?)p["num"] ?? 0);
+                    State.Props[id] = (State.Props.ContainsKey(id) ? State.Props[id] : 0) + num;
+                    credited.Add(new JObject { ["id"] = id, ["num"] = num });
+                }
+                return credited;
             });
             On("props/count", r =>
             {

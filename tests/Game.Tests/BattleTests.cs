@@ -40,6 +40,36 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LevelTenIsChosenFromTheMapAndItsPreparationCountsItsOwnZombies()
+        {
+            using (var run = new GameRun())
+            {
+                run.Server.State.CheckpointId = 9;
+                string tree = run.Play("tick 10", LevelBtn, "tick 5", "click " + Level + "/main/levels/9", "tick 5",
+                    "click " + Level + "/LevelInfo/main/GoBtn", "tick 30", "tree " + Battle + "/Prepare/title", "quit");
+                Assert.Contains("levelNo \"Level 10\"", tree);
+                // level 10's ten zombies (CheckpointZombieman 65..74: kinds 1, 2, 3, 6, 4, 3, 6, 4, 5, 5, worth 956) at strength 2.8
+                Assert.Contains("enemy \"2676\"", tree);
+            }
+        }
+
+        [Fact]
+        public void TheLevelTabHidesTheBottomBarAndItsBackButtonLeadsToTheThemeChooserAndHome()
+        {
+            using (var run = new GameRun())
+            {
+                const string Bar = "UIRoot/Message/UIMain2/Main";
+                string tree = run.Play("tick 10", LevelBtn, "tick 5", "tree " + Bar, "click " + Level + "/backBtn", "tick 2", "tree " + Bar,
+                    "tree UIRoot/Back/UILevel/MainTab", "click " + Bar + "/Bottom/selectButton/HomeBtn", "tick 2", "tree UIRoot/Back", "quit");
+                string[] bars = tree.Split(new[] { "Main\n  Top" }, System.StringSplitOptions.None);
+                Assert.DoesNotContain("Bottom", bars[1]);
+                Assert.Contains("  Bottom", bars[2]);
+                Assert.Contains("levelTheme (1) [button]", tree);
+                Assert.DoesNotContain("UILevel", tree.Substring(tree.LastIndexOf("Back\n")));
+            }
+        }
+
+        [Fact]
         public void StartingWithNothingPlacedAsksFirstAndThenFightsTheLevelsZombies()
         {
             using (var run = new GameRun())

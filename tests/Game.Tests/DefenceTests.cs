@@ -14,7 +14,7 @@ namespace Game.Tests
     [Collection("InProcess")]
     public class DefenceTests
     {
-        static GameObject Prefab(ABProjectEnum bundle, string name)
+        internal static GameObject Prefab(ABProjectEnum bundle, string name)
         {
             return LoadABManager.Inst.LoadAsset<GameObject>(GameProp.Inst.ABGetWay(true), GameProp.Inst.ABGetPath(true), bundle + ".assetbundle", name);
         }

@@ -108,6 +108,7 @@ public class UILevel : UIBase
         level_CustomsClearance = levelTab.Find("CustomsClearance").gameObject;
         level_CustomsClearance.transform.Find("descriptionText").GetComponent<MultiText>().text = UIMainProp.Inst.GetLanguageStr(10042);
         levelTab.Find("atlasBtn").GetComponent<Button>().onClick.AddListener(() => Click_atlasBtn(true));
+        levelTab.Find("backBtn").GetComponent<Button>().onClick.AddListener(Click_backBtn);
 
         mainTab.gameObject.SetActive(true);
         levelTab.gameObject.SetActive(false);

@@ -42,6 +42,7 @@ public class ExploreProp
     public void ExploreComplete()
     {
         layerNumber++;
+        explore = ExploreReader.Lookup(layerNumber);
         exploreresttime--;
         SetJson();
     }

@@ -1455,6 +1455,7 @@ public class AIManager
         {
             //引导关闭时直接得到引导第三幕创建的员工
             StartInitializerCallback();
+            CardManage.Inst.LoadCardInfo();
             return;
         }
         if (string.IsNullOrEmpty(aiJson))

@@ -483,7 +483,7 @@ public class ExploreManager
 
     public void ExploreComplete(bool _issuccess)
     {
-        FunctionalPropManager.Inst.Add_Props(ExploreItemProp.Inst.functionalProps);
+        DateHandle.Inst.PostGetProps(ExploreItemProp.Inst.functionalProps, FunctionalPropManager.Inst.Add_Props);
         ExploreProp.Inst.ExploreComplete();
         GlobalNotifier.Notify(EventProp.UIExploreEvent.Name, new EventProp.UIExploreEvent(_issuccess ? (int)EventProp.UIExploreEvent.EventClass.explorecomplete : (int)EventProp.UIExploreEvent.EventClass.showFall));
     }
