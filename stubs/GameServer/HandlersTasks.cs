@@ -9,8 +9,9 @@ namespace GameServer
 {
     public partial class StandInServer
     {
-        /// <summary>Prices: unlocking the third science skill bar, recruiting a worker, one more exploration, a speed-up minute.</summary>
-        public int SkillBarPrice = 100, EnlistPrice = 50, ExplorationPrice = 20, SpeedUpPerMinute = 1;
+        /// <summary>Prices: unlocking the third science skill bar, a refresh of the refugees (UIEmploy's 20), one more exploration;
+        /// a speed-up costs a diamond per started SpeedUpSeconds of the rest (UIBuild.Get_AccelerateDiamond).</summary>
+        public int SkillBarPrice = 100, EnlistPrice = 20, ExplorationPrice = 20, SpeedUpSeconds = 20;
         /// <summary>Highest level of the science point machine when the table is absent.</summary>
         public int ScienceMaxLevel = 20;
 
@@ -194,7 +195,7 @@ namespace GameServer
             var t = State.BuildTasks.FirstOrDefault(x => x.BuildTargetId == target);
             if (t == null)
                 throw new ServerRefusal(CodeRefused, "no build task for " + target);
-            Spend(Math.Max(1, (int)Math.Ceiling(BuildRest(t) / 60.0) * SpeedUpPerMinute));
+            Spend((int)Math.Ceiling(BuildRest(t) / (double)SpeedUpSeconds));
             State.BuildTasks.Remove(t);
             return BuildTaskData(t);
         }

@@ -150,7 +150,31 @@ namespace Game.Tests
                 Assert.Contains("value \"<color=#f3f3f3>750</color>\"", output);
                 Assert.Contains("moneyText \"1,250\"", output);
                 Assert.Contains("task/create_task_builder", run.Server.Requests);
+                // the camp's repairman (a locked starter, myGameConfig LockMan) goes to build it
+                Assert.True(run.Server.State.BuildTasks.Single().NeedPeople);
                 Assert.DoesNotContain("UIRoom", output);
+            }
+        }
+
+        [Fact]
+        public void SpeedingUpABuildAndRefreshingTheRefugeesChargeWhatTheScreensShow()
+        {
+            using (var run = new GameRun())
+            {
+                run.Play("tick 10", "quit");
+                EditCamp(run, m => m["attribute"]["curTime"] = 600);
+                int diamond = run.Server.State.Diamond;
+                const string go = "click UIRoot/Message/UITask/taskItem/5/jumpBtn", employ = "UIRoot/Back/UIEmploy/Title/titlebag/dRefreshBtn";
+                string output = run.Play("wait 1", TaskBtn, "tick 10", go, "tick 10", "click UIRoot/Back/UIBuild/MainTab/Main/buildBtn", "tick 10",
+                    TaskBtn, "tick 10", go, "tick 10", "tree UIRoot/Back/UIBuild/AccelerateTab/Main/back", "click UIRoot/Back/UIBuild/AccelerateTab/Main/ensureBtn",
+                    "tick 10", "click UIRoot/Message/UIMain2/Main/Bottom/selectButton/CampBtn", "tick 10",
+                    "click UIRoot/Back/UICamp/MainTab/Main/Viewport/Content/EmployeeInfo/Content/2/hireBtn", "tick 10", "tree " + employ, "click " + employ, "tick 10", "quit");
+                // a diamond a started 20 s of the build's rest (UIBuild), and the 20 that UIEmploy checks for a refresh
+                int shown = int.Parse(Regex.Match(output, "value \"(\\d+)\"").Groups[1].Value);
+                Assert.InRange(shown, 1, 2);
+                Assert.Empty(run.Server.State.BuildTasks);
+                Assert.Contains("dRefreshBtn [button]", output);
+                Assert.Equal(diamond - shown - 20, run.Server.State.Diamond);
             }
         }
 

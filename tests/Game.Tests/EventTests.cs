@@ -53,6 +53,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AScienceUpgradeCountsTowardTheDailyTaskAndTheWeeklyTabListsItsTasks()
+        {
+            using (var run = new GameRun())
+            {
+                ScienceTests.PointsWaiting(run);
+                const string Daily = "UIRoot/Message/UITaskDaily";
+                run.Play("tick 10", ScienceTests.Open, "tick 5", "click " + ScienceTests.Main + "/claimBtn", "tick 2",
+                    "click " + ScienceTests.Detail + "/upgradeBtn", "tick 2", "quit");
+                string output = run.Play("tick 10", "click " + Bottom + "/DailyAndWeekTask/Task", "tick 5", "tree " + Daily,
+                    "click " + Daily + "/Imagebg/button/WeekTaskBtn", "tick 5", "tree " + Daily, "quit");
+                string[] tabs = output.Split("UITaskDaily\n");
+                // TaskDaily 4 and 7 (DaliyType 4) count science upgrades: today's and this week's
+                Assert.Matches("ProgressTxt \"1/1\"\\s+TaskTitle \"升级1次科技\"\\s+Get \\[button\\]", tabs[1]);
+                Assert.Matches("ProgressTxt \"1/3\"\\s+TaskTitle \"升级3次科技\"", tabs[2]);
+                Assert.Matches("ProgressTxt \"0/10\"\\s+TaskTitle \"抽取10次卡牌\"", tabs[2]);
+                Assert.DoesNotContain("登录游戏", tabs[2]);
+            }
+        }
+
+        [Fact]
         public void WithTheGuideOnANewPlayerStartsInTheFirstCutSceneAndResumesThereAfterARestart()
         {
             using (var run = new GameRun())
@@ -207,6 +227,7 @@ namespace Game.Tests
     /// Job 27 in-process: the guide's timelines are blank placeholders, so the test builds a timeline as the editor would (a
     /// Dialog track whose clip is named after its Guide row) and lets the guide's director play it. The ticker's message slots are
     /// the children of the main screen's Main/Top/message/TextBag, which the blank prefab lacks: only the message it is handed is seen.
+    /// Job 19 in-process: a camp random event's choice offers the reward of its RandomEvent.rewardLevel.
     /// </summary>
     [Xunit.Collection("InProcess")]
     public class TickerAndCutSceneTests
@@ -262,6 +283,18 @@ namespace Game.Tests
             Assert.Equal(UnityEngine.Playables.PlayState.Playing, director.state);
             Assert.True(director.time > 0.5);
             director.Stop();
+        }
+
+        [Xunit.Fact]
+        public void AChoiceOfTheTopLevelAlsoOffersTheAdsTriple()
+        {
+            const string Back = "UIRoot/Message/UIRandomEvent/MainTab/Main/back";
+            UIManager.Show<UIRandomEvent>();
+            camp.Host.Execute("click " + Back + "/choice");
+            string tree = camp.Host.Tree(Back);
+            UIManager.Hide<UIRandomEvent>();
+            // every event's first choice is level 3 (4-6 hours of income), whose reward the ad triples
+            Assert.Contains("choice (3) [button]", tree);
         }
     }
 }

@@ -11,10 +11,10 @@ namespace Game.Tests
     public class ScienceTests
     {
         const string Tech = "UIRoot/Back/UITechnology";
-        const string Main = Tech + "/MainTab/Main";
-        const string Detail = Tech + "/MainTab/Main_Detail/BgItemOne";
+        internal const string Main = Tech + "/MainTab/Main";
+        internal const string Detail = Tech + "/MainTab/Main_Detail/BgItemOne";
         /// <summary>The main screen's science popup (shown when the points are full or new research opens) opens the science hall.</summary>
-        const string Open = "click UIRoot/Back/UIMain/Main/Top/PopupBag/TechBag/cont/01";
+        internal const string Open = "click UIRoot/Back/UIMain/Main/Top/PopupBag/TechBag/cont/01";
         const string Tech1 = "click " + Tech + "/MainTab/Btns/tech1";
         const string TechBag1 = Tech + "/MainTab/TechContent/Bags/techBag1/bag/Viewport/Content";
 
@@ -22,7 +22,7 @@ namespace Game.Tests
         /// The player of ChipTests who has got on, after a first start; the science hall's point machine started producing
         /// 15 minutes ago (its saved start time moved back), so its store is full.
         /// </summary>
-        static GameServer.PlayerState PointsWaiting(GameRun run)
+        internal static GameServer.PlayerState PointsWaiting(GameRun run)
         {
             var s = ChipTests.GotOn(run);
             run.Play("tick 10", "quit");

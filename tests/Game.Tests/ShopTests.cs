@@ -105,8 +105,10 @@ namespace Game.Tests
         {
             using (var run = ShopPlayer())
             {
-                string tree = run.Play("tick 10", DiamondAdd, "tick 2", "click " + Content + "/otherBag/main/bag/otherObj1/back", "tick 10",
-                    "tree UIRoot/Back/UIMain/Main/Top/DiamondBag", "tree UIRoot/Net", "quit");
+                string tree = run.Play("tick 10", DiamondAdd, "tick 2", "log on", "click " + Content + "/otherBag/main/bag/otherObj1/back", "tick 10",
+                    "log off", "tree UIRoot/Back/UIMain/Main/Top/DiamondBag", "tree UIRoot/Net", "quit");
+                // shop id 6 is the store's product at its price (IAPManager.InitPrice: 4.99)
+                Assert.Contains("购买函数com.zombuilder.gem300", tree);
                 OrderState order = Assert.Single(run.Server.State.Orders);
                 Assert.Equal(6, order.ShopId);
                 Assert.False(order.Paid);
@@ -114,6 +116,18 @@ namespace Game.Tests
                 Assert.Equal(500, run.Server.State.Diamond);
                 Assert.Matches("value \"500\"", tree);
                 Assert.DoesNotContain("UINet", tree);
+            }
+        }
+
+        [Fact]
+        public void TheSnakeGiftsFirstStepIsFree()
+        {
+            using (var run = new GameRun())
+            {
+                const string Snake = "UIRoot/Back/UIMain/Main/Top/bagUp/snake";
+                string tree = run.Play("tick 10", "click " + Snake, "tick 2", "tree " + Snake, "quit");
+                // ShopSnake 1 costs nothing, so the gift's button keeps its red tip (UIMain.Refresh_SnakeRed)
+                Assert.Matches("snake \\[button\\]\\s+red", tree);
             }
         }
 

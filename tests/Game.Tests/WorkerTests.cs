@@ -47,6 +47,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheScheduleKeepsItsEmployeeAcrossTheHours()
+        {
+            using (var run = new GameRun())
+            {
+                // the patrol's schedule (Employee 7), refreshed each game hour
+                string output = run.Play("tick 10", "click " + CampBtn, "tick 5", "click " + Employees + "/7/timeBtn", "tick 5",
+                    "wait 60", "wait 60", "tree UIRoot/Back/UICamp/ScheduleTab/Title", "quit");
+                Assert.Contains("job \"巡逻员\"", output);
+            }
+        }
+
+        [Fact]
         public void TheStaffSurviveARestart()
         {
             using (var run = new GameRun())

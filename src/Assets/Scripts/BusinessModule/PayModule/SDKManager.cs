@@ -7,7 +7,7 @@ using UnityEngine;
 /// <summary>
 /// 第三方SDK入口：应用内购买(经 IAPManager/UnityEngine.Purchasing)、商店评价(Google Play 评价流程)、激励视频、Google 登录、埋点。
 /// 购买流程：服务器下单(DateHandle.GetOrderNum) -> RMBBuy 发起商店购买(订单号作 payload) -> 商店成功回调 RMBBuyCallBack 把 订单号、收据 交给下单时的回调(向服务器验单发货)，
-/// 失败回调 RMBBuyCallBackFail 丢弃这次购买。商品id：商店商品表 buyItem 中下标 (商店表ShopItem的id - 1)。
+/// 失败回调 RMBBuyCallBackFail 丢弃这次购买。商品id：商店表ShopItem的id 5..12 依价格对应 buyItem 下标 (id - 5)，其余id没有商品。
 /// 埋点：id 依次记入存档(ReadWrite.Point)，随心跳/登录上报(GetPointStr)，上报成功后清空(ClearPoint)；BuryThePointOnce 的点每个存档只记一次(ReadWrite.PointOnce)。
 /// </summary>
 public class SDKManager
@@ -32,7 +32,7 @@ public class SDKManager
     }
 
     /// <summary>
-    /// 商店商品id(顺序对应商店表 ShopItem 的 id 1、2、3...)
+    /// 商店商品id(前8个依价格对应商店表 ShopItem 的 id 5..12：钻石包、月卡；价格见 IAPManager.InitPrice)
     /// </summary>
     public readonly string[] buyItem =
     {
@@ -77,7 +77,7 @@ public class SDKManager
     /// </summary>
     private string ProductId(int _shopId)
     {
-        return _shopId >= 1 && _shopId <= buyItem.Length ? buyItem[_shopId - 1] : null;
+        return _shopId >= 5 && _shopId <= 12 ? buyItem[_shopId - 5] : null;
     }
 
     /// <summary>

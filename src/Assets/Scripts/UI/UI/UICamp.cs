@@ -1516,7 +1516,7 @@ public class UICamp : UIBase
         {
             int state = ARE.state;
             if (scheduleTab.gameObject.activeSelf)
-                Click_ScheduleTab(curEmployId, true);
+                Click_ScheduleTab(curEmployId < 5 ? curEmployId : curEmployId > 6 ? curEmployId + (MapManagerProp.Inst.GetHospitalRoom() != null ? 2 : 0) : curEmployId * 2 - 5 + (isNight ? 1 : 0), true);
         }
     }
 
