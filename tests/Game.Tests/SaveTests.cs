@@ -1,5 +1,9 @@
 using System.IO;
+using System.Reflection;
 using System.Text.RegularExpressions;
+using GamePlayer;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -57,15 +61,16 @@ namespace Game.Tests
         {
             using (var run = new GameRun())
             {
-                string output = run.Play("tick 60", "pause 2", "tick 5", "tree UIRoot/Loading", "wait 1.5", "tree " + Welcome,
-                    "click " + Welcome + "/getBtu", "tick 2", "tree UIRoot/Loading", "quit");
+                string output = run.Play("tick 60", "tree UIRoot/Back/UIMain/Main/Top/moneyBag", "pause 2", "tick 5", "tree UIRoot/Loading",
+                    "wait 1.5", "tree " + Welcome, "click " + Welcome + "/getBtu", "tick 2", "tree UIRoot/Loading", "quit");
                 string[] parts = output.Replace("\r", "").Split("Loading\n");
                 Assert.Contains("UILogin", parts[1]);
                 Assert.DoesNotContain("UIWelcome", parts[1]);
                 // 3300 + the time away in minutes and seconds; 3303 with the cap of 8 hours
                 Assert.Matches(new Regex("Text \"文本33000分[23]秒\""), output);
                 Assert.Contains("text3 \"文本3303 8\"", output);
-                // two seconds away earn less than one (the profit per hour, MapManagerProp.GetProfitPerHour, of a new camp)
+                // the main screen's profit per hour (MapManagerProp.GetProfitPerHour, CampProfitTests): two seconds away earn less than one
+                Assert.Contains("ProfitPerMinText \"20/H\"", output);
                 Assert.Contains("value \"+0\"", output);
                 Assert.Equal("", parts[parts.Length - 1].Trim());
             }
@@ -81,6 +86,67 @@ namespace Game.Tests
                 string output = run.Play("tick 60", "pause 1", "tick 5", "tree UIRoot/Loading", "wait 1.5", "tree UIRoot/Loading", "quit");
                 Assert.DoesNotContain("UILogin", output);
                 Assert.DoesNotContain("UIWelcome", output);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Job 2, the camp's earnings: the hourly profit is the least of four daily amounts (TRoomcontent effects 20/21 of the explore
+    /// team, 23 and 9 of the warehouse) over 24; the explorers' car brings the haul back at the end of their work day.
+    /// </summary>
+    [Collection("InProcess")]
+    public class CampProfitTests
+    {
+        readonly InProcessGame camp;
+        public CampProfitTests(InProcessGame camp) { this.camp = camp; }
+
+        [Fact]
+        public void AfterHoursAwayTheWelcomePaysTheHourlyProfitForThem()
+        {
+            // a new camp, level-1 facilities: the explorer's set hauls 480 a day (trip ceiling 600, storage 1000, one keeper sorts 600)
+            Assert.Equal(20f, MapManagerProp.Inst.GetProfitPerHour());
+            // back after two hours away: what Main.OnApplicationPause does with the time it went to the background
+            GameProp.Inst.Reset(PublicFunction.TimestampLongMs() - 2 * 3600 * 1000);
+            camp.Host.Execute("wait 1.5");
+            string welcome = "UIRoot/Loading/UIWelcome/MainTab/profitRecord/profitBag";
+            Assert.Equal("+40", PlayerHost.FindPath(welcome + "/resources/valueBag/value").GetComponent<Text>().text);
+            float before = MapManagerProp.Inst.GetMapProcessedResources();
+            PlayerHost.FindPath(welcome + "/getBtu").GetComponent<Button>().onClick.Invoke();
+            Assert.Equal(before + 40, MapManagerProp.Inst.GetMapProcessedResources(), 1);
+        }
+
+        [Fact]
+        public void TheExplorersCarDrivesOutAtWorkAndBringsItsHaulBack()
+        {
+            AICar car = AIManager.Inst.GetAICar(4);
+            // the garage prefab's car animations can't ship: their clips (1 s each) time the drive out and back
+            RuntimeAnimatorController clips = car.Tran.Find("discoverycar").GetComponent<Animator>().runtimeAnimatorController;
+            typeof(RuntimeAnimatorController).GetField("m_Clips", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(clips, new[] { Resources.Load<AnimationClip>("discovery_right"), Resources.Load<AnimationClip>("discovery_right2") });
+            car.SetAnimatorInfo();
+            // the explorer's work day is 8-18 (EmployeeTimeAxis 2): the car leaves with them (3: out) and is back (7) after 18;
+            // the clock is set to just before each hour (TimeManager.ChangeTime), within the first day, and set back after;
+            // first a few seconds for the night guard, on shift since 20:00, to take up the patrol it leaves from at 6
+            camp.Host.Execute("wait 10");
+            int h = TimeManager.Inst.H, m = TimeManager.Inst.M;
+            try
+            {
+                TimeManager.Inst.ChangeTime(7, 59);
+                for (int s = 0; s < 120 && car.Action != 3; s++) camp.Host.Execute("wait 1");
+                Assert.Equal(3, car.Action);
+                TimeManager.Inst.ChangeTime(17, 59);
+                float before = 0;
+                for (int f = 0; f < 300 && car.Action != 7; f++)
+                {
+                    before = MapManagerProp.Inst.GetMapProcessedResources();
+                    camp.Host.Execute("tick 1");
+                }
+                Assert.Equal(7, car.Action);
+                Assert.Equal(before + 480, MapManagerProp.Inst.GetMapProcessedResources(), 1);
+            }
+            finally
+            {
+                TimeManager.Inst.ChangeTime(h, m);
             }
         }
     }

@@ -133,6 +133,11 @@ public class AIHuman : AIManBase
         workRoom = _workRoom;
         bindingFacID = _facID;
         PathPoints[1] = _dorBaseRoom.ToString();
+        //工作房间人数(解除绑定 MapManagerProp.BindingRemove 时减少)
+        if (_workRoom != 0)
+        {
+            MapManagerProp.Inst.GetRoom(_workRoom).AddPeopleNumber();
+        }
     }
 
     /// <summary>
@@ -1111,10 +1116,14 @@ public class AIHuman : AIManBase
     }
 
     /// <summary>
-    /// 去医务室被保护治疗
+    /// 体力不高于 fitnessGoDoctor 时去医务室被保护治疗
     /// </summary>
     protected void GoDoctorProtect()
     {
+        if (fitness > config.fitnessGoDoctor)
+        {
+            return;
+        }
         isGoToDoctor = true;
         SetProtect(true);
         state = EmployeeActivityEnum.Sick;

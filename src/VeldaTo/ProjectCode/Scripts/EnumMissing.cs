@@ -82,7 +82,7 @@ public enum ContentEffectEnum
     noise = 5,
     contact = 6,
     waterTank = 7,
-    warehouseUpper = 8,
+    warehouseUpper = 23,            //仓库上限(WarehouseRoom 以 23 累加，存储架 55/56 取 MyBufferDic[23])
     resConverted = 9,
     damage = 10,
     atkSpd = 11,
@@ -91,11 +91,11 @@ public enum ContentEffectEnum
     gateRepairSpeed = 16,
     atkSlow = 17,
     patorlSpdAdd = 18,
-    resTeamMax = 19,
+    resTeamMax = 21,                //探险收集上限(QuestTeamRoom 以 21 累加；22 为材料量倍率)
     resTeam = 20,
-    reduceFurnaceTime = 21,
-    mealTime = 22,
-    eatingTime = 23,
+    reduceFurnaceTime = 37,         //UIRoom 以 37 显示为减少的百分比
+    mealTime = 38,                  //餐厅两项无调用处给出数值，取未占用的值
+    eatingTime = 39,
     patrolResTime = 24,
     patrolAtkAdd = 25,
 
