@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using GamePlayer;
 using UnityEngine;
@@ -119,11 +118,6 @@ namespace Game.Tests
         public void TheExplorersCarDrivesOutAtWorkAndBringsItsHaulBack()
         {
             AICar car = AIManager.Inst.GetAICar(4);
-            // the garage prefab's car animations can't ship: their clips (1 s each) time the drive out and back
-            RuntimeAnimatorController clips = car.Tran.Find("discoverycar").GetComponent<Animator>().runtimeAnimatorController;
-            typeof(RuntimeAnimatorController).GetField("m_Clips", BindingFlags.NonPublic | BindingFlags.Instance)
-                .SetValue(clips, new[] { Resources.Load<AnimationClip>("discovery_right"), Resources.Load<AnimationClip>("discovery_right2") });
-            car.SetAnimatorInfo();
             // the explorer's work day is 8-18 (EmployeeTimeAxis 2): the car leaves with them (3: out) and is back (7) after 18;
             // the clock is set to just before each hour (TimeManager.ChangeTime), within the first day, and set back after;
             // first a few seconds for the night guard, on shift since 20:00, to take up the patrol it leaves from at 6

@@ -252,8 +252,9 @@ namespace UnityEngine
     /// <summary>
     /// A prefab shipped as a readable layout (DESIGN.md, "Prefab layouts"): one node a line, its path from the prefab's root ("." is the
     /// root) and only what the code reads of it, as words: pos=x,y,z rot=x,y,z (local, Euler) scale=x,y,z layer=Name active=0
-    /// box=x,y,z sphere=r capsule=r (colliders) holder (a list holder: its children are only those listed and those the code adds, so
-    /// Find of another name answers null). '#' lines are comments. The nodes are placeholders like the rest of a missing prefab.
+    /// box=x,y,z sphere=r capsule=r (colliders) tag=Name clips=name:seconds,... (its Animator's clips) holder (a list holder: its
+    /// children are only those listed and those the code adds, so Find of another name answers null). '#' lines are comments.
+    /// The nodes are placeholders like the rest of a missing prefab.
     /// </summary>
     internal static class PrefabLayout
     {
@@ -299,6 +300,12 @@ namespace UnityEngine
                 case "sphere": go.AddComponent<SphereCollider>().radius = f(0); break;
                 case "capsule": go.AddComponent<CapsuleCollider>().radius = f(0); break;
                 case "holder": go.m_IsHolder = true; break;
+                case "tag": go.tag = value; break;
+                case "clips":
+                    List<AnimationClip> clips = new List<AnimationClip>();
+                    foreach (string c in n) clips.Add(new AnimationClip(c.Split(':')[0], float.Parse(c.Split(':')[1], System.Globalization.CultureInfo.InvariantCulture)));
+                    go.GetComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { m_Name = go.m_Name, m_Clips = clips.ToArray() };
+                    break;
                 default: throw new FormatException(file + ": unknown word " + word);
             }
         }
