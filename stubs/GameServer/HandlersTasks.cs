@@ -243,7 +243,8 @@ namespace GameServer
             string key = type + ":" + id + ":" + period;
             if (State.DailyWeeklyClaimed.Contains(key))
                 throw new ServerRefusal(CodeRefused, "reward taken");
-            var row = Tables.Row("TaskDailyActivity", id);
+            // "active" is the chest's points (TaskDailyProp.GetActivityRewards: daily chest N sends N*20, weekly chest N sends (N-5)*20)
+            var row = Tables.Row("TaskDailyActivity", id / 20 + (type == "1" ? 5 : 0));
             if (row != null)
             {
                 string[] types = row["rweardtype"].Split(',');

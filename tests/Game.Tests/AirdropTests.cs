@@ -57,6 +57,8 @@ namespace Game.Tests
                 Assert.DoesNotContain("  0 [button]", output);
                 Assert.Contains("getBtn [button]", output);
                 Assert.Contains("chipBtn [button]", output);
+                // the screen's three slots: the ready box to open, the two free slots waiting for a box
+                Assert.Matches("boxes\\s+0\\s+boxObtain \\[button\\](\\s+\\S.*)*?\\s+1\\s+boxUnlock \\[button\\](\\s+\\S.*)*?\\s+2\\s+boxUnlock \\[button\\]", output);
             }
         }
 

@@ -67,7 +67,8 @@ namespace Game.Tests
             using (var run = new GameRun())
             {
                 var s = GotOn(run);
-                string output = run.Play(Cmds("tick 10", ShopBtn, "tick 5", Draw, "tick 10", "wait 4",
+                // the card list is loaded first: the drawn card moves from its not-owned list to the owned one
+                string output = run.Play(Cmds("tick 10", CardBtn, "tick 5", ShopBtn, "tick 5", Draw, "tick 10", "wait 4",
                     "tree UIRoot/Message/UICardDisplay/CardDisplay/mian",
                     "click UIRoot/Message/UICardDisplay/CardDisplay/conttinueButton", "tick 5",
                     "click UIRoot/Message/UICardDisplay/CardDisplay/conttinueButton", "tick 5",

@@ -40,15 +40,50 @@ namespace Game.Tests
             }
         }
 
+        const string Daily = "UIRoot/Message/UITaskDaily";
+        const string DailyChests = Daily + "/Imagebg/HDbg/TOP/ActivityBtnList";
+        const string LoginGet = "click " + Daily + "/Imagebg/Scroll View/Viewport/Content/DailyTaskContent1/Get";
+
         [Fact]
-        public void TheDailyTasksListTodaysTasksWithTheLoginTaskAlreadyDone()
+        public void TheLoginTaskIsDoneAtTheStartItsClaimPaysOnceAndItsPointsOpenTheFirstChest()
         {
             using (var run = new GameRun())
             {
-                string tree = run.Play("tick 10", "click " + Bottom + "/DailyAndWeekTask/Task", "tick 5", "tree UIRoot/Message/UITaskDaily", "quit");
+                string output = run.Play("tick 10", "click " + Bottom + "/DailyAndWeekTask/Task", "tick 5", "tree " + Daily, LoginGet, "tick 3",
+                    LoginGet, "tick 3", "click " + DailyChests + "/2/1", "tick 3", "tree " + Daily + "/Imagebg", "click " + DailyChests + "/1", "tick 3",
+                    "tree " + DailyChests, "quit");
+                string[] trees = System.Text.RegularExpressions.Regex.Split(output, "^(?=UITaskDaily\n|Imagebg\n|ActivityBtnList\n)",
+                    System.Text.RegularExpressions.RegexOptions.Multiline);
                 // TaskDaily 1 is the login, counted at the camp's start; the others wait with their way there
-                Assert.Matches("DailyTaskContent1\\s+HeadImage\\s+Icon\\s+MultiText \"20\"\\s+Progress\\s+ProgressTxt \"1/1\"\\s+TaskTitle \"登录游戏\"\\s+Get \\[button\\]", tree);
-                Assert.Matches("DailyTaskContent2(\\s+\\S.*)*?\\s+ProgressTxt \"0/3\"\\s+TaskTitle \"升级设施1次\"\\s+Jump \\[button\\]", tree);
+                Assert.Matches("DailyTaskContent1\\s+HeadImage\\s+Icon\\s+MultiText \"20\"\\s+Progress\\s+ProgressTxt \"1/1\"\\s+TaskTitle \"登录游戏\"\\s+Get \\[button\\]", trees[1]);
+                Assert.Matches("DailyTaskContent2(\\s+\\S.*)*?\\s+ProgressTxt \"0/3\"\\s+TaskTitle \"升级设施1次\"\\s+Jump \\[button\\]", trees[1]);
+                // claimed twice: its 20 points counted once, the task shows as taken; they open the first of the five chests
+                Assert.Matches("VarValue\\s+MultiText \"20\"", trees[2]);
+                Assert.Matches("TaskTitle \"登录游戏\"\\s+Reward\\s", trees[2]);
+                Assert.Matches("ActivityBtnList\\s+1 \\[button\\]\\s+Image\\s+2 \\[button disabled\\]", trees[2]);
+                // the second chest (40 points) previews its two rewards: coins for 30 minutes and 10 diamonds (TaskDailyActivity 2)
+                Assert.Matches("Reward2\\s+value \"10\"\\s+Reward1\\s+value \"30min\"", trees[2]);
+                // the first chest opened: taken
+                Assert.Matches("ActivityBtnList\\s+1 \\[button disabled\\]\\s+2\\s", trees[3]);
+                Assert.Contains(Prefs(run), v => v.Contains("\"dailyTaskjudge\":\",1\"") && v.Contains("\"dailyActjudge\":\",1\""));
+            }
+        }
+
+        [Fact]
+        public void AChestOfDiamondsIsPaidByTheServerOnceAtItsPoints()
+        {
+            using (var run = new GameRun())
+            {
+                run.Play("tick 10", "quit");
+                // later the same day the facilities were upgraded three times (TaskDaily 2): with the login, 40 points
+                string prefs = Path.Combine(run.DataDir, "PlayerPrefs.json");
+                File.WriteAllText(prefs, File.ReadAllText(prefs).Replace("1,1;2,0;", "1,1;2,3;"));
+                int diamonds = run.Server.State.Diamond;
+                string chest = "click " + DailyChests + "/2";
+                run.Play("tick 10", "click " + Bottom + "/DailyAndWeekTask/Task", "tick 5", LoginGet, "tick 3",
+                    LoginGet.Replace("Content1", "Content2"), "tick 3", chest, "tick 10", chest, "tick 10", "tree " + DailyChests, "quit");
+                Assert.Single(run.Server.Requests.Where(r => r == "task/daily_weekly_collection"));
+                Assert.Equal(diamonds + 10, run.Server.State.Diamond);
             }
         }
 
@@ -205,8 +240,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// Job 27 in-process: the guide's timelines are blank placeholders, so the test builds a timeline as the editor would (a
-    /// Dialog track whose clip is named after its Guide row) and lets the guide's director play it. The ticker's message slots are
-    /// the children of the main screen's Main/Top/message/TextBag, which the blank prefab lacks: only the message it is handed is seen.
+    /// Dialog track whose clip is named after its Guide row) and lets the guide's director play it.
     /// </summary>
     [Xunit.Collection("InProcess")]
     public class TickerAndCutSceneTests
@@ -217,17 +251,15 @@ namespace Game.Tests
         [Xunit.Fact]
         public void TheTickerAnnouncesHiresAndLeavesWithTheStaffKind()
         {
-            var messages = new System.Collections.Generic.List<EventProp.UIMainNewMessageEvent>();
-            System.Action<NotifyEvent> listen = e => messages.Add((EventProp.UIMainNewMessageEvent)e);
-            GlobalNotifier.Attach(EventProp.UIMainNewMessageEvent.Name, listen);
-            try
-            {
-                BoardcastManager.Inst.Boarding(BoardCastEnum.hire, "维修工");
-                BoardcastManager.Inst.Boarding(BoardCastEnum.fire, "厨师");
-            }
-            finally { GlobalNotifier.Detach(EventProp.UIMainNewMessageEvent.Name, listen); }
-            Assert.Equal(new[] { "新的维修工加入了营地", "厨师离开了营地" }, messages.Select(m => m.messageStr));
-            Assert.Equal(new[] { "bc_2", "bc_1" }, messages.Select(m => m.iconId));
+            BoardcastManager.Inst.Boarding(BoardCastEnum.hire, "维修工");
+            BoardcastManager.Inst.Boarding(BoardCastEnum.fire, "厨师");
+            camp.Host.Execute("tick 2");
+            // each message takes a free slot of the main screen's ticker, with its icon, for its second (Boardcast Iptnum)
+            string ticker = camp.Host.Tree("UIRoot/Back/UIMain/Main/Top/message/TextBag");
+            Assert.Matches("Image\\s+Text \"新的维修工加入了营地\"\\s+icon \\[sprite=bc_2\\]", ticker);
+            Assert.Matches("Image\\s+Text \"厨师离开了营地\"\\s+icon \\[sprite=bc_1\\]", ticker);
+            camp.Host.Execute("wait 2");
+            Assert.Equal("TextBag", camp.Host.Tree("UIRoot/Back/UIMain/Main/Top/message/TextBag").Trim());
         }
 
         [Xunit.Fact]

@@ -173,18 +173,21 @@ namespace Game.Tests
         static readonly string[] DrawAndClose = { Draw, "tick 10", "wait 7", Continue, "tick 5", Continue, "tick 5" };
 
         [Fact]
-        public void AnEpicCardDrawnInTheShopAsksForARatingOnce()
+        public void AnEpicCardDrawnInTheShopAsksForARatingOnceAndTheRatingIsKept()
         {
             using (var run = new GameRun())
             {
                 run.Server.State.CheckpointId = 10;
                 run.Server.DrawWeights = new[] { 0, 0, 1 };
                 var cmds = new[] { "tick 10", "click UIRoot/Message/UIMain2/Main/Bottom/selectButton/ShopBtn", "tick 5" }.Concat(DrawAndClose)
-                    .Concat(new[] { "tree " + Comment, "click " + Comment + "/MainTab/Main/closeBtn", "tick 2", "tree UIRoot/Message" })
+                    .Concat(new[] { "tree " + Comment, "click " + Comment + "/MainTab/Main/stars/4", "tick 2", "tree " + Comment + "/MainTab/Main/stars", "wait 2", "tree UIRoot/Message" })
                     .Concat(DrawAndClose).Concat(new[] { "tree UIRoot/Message", "quit" });
                 string output = run.Play(cmds.ToArray());
                 Assert.Equal(2, Count(run, "t_card/extract"));
                 Assert.Matches("(^|\n)UIComment\n  MainTab\n    Main\n(.*\n)*?\\s+closeBtn \\[button\\]", output);
+                // four stars taken: the first four light up, the rating is kept with the camp and the prompt closes
+                Assert.Matches("\nstars\n(  [1-4] \\[button\\]\n    on\n){4}  5 \\[button\\]\n(?!    on)", output);
+                Assert.Contains("\\\"hascomment\\\":1", File.ReadAllText(Path.Combine(run.DataDir, "PlayerPrefs.json")));
                 // closed, and the second epic draw does not ask again: the prompt was already shown for draws ("uicard")
                 Assert.DoesNotContain("\n  UIComment\n", output);
             }
@@ -278,6 +281,35 @@ namespace Game.Tests
                 Assert.Contains("application quit", output);
                 Assert.Null(Pref(run, AuthorizationKey));
             }
+        }
+    }
+}
+
+namespace Game.Tests
+{
+    /// <summary>Job 25 in-process: a room's help (reached from a room's title, which the rooms of the camp's own routes lack) and a
+    /// zombie's page of the handbook.</summary>
+    [Xunit.Collection("InProcess")]
+    public class HelpPageTests
+    {
+        readonly InProcessGame camp;
+        public HelpPageTests(InProcessGame camp) { this.camp = camp; }
+
+        [Xunit.Fact]
+        public void ARoomsHelpFillsARowAnAttributeAndAZombiesPageLightsItsBarsOnALogScale()
+        {
+            UIManager.Show<UIHelp>(4);
+            camp.Host.Execute("tick 2");
+            string help = camp.Host.Tree("UIRoot/Back/UIHelp/TipBag/4/IconHelp/Viewport/Content/RoomContent/bag");
+            UIManager.Hide<UIHelp>();
+            UIManager.Show<UIMainDrawingGuide>(2, -1);
+            camp.Host.Execute("tick 2");
+            string bars = camp.Host.Tree("UIRoot/Back/UIMainDrawingGuide/ZombieDetailTab/attr");
+            UIManager.Hide<UIMainDrawingGuide>();
+            // room 4's two attributes (Help 4: health, food) fill the first two of its rows, the others are hidden
+            Assert.Equal("bag\n  0 \"健康\"\n    icon [sprite=1]\n  1 \"饱食\"\n    icon [sprite=2]", help.Trim());
+            // zombie 2 (HP 80, speed 2.5, attack 8) against the scales' ends (HP 150-7300, speed 0.4-3.5, attack 4-30): 1, 6 and 3 of 7 cells
+            Assert.Matches("hp\\s+value\\s+0\\s+name(.|\\n)*vel\\s+value\\s+0\\s+1\\s+2\\s+3\\s+4\\s+5\\s+name(.|\\n)*str\\s+value\\s+0\\s+1\\s+2\\s+name", bars);
         }
     }
 }

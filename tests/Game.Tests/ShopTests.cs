@@ -283,6 +283,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheSnakeGiftShowsSixStepsFromItsStart()
+        {
+            using (var run = new GameRun())
+            {
+                string tree = run.Play("tick 10", "click " + BagUp + "/snake", "tick 5", "tree UIRoot/Message/UISnakeGift/main/bag/Viewport/Content", "quit");
+                // none taken yet: the start (ShopSnake 0) shows as taken, step 1 is the next one, steps 2-5 are locked
+                Assert.Matches("Content\\s+0\\s+buybtn \\[button disabled\\](\\s+\\S.*)*?\\s+ylq\\s+1\\s+buybtn \\[button\\]\\s+buybtnbag\\s+text \\S+\\s+icon", tree);
+                Assert.Matches("(\\s+[2-5]\\s+buybtn \\[button\\]\\s+buybtnbag\\s+text \\S+\\s+lock\\s+icon \\S+\\s+num \\S+){4}\\s*$", tree);
+            }
+        }
+
+        [Fact]
         public void TheNewPlayerGiftIsStartedAndItsBuyIsRefused()
         {
             using (var run = ShopPlayer())

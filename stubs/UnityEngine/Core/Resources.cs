@@ -251,8 +251,8 @@ namespace UnityEngine
 
     /// <summary>
     /// A prefab shipped as a readable layout (DESIGN.md, "Prefab layouts"): one node a line, its path from the prefab's root ("." is the
-    /// root) and only what the code reads of it, as words: pos=x,y,z rot=x,y,z (local, Euler) scale=x,y,z layer=Name active=0
-    /// box=x,y,z sphere=r capsule=r (colliders) holder (a list holder: its children are only those listed and those the code adds, so
+    /// root; in double quotes when a name holds a space) and only what the code reads of it, as words: pos=x,y,z rot=x,y,z (local,
+    /// Euler) scale=x,y,z layer=Name active=0 box=x,y,z sphere=r capsule=r (colliders) holder (a list holder: its children are only those listed and those the code adds, so
     /// Find of another name answers null). '#' lines are comments. The nodes are placeholders like the rest of a missing prefab.
     /// </summary>
     internal static class PrefabLayout
@@ -264,16 +264,21 @@ namespace UnityEngine
             GameObject root = Placeholders.MakeGameObject(name);
             foreach (string raw in File.ReadAllLines(file))
             {
-                string[] words = raw.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-                if (words.Length == 0 || words[0].StartsWith("#")) continue;
+                string line = raw.Trim();
+                if (line.Length == 0 || line.StartsWith("#")) continue;
+                // the path (in double quotes when a name in it holds a space), then the words
+                int end = line.StartsWith("\"") ? line.IndexOf('"', 1) + 1 : line.IndexOfAny(new[] { ' ', '\t' });
+                if (end <= 0) end = line.Length;
+                string path = line.Substring(0, end).Trim('"');
+                string[] words = line.Substring(end).Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
                 Transform t = root.m_Transform;
-                if (words[0] != ".")
-                    foreach (string part in words[0].Split('/'))
+                if (path != ".")
+                    foreach (string part in path.Split('/'))
                     {
                         t = t.FindDirectChild(part) ?? t.CreatePlaceholderChild(part);
                         t.m_GameObject.m_IsFoundPlaceholder = false;
                     }
-                for (int i = 1; i < words.Length; i++) Apply(t, words[i], file);
+                foreach (string word in words) Apply(t, word, file);
             }
             return root;
         }

@@ -2179,13 +2179,12 @@ public class UIRoom : UIBase
             _chipUI = GameProp.Inst.ABCreatObj(ABProjectEnum.resource_prefab_ui_part, "chipObj").transform;
             _chipUI.SetParent(chipObjsBag, false);
             _chipUI.name = _chipId + "";
+            _chipUI.Find("loadBtn").GetComponent<Button>().onClick.AddListener(() =>
+            {
+                SoundManager.Inst.PlayButton(SoundEffect.ButtonClick);
+                ChipItemLoadClick(_chipId);
+            });
         }
-        _chipUI.Find("loadBtn").GetComponent<Button>().onClick.RemoveAllListeners();
-        _chipUI.Find("loadBtn").GetComponent<Button>().onClick.AddListener(() =>
-        {
-            SoundManager.Inst.PlayButton(SoundEffect.ButtonClick);
-            ChipItemLoadClick(_chipId);
-        });
 
         if (_index != -1)
         {
