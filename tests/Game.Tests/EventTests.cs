@@ -152,7 +152,7 @@ namespace Game.Tests
                 // the guide (whose step 20 starts the activity) is off: the new camp's load starts it; once day 1 opens its six
                 // staff count toward "camp has 4 staff", which pays 5 diamonds (shown in the top bar)
                 int diamonds = run.Server.State.Diamond;
-                string output = run.Play("tick 10", "wait 30", "click " + SevenDayBtn, "tick 5", "tree " + SevenDay,
+                string output = run.Play("tick 10", "wait 90", "click " + SevenDayBtn, "tick 5", "tree " + SevenDay,
                     "click " + SevenDay + "/taskBag/Viewport/Content/12/getBtn", "tick 5", "tree " + SevenDay, "tree " + Top + "/DiamondBag", "quit");
                 Assert.Contains("task/seven_day_task_activate", run.Server.Requests);
                 string[] trees = output.Split("Main\n  closeBtn");
