@@ -50,6 +50,8 @@ public class MapManager
     public Dictionary<int, List<Transform>> mouseInvolvesDic = new Dictionary<int, List<Transform>>();
 
     bool isLoadOver;
+    /// <summary>营地(设施与员工)载入完成时调用一次</summary>
+    public System.Action onLoadOver;
 
     public void Start()
     {
@@ -152,6 +154,8 @@ public class MapManager
             if (!GameProp.Inst.IsGuideOpen || GuideProp.Inst.Check_Timeline(20))
                 DateHandle.Inst.GetTaskSevenDayTaskActivate(() => { });
             ShopManager.Inst.Start();
+            onLoadOver?.Invoke();
+            onLoadOver = null;
         }
         //房间与其设施(塔, 门板...)的每帧更新(BaseRoom.Update: 场景update调用)
         if (isLoadOver)

@@ -108,7 +108,7 @@ namespace Game.Tests
                 string output = run.Play("tick 10", "wait 2", "tree " + Select + "/message",
                     "click " + Select + "/getBtn1", "tick 10", "tree UIRoot/Message", "quit");
                 // this camp (read from the loaded camp) beside the other device's (from the login's user info)
-                Assert.Matches("^message\\n  0\\n(.*\\n)*?\\s+money\\n\\s+numTxt \"2000\"\\n(.*\\n)*?  1\\n(.*\\n)*?\\s+money\\n\\s+numTxt \"4321\"\\n\\s+increase\\n\\s+numTxt \"120\"", output);
+                Assert.Matches("^message\\n  0\\n\\s+people\\n\\s+numTxt \"6\"\\n(.*\\n)*?\\s+money\\n\\s+numTxt \"2000\"\\n(.*\\n)*?  1\\n(.*\\n)*?\\s+money\\n\\s+numTxt \"4321\"\\n\\s+increase\\n\\s+numTxt \"120\"", output);
                 // keeping this camp tells the server to drop the other device, and the choice is gone
                 Assert.Equal(device, run.Server.State.FacilityId);
                 Assert.DoesNotContain("UISelectAccount", output.Substring(output.LastIndexOf("\nMessage")));

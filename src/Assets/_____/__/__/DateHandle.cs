@@ -694,7 +694,7 @@ public class DateHandle
                     _ac.Invoke();
                     if (_back.data.userInfo != null && !string.IsNullOrEmpty(_back.data.userInfo.facilityId))
                     {
-                        loginAc += () => UIManager.Show<UISelectAccount>(JsonUtility.ToJson(_back.data.userInfo));
+                        loginAc += () => MapManager.Inst.onLoadOver += () => UIManager.Show<UISelectAccount>(JsonUtility.ToJson(_back.data.userInfo));
                     }
                     isPostUser = true;
                     break;
