@@ -27,12 +27,6 @@ namespace Game.Tests
             Host.Execute("tick 10");
         }
 
-        /// <summary>A prefab as the game loads it from its bundle.</summary>
-        internal static UnityEngine.GameObject Prefab(ABProjectEnum bundle, string name)
-        {
-            return LoadABManager.Inst.LoadAsset<UnityEngine.GameObject>(GameProp.Inst.ABGetWay(true), GameProp.Inst.ABGetPath(true), bundle + ".assetbundle", name);
-        }
-
         public void Dispose()
         {
             Server.Stop();

@@ -135,7 +135,7 @@ namespace Game.Tests
 
     /// <summary>
     /// Job 15 in-process: the explore scene can't ship, so the test lays out the scene's part that the code reads (LittleMain and
-    /// the TouchExplore camera with its fog objects) and gives the map's grid and item prefabs what the code reads of them.
+    /// the TouchExplore camera with its fog objects); the map's grids and items are the shipped layouts (resource_prefab_explore*).
     /// </summary>
     [Collection("InProcess")]
     public class ExploreTests
@@ -152,30 +152,6 @@ namespace Game.Tests
             }
             parent.localPosition = new Vector3(x, 0, z);
             return parent;
-        }
-
-        /// <summary>
-        /// The grids of the first two layers' maps (resource_other_explore/0.json: grid 0 at the origin, then 20 m right and 20 m
-        /// up): grid 0's preparation area (its first child's first child) and hero spot, each grid's item spot at its centre, two
-        /// zombie spots out of the hero's sight (12 m or more off the way), its walls; the items (resource_prefab_explore_prop) are
-        /// picked up on touch.
-        /// </summary>
-        static void ShapePrefabs()
-        {
-            Transform start = InProcessGame.Prefab(ABProjectEnum.resource_prefab_explore, "0").transform;
-            Node(start, "prepare/area");
-            Node(start, "born/heroBorn1");
-            foreach (string id in new[] { "1", "2", "3" })
-            {
-                Transform grid = InProcessGame.Prefab(ABProjectEnum.resource_prefab_explore, id).transform;
-                Node(grid, "born/item/0");
-                Node(grid, "born/zombie/0", 12, -12);
-                Node(grid, "born/zombie/1", 14, 8);
-                Node(grid, "wall/0");
-                GameObject item = InProcessGame.Prefab(ABProjectEnum.resource_prefab_explore_prop, id);
-                item.tag = GameTag.ExploreProp.ToString();
-                item.AddComponent<BoxCollider>();
-            }
         }
 
         /// <summary>The explore scene's part: LittleMain with the camera that holds TouchExplore (its fog objects), AIManager, Map.</summary>
@@ -222,7 +198,6 @@ namespace Game.Tests
             var server = world.Server.State;
             try
             {
-                ShapePrefabs();
                 host.Execute("click UIRoot/Message/UIMain2/Main/Bottom/selectButton/LevelBtn");
                 host.Execute("click " + Level + "LevelTab/backBtn");
                 host.Execute("click " + Level + "MainTab/main/Viewport/Content/levelTheme (1)");
