@@ -111,8 +111,8 @@ namespace Game.Tests
     using UnityEngine.SceneManagement;
 
     /// <summary>
-    /// Jobs 5 and 6 in-process: the level scene and the prefabs' colliders can't ship (no scene or prefab files), so the
-    /// test lays out what the code reads from them, then plays the battle through the game's own classes.
+    /// Jobs 5 and 6 in-process: the level's map ships as a prefab layout (resource_prefab_checkpoint/CheckpointMain), so the
+    /// test plays the battle through the game's own classes.
     /// </summary>
     [Collection("InProcess")]
     public class BattleFightTests
@@ -120,49 +120,11 @@ namespace Game.Tests
         const string Level = "UIRoot/Back/UILevel/LevelTab";
         const string Battle = "UIRoot/Back/UICheckpoint/MainTab";
 
-        /// <summary>
-        /// Where the level's scene lies: apart from the camp's Map (whose blank rooms put their towers at the origin, reaching
-        /// 7-8 m), as the two scenes are in the game: a camp tower never watches a level's zombie (AIZombiesCheckoint.OnDie takes
-        /// every tower watching it for a level tower).
-        /// </summary>
-        static readonly Vector3 LevelOrigin = new Vector3(1000, 0, 0);
-
-        static Transform Node(Transform parent, string name, float x, float z)
-        {
-            Transform t = new GameObject(name).transform;
-            t.SetParent(parent);
-            t.position = LevelOrigin + new Vector3(x, 0, z);
-            return t;
-        }
-
-        /// <summary>
-        /// The scene of levels 1..5 (CheckpointMain, Map/level1): four spawn points 20 m out, four roads to the door at the level's origin;
-        /// the door's plank on its physics layer, as in its prefab (the zombies' prefabs ship: src/Resources/resource_prefab_zombie).
-        /// </summary>
-        static void LayOutLevel()
-        {
-            Transform main = GameProp.Inst.ABCreatObj(ABProjectEnum.resource_prefab_checkpoint, "CheckpointMain").transform;
-            main.position = LevelOrigin;
-            Transform map = main.Find("Map/level1");
-            Transform door = Node(map.Find("DoorGenerateLocation"), "door", 0, 0);
-            Transform plank = Node(door, "DoorPlank0", 0, 0);
-            plank.gameObject.layer = (int)GameLayer.Door;
-            plank.gameObject.AddComponent<BoxCollider>().size = new Vector3(6, 2, 1);
-            for (int i = 1; i <= 4; i++)
-            {
-                float x = -9 + 6 * (i - 1);
-                Node(map.Find("born"), "born_" + i, x, 20);
-                Transform road = Node(map.Find("path"), "road_" + i, x, 20);
-                Node(Node(road, "0", x, 10), "a", x, 10);
-                Node(Node(road, "1", 0, 1), "a", 0, 1);
-            }
-        }
-
         readonly InProcessGame world;
         public BattleFightTests(InProcessGame world) { this.world = world; }
 
         /// <summary>
-        /// From the main screen: opens the current level's preparation with the scene laid out, places the player's one hero card
+        /// From the main screen: opens the current level's preparation, places the player's one hero card
         /// in front of the door, starts the fight, hands over, and leaves the level afterwards.
         /// </summary>
         void PlayCurrentLevel(Action<PlayerHost, GameServer.StandInServer> fight)
@@ -176,12 +138,11 @@ namespace Game.Tests
                 host.Execute("tick 5");
                 host.Execute("click " + Level + "/main/levels/" + (CheckpointProp.Inst.GetLevel - 1));
                 host.Execute("tick 5");
-                LayOutLevel();
                 host.Execute("click " + Level + "/LevelInfo/main/GoBtn");
                 host.Execute("tick 30");
                 Assert.Equal(ProcessState.Prepare, CheckpointManager.Inst.GameState);
                 // what the drop of a dragged card does (TouchCreatManager_Checkpoint)
-                CheckpointManager.Inst.CreatObjType(CheckpointManager.CreatType.hero, 0, LevelOrigin + new Vector3(0, 0, 2.5f), null, false);
+                CheckpointManager.Inst.CreatObjType(CheckpointManager.CreatType.hero, 0, CheckpointManager.Inst.mapTransform.position + new Vector3(0, 0, 2.5f), null, false);
                 // not every slot is used: the game asks first
                 host.Execute("click " + Battle + "/Prepare/endBtn");
                 host.Execute("click " + Battle + "/PopupWindow/Bg/ConfirmButton");
@@ -203,7 +164,7 @@ namespace Game.Tests
                 host.Execute("wait 2.5");
                 AIZombiesCheckoint first = CheckpointAIManager.Inst.ZombiesList[0];
                 Vector3 born = first.Tran.position;
-                Assert.InRange(born.z, 17.5f, 22.5f);
+                Assert.InRange(born.z - CheckpointManager.Inst.mapTransform.position.z, 17.5f, 22.5f);
                 host.Execute("wait 2");
                 Assert.True(first.Tran.position.z < born.z - 1, "walks toward the door: " + first.Tran.position);
 

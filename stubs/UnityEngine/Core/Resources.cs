@@ -252,8 +252,9 @@ namespace UnityEngine
     /// <summary>
     /// A prefab shipped as a readable layout (DESIGN.md, "Prefab layouts"): one node a line, its path from the prefab's root ("." is the
     /// root; in double quotes when a name holds a space) and only what the code reads of it, as words: pos=x,y,z rot=x,y,z (local,
-    /// Euler) scale=x,y,z layer=Name active=0 box=x,y,z sphere=r capsule=r (colliders) tag=Name clips=name:seconds,... (its Animator's
-    /// clips) holder (a list holder: its children are only those listed and those the code adds, so Find of another name answers null).
+    /// Euler) scale=x,y,z layer=Name active=0 box=x,y,z sphere=r capsule=r (colliders) tag=Name material=Name (its renderer's)
+    /// clips=name:seconds,... (its Animator's clips) holder (a list holder: its children are only those listed and those the code
+    /// adds, so Find of another name answers null).
     /// '#' lines are comments. The nodes are placeholders like the rest of a missing prefab.
     /// </summary>
     internal static class PrefabLayout
@@ -306,6 +307,7 @@ namespace UnityEngine
                 case "capsule": go.AddComponent<CapsuleCollider>().radius = f(0); break;
                 case "holder": go.m_IsHolder = true; break;
                 case "tag": go.tag = value; break;
+                case "material": go.GetComponent<MeshRenderer>().sharedMaterial = new Material(value); break;
                 case "clips":
                     List<AnimationClip> clips = new List<AnimationClip>();
                     foreach (string c in n) clips.Add(new AnimationClip(c.Split(':')[0], float.Parse(c.Split(':')[1], System.Globalization.CultureInfo.InvariantCulture)));
