@@ -20,6 +20,8 @@ namespace UnityEngine
         internal bool m_IsFoundPlaceholder;
         /// <summary>A list holder of a prefab layout: Find/GetChild do not make up its missing children.</summary>
         internal bool m_IsHolder;
+        /// <summary>Component type names that a prefab layout says this node has not: the placeholder rule does not add them.</summary>
+        internal List<string> m_Without;
         internal bool m_Destroying;
         internal string m_Tag = "Untagged";
         internal int m_Layer;
@@ -77,9 +79,11 @@ namespace UnityEngine
 
         // ---- components ----
 
-        static bool CanAutoAdd(Type t)
+        // The placeholder rule adds t here: a placeholder, not a type its prefab layout says it lacks (PrefabLayout "without=").
+        bool AutoAdds(Type t)
         {
-            return typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface && !t.ContainsGenericParameters && t != typeof(Transform);
+            return m_IsPlaceholder && !m_Destroyed && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface
+                && !t.ContainsGenericParameters && t != typeof(Transform) && (m_Without == null || !m_Without.Contains(t.Name));
         }
 
         internal Component FindComponent(Type type)
@@ -93,7 +97,7 @@ namespace UnityEngine
         internal Component GetOrPlaceholder(Type type)
         {
             Component c = FindComponent(type);
-            if (c == null && m_IsPlaceholder && !m_Destroyed && CanAutoAdd(type)) c = AddPlaceholderComponent(type);
+            if (c == null && AutoAdds(type)) c = AddPlaceholderComponent(type);
             return c;
         }
 
@@ -167,7 +171,7 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             Component c = FindInChildren(type, includeInactive);
-            if (c == null && m_IsPlaceholder && !m_Destroyed && CanAutoAdd(type)) c = AddComponent(type);
+            if (c == null && AutoAdds(type)) c = AddComponent(type);
             return c;
         }
 
@@ -211,7 +215,7 @@ namespace UnityEngine
                 Component c = t.m_GameObject.FindComponent(type);
                 if (c != null) return c;
             }
-            if (m_IsPlaceholder && !m_Destroyed && CanAutoAdd(type)) return AddComponent(type);
+            if (AutoAdds(type)) return AddComponent(type);
             return null;
         }
         public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }

@@ -259,6 +259,7 @@ namespace UnityEngine
             go.m_Layer = src.m_Layer;
             go.m_IsPlaceholder = src.m_IsPlaceholder;
             go.m_IsHolder = src.m_IsHolder;
+            go.m_Without = src.m_Without;
             go.hideFlags = src.hideFlags;
 
             Transform st = src.m_Transform, t = go.m_Transform;
