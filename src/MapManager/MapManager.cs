@@ -127,6 +127,12 @@ public class MapManager
         if (!isLoadOver && startIndex <= 0 && MapCreat != null)
         {
             isLoadOver = true;
+            //引导关闭时营地如走完引导一样: 引导的时间轴(1..40; 41 是可重复的门引导, 不记录)都算播放过, 与引导数据一起存储
+            if (!GameProp.Inst.IsGuideOpen && !GuideProp.Inst.Check_Timeline(40))
+            {
+                GuideProp.Inst.GetData("0," + string.Join(",", System.Linq.Enumerable.Range(1, 39)));
+                GuideProp.Inst.Add_Timeline_OnOver(40);
+            }
             //存档里房间的运行数据(打扫顺序, 大门hp, 堂食, 洗衣机)读回到已创建的房间与设施
             MapManagerProp.Inst.GetDateClean();
             MapManagerProp.Inst.GetDateDoorHP();
