@@ -86,15 +86,30 @@ namespace GameServer
         private object Summary(string facilityId)
         {
             var s = State;
+            var camp = CampFigures(s);
             return new
             {
-                campPeoNum = "0",
+                campPeoNum = camp.people,
                 checkpoint = s.CheckpointId.ToString(),
                 diamond = s.Diamond.ToString(),
                 facilityId = facilityId,
                 increase = s.Increase,
-                money = s.Gold,
+                money = camp.coins,
             };
+        }
+
+        /// <summary>
+        /// The uploaded camp's figures for the account choice: its people (the staff in its maps' aiJson, "kind,...;" an entry,
+        /// kinds 0, 9 and 99 not staff) and its coins (attribute.resources); the gold last reported where no camp was uploaded.
+        /// </summary>
+        private static (string people, string coins) CampFigures(PlayerState s)
+        {
+            if (string.IsNullOrEmpty(s.MapData))
+                return ("0", s.Gold);
+            var maps = JObject.Parse(s.MapData)["map"];
+            int people = maps.Sum(m => ((string)m["attribute"]?["aiJson"] ?? "").Split(';')
+                .Count(ai => ai.Split(',')[0] is string kind && kind != "" && kind != "0" && kind != "9" && kind != "99"));
+            return (people.ToString(), ((int)maps.Sum(m => (double?)m["attribute"]?["resources"] ?? 0)).ToString());
         }
 
         private object AccountBanding(JObject r)
@@ -105,7 +120,8 @@ namespace GameServer
                 s.Account = userId;
             s.AccountBanding = true;
             // one player on this server: no other save bound to that account, so no choice to make
-            return new { campPeoNum = "0", checkpoint = s.CheckpointId.ToString(), diamond = s.Diamond.ToString(), facilityId = "", increase = s.Increase, money = s.Gold };
+            var camp = CampFigures(s);
+            return new { campPeoNum = camp.people, checkpoint = s.CheckpointId.ToString(), diamond = s.Diamond.ToString(), facilityId = "", increase = s.Increase, money = camp.coins };
         }
 
         private object KeepAlive(JObject r)

@@ -48,7 +48,7 @@ namespace Game.Tests
         const string BuyBtn = "click " + Room2 + "/Main/FacTab/under/buyBtn/buyBtn";
 
         /// <summary>Changes the camp saved in PlayerPrefs (the map JSON) before the next start.</summary>
-        static void EditCamp(GameRun run, Action<JObject> change)
+        internal static void EditCamp(GameRun run, Action<JObject> change)
         {
             string file = Path.Combine(run.DataDir, "PlayerPrefs.json");
             var prefs = JObject.Parse(File.ReadAllText(file));
@@ -192,21 +192,24 @@ namespace Game.Tests
                     "tree UIRoot/Back/UICamp/MainTab/Main/Viewport/Content/EmployeeInfo",
                     "click UIRoot/Back/UICamp/MainTab/Main/Viewport/Content/EmployeeInfo/Content/2/hireBtn", "tick 10",
                     "click " + employ + "/MainTab/main/panel/hireBtn", "tick 5", "tree " + employ,
+                    "click " + employ + "/OpptionsTab/opptions/bag/2", "tick 10", "tree " + Top,
+                    "click " + employ + "/MainTab/main/panel/hireBtn", "tick 5", "tree " + employ,
                     "click " + employ + "/OpptionsTab/opptions/bag/1", "tick 10", "tree " + Top,
                     "click " + employ + "/MainTab/main/panel/hireBtn", "tick 5", "tree " + employ,
                     "click " + employ + "/OpptionsTab/opptions/bag/0", "tick 10", "tree " + Top, "tree UIRoot/Net", "quit");
                 // the staff each kind has of its Employee.Max (the explorer, repairman, cook... the camp started with)
                 Assert.Matches("employeeName \"维修工\"", output);
                 Assert.Matches("people \"1/4\"\\s+employeeName \"维修工\"", output);
-                // a refugee offers the jobs it can do; the repairman takes the day shift's free bed (6 beds, 5 starters); then the day shift
-                // has no free bed for the next refugee's cook
-                Assert.Matches("1 \\[button\\]\\s+icon \\[sprite=employee_2\\]\\s+name \"维修工\"", output);
-                Assert.Matches("0 \\[button\\]\\s+icon \\[sprite=employee_4\\]\\s+name \"厨师\"", output.Substring(output.IndexOf("7/10")));
+                // a refugee of a camp past the guide offers three jobs drawn at random; the guard takes a night bed, then a cleaner the
+                // day shift's last free bed (6 beds, 5 starters); the next refugee's cleaner finds no free day bed
+                Assert.Matches("2 \\[button\\]\\s+icon \\[sprite=employee_8\\]\\s+name \"守卫\"", output);
+                Assert.Matches("0 \\[button\\]\\s+icon \\[sprite=employee_3\\]\\s+name \"清洁工\"", output.Substring(output.IndexOf("8/10")));
                 string[] tops = Trees(output, "Top");
                 Assert.Contains("CampPeopleText \"6/10\"", tops[1]);
                 Assert.Contains("CampPeopleText \"7/10\"", tops[2]);
-                Assert.Equal(Regex.Match(tops[2], "CampPeopleText \"[^\"]+\"").Value, Regex.Match(tops[3], "CampPeopleText \"[^\"]+\"").Value);
-                Assert.Equal(Regex.Match(tops[2], "moneyText \"[^\"]+\"").Value, Regex.Match(tops[3], "moneyText \"[^\"]+\"").Value);
+                Assert.Contains("CampPeopleText \"8/10\"", tops[3]);
+                Assert.Equal(Regex.Match(tops[3], "CampPeopleText \"[^\"]+\"").Value, Regex.Match(tops[4], "CampPeopleText \"[^\"]+\"").Value);
+                Assert.Equal(Regex.Match(tops[3], "moneyText \"[^\"]+\"").Value, Regex.Match(tops[4], "moneyText \"[^\"]+\"").Value);
                 // the refusal is told on the hint screen (opened at the camp's start as the guide's exit would)
                 Assert.Contains("hintText \"该职业人数已满\"", output);
             }

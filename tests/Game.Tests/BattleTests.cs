@@ -197,6 +197,12 @@ namespace Game.Tests
                 Assert.True(server.State.Diamond > diamonds);
                 Assert.Equal(server.State.Diamond, PlayerProp.Inst.Coin);
                 Assert.Equal(level + 1, CheckpointProp.Inst.GetLevel);
+                // with the guide off every win shows its victory panel, whose button leads back to the main screen
+                string panel = Battle + (PlayerHost.FindPath(Battle + "/Victory").activeInHierarchy ? "/Victory" : "/VictoryTwo");
+                Assert.True(PlayerHost.FindPath(panel).activeInHierarchy, "a victory panel after the win at " + level);
+                host.Execute("click " + panel + "/VictoryMain/bg");
+                Assert.Equal(FunModuleEnum.Main, GameProp.Inst.FunModule);
+                Assert.Equal(server.State.Diamond.ToString(), PlayerHost.FindPath("UIRoot/Back/UIMain/Main/Top/DiamondBag/value").GetComponent<UnityEngine.UI.Text>().text);
             });
         }
     }

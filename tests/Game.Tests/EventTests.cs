@@ -137,7 +137,9 @@ namespace Game.Tests
                 Assert.Contains("UIMain2", tree);
                 Assert.Contains("TaskParent", tree);
                 Assert.Contains("DailyButton [button]", tree);
-                Assert.Equal("", run.Server.State.GuideData);
+                // the camp counts as past the guide: the guide's timelines are saved as played and the keep-alive uploads them
+                Assert.StartsWith("0,1,2,3,", run.Server.State.GuideData);
+                Assert.Contains(",11,", run.Server.State.GuideData);
             }
         }
 

@@ -100,7 +100,7 @@ namespace Game.Tests
                 string device = run.Server.State.FacilityId;
                 // the account's camp was last on another phone, and this one logs in again (its token gone)
                 run.Server.State.FacilityId = "OtherPhone";
-                run.Server.State.Gold = "4321";
+                run.Server.State.MapData = GameRun.CampSave(1, 4321);
                 run.Server.State.Increase = "120";
                 JObject prefs = Prefs(run);
                 prefs.Remove(AuthorizationKey);
@@ -112,6 +112,32 @@ namespace Game.Tests
                 // keeping this camp tells the server to drop the other device, and the choice is gone
                 Assert.Equal(device, run.Server.State.FacilityId);
                 Assert.DoesNotContain("UISelectAccount", output.Substring(output.LastIndexOf("\nMessage")));
+            }
+        }
+
+        [Fact]
+        public void ACampKeptAliveFromOnePhoneIsOfferedOnAnotherAndTheCloudChoiceLoadsIt()
+        {
+            const string Select = "UIRoot/Message/UISelectAccount";
+            using (var run = new GameRun())
+            {
+                // the first phone binds its account, and its keep-alive uploads the camp
+                run.Play("tick 10", OpenSetting, "click " + Setting + "/control/Account/Button", "tick 10", "wait 3", "quit");
+                JObject secondPhone = Prefs(run);
+                secondPhone.Remove(AuthorizationKey);
+                // the first phone plays on: its camp's coins change and the next keep-alive (each 120 s) uploads them
+                BaseTests.EditCamp(run, m => m["attribute"]["resources"] = 4321.0);
+                run.Play("tick 10", "wait 125", "quit");
+                Assert.Contains("\"resources\":4321.0", run.Server.State.MapData);
+
+                // the second phone, the same account with a copy of the older save, is offered the uploaded camp and takes it
+                File.WriteAllText(Path.Combine(run.DataDir, "PlayerPrefs.json"), secondPhone.ToString());
+                run.Settings["GAME_DEVICE_ID"] = "second-phone";
+                string choice = run.Play("tick 10", "wait 2", "tree " + Select + "/message", "click " + Select + "/getBtn2", "tick 30", "quit");
+                Assert.Matches("  1\\n\\s+people\\n\\s+numTxt \"6\"\\n\\s+checkpoint\\n\\s+numTxt \"1\"\\n\\s+diamond\\n\\s+numTxt \"500\"\\n\\s+money\\n\\s+numTxt \"4321\"", choice);
+                string main = run.Play("tick 10", "wait 2", "tree UIRoot/Back/UIMain/Main/Top", "quit");
+                Assert.Contains("moneyText \"4,321\"", main);
+                Assert.Contains("CampPeopleText \"6/10\"", main);
             }
         }
 

@@ -1165,7 +1165,7 @@ public class UICheckpoint : UIBase {
 
 
                 DebugGame.Log("check guide Level " + CheckpointProp.Inst.Level);
-                if (CheckpointProp.Inst.Level != 2 && CheckpointProp.Inst.Level != 4 && CheckpointProp.Inst.Level != 11) {
+                if (!GameProp.Inst.IsGuideOpen || CheckpointProp.Inst.Level != 2 && CheckpointProp.Inst.Level != 4 && CheckpointProp.Inst.Level != 11) {
                     Victory.gameObject.SetActive(true);
                     UIProp.Inst.linkEffect.Find("effectBag_win").GetChild(0).GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 425);
                 }
@@ -1181,7 +1181,7 @@ public class UICheckpoint : UIBase {
                         rewardsTwo[i].gameObject.SetActive(false);
                     }
                 }
-                if (CheckpointProp.Inst.Level != 2)
+                if (!GameProp.Inst.IsGuideOpen || CheckpointProp.Inst.Level != 2)
                 {
                     VictoryTwo.gameObject.SetActive(true);
 
