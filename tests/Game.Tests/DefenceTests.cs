@@ -9,7 +9,7 @@ namespace Game.Tests
 {
     /// <summary>
     /// Job 5 in-process, on the shipped camp map (src/Resources/resource_prefab_other/Map.layout: the gate at the origin with its
-    /// four planks, zombie start points 20 m out, room 3's turret spot behind the gate): the night comes.
+    /// four planks, zombie start points 20 m out, room 3's turret spot behind the gate, the rats' areas and the guards' patrol): the night comes.
     /// </summary>
     [Collection("InProcess")]
     public class DefenceTests
@@ -45,6 +45,10 @@ namespace Game.Tests
             Vector3 first = AIManager.Inst.GetZombiesListPosList()[0];
             Assert.InRange(first.x, -9.5f, -7);
             Assert.InRange(first.z, 15, 20);
+            // the rats come too, the first in the camp's far right area (Map other/mouse/4), on the Zombie layer
+            AIZombies_Mouse rat = Physics.OverlapSphere(MapManager.Inst.other.Find("mouse/4/0").position, 5, LayerMask.GetMask("Zombie"))
+                .Select(c => c.GetComponent<ColTools>()?.ai).OfType<AIZombies_Mouse>().FirstOrDefault();
+            Assert.NotNull(rat);
 
             // they walk to the gate and beat on its planks; the turret shoots them there (tower damage counted, all 8 killed)
             WaitUntil(23, 0);
@@ -54,6 +58,8 @@ namespace Game.Tests
                 || p == MapManager.Inst.path.Find("zombieLair/1").position || p == MapManager.Inst.path.Find("zombieLair/2").position);
             Assert.True(StatisticManager.Inst.GetData(StatisticType.ZombieKillNum) - killsBefore >= 8);
             Assert.True(StatisticManager.Inst.GetData(StatisticType.TowerDamage, turret.ID) >= 100 + 100 + 80 + 100 + 80 + 100 + 300 + 80);
+            // the night guard's patrol (Map path/route1..3) passes it and shoots it, long before the rats leave at 06:00
+            Assert.True(rat.IsDie && rat.Hp <= 0, "the rat is shot: hp " + rat.Hp);
         }
 
         [Fact]
