@@ -159,7 +159,9 @@ namespace Game.Tests
         {
             Transform main = new GameObject("LittleMain").transform;
             SceneManager.MoveGameObjectToScene(main.gameObject, SceneManager.GetSceneByName("explore"));
-            Node(main, "GameCamera/rotation/Camera").gameObject.AddComponent<Camera>();
+            Transform camera = Node(main, "GameCamera/rotation/Camera");
+            camera.gameObject.AddComponent<Camera>();
+            camera.rotation = Quaternion.LookRotation(new Vector3(-98.7f, -414.2f, 338)); // looks down at the hero from TouchExplore's offset
             foreach (string path in new[] { "AIManager/ZombiesParent", "AIManager/CardsParent", "Map/body/creat", "Map/body/props", "fog/plane/0" })
                 Node(main, path);
             Node(main, "fogPlayer/0", -1, -2);
@@ -211,9 +213,12 @@ namespace Game.Tests
                 Assert.Equal("1,2", Items());
                 Assert.False(PlayerHost.FindPath("UIRoot/Net/UIMask").activeSelf);
 
-                // what the drop of a dragged hero card on the start grid does (TouchCreatManager_Explore)
-                Transform spot = ExploreManager.Inst.colPrepar.transform.parent.parent.Find("born/heroBorn1");
-                ExploreManager.Inst.CreatObjType(spot.name, 0, spot.position, -1, "", Vector3.zero);
+                // the hero card is dragged from the bar (UIExplore.layout) up onto the start grid's centre, clear of its spots:
+                // it stands on the first free spot, once
+                foreach (string pointer in new[] { "down 540 160", "move 540 400", "move 540 960", "up 540 960" })
+                    host.Execute("pointer " + pointer);
+                Transform born = ExploreManager.Inst.colPrepar.transform.parent.parent.Find("born");
+                Assert.Equal(new[] { "heroBorn1" }, born.Cast<Transform>().Select(t => t.name).Where(ExploreManager.Inst.IsContainsKeyCreatAIDic));
                 host.Execute("click UIRoot/Back/UIExplore/Prepare/endBtn");
                 Assert.Equal(ProcessState.Run, ExploreManager.Inst.GameState);
                 // right to grid 1's item, then up to grid 2's

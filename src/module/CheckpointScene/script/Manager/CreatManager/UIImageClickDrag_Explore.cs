@@ -41,8 +41,7 @@ public class UIImageClickDrag_Explore : MonoBehaviour, IPointerDownHandler, IBeg
         Vector2 delta = eventData.position - eventData.pressPosition;
         if (canUse && manager != null && Mathf.Abs(delta.y) > Mathf.Abs(delta.x))
         {
-            manager.StartEvent();
-            manager.AddTouchGet(eventData.pointerId < 0 ? 0 : eventData.pointerId, eventData.position);
+            manager.StartEvent();//按下时 TouchCreatManager_Explore 已记下这次触点(MoveTouchGet)，拖动沿用它，松开只放置一次
             return;
         }
         isScrolling = transform.parent != null &&
