@@ -13,8 +13,8 @@ namespace GameServer
     {
         /// <summary>Diamond prices of the time machine's gold (tm1 = 1 h, tm2 = 4 h, tm3 = 10 h of income).</summary>
         public Dictionary<string, int> TimeMachinePrice = new Dictionary<string, int> { { "tm1", 30 }, { "tm2", 100 }, { "tm3", 220 } };
-        /// <summary>Diamonds one ad pays (pay/ad), how many a day, and the cooldown (s).</summary>
-        public int PayAdDiamond = 20, PayAdMax = 5, PayAdCooling = 600;
+        /// <summary>Diamonds one ad pays (pay/ad; the shop labels its ad slot with BuyDiamondCount[0]), how many a day, and the cooldown (s).</summary>
+        public int PayAdDiamond = 60, PayAdMax = 5, PayAdCooling = 600;
         /// <summary>Shop refreshes: free ones a day, the price of another, the automatic refresh period (s).</summary>
         public int ShopFreeRefresh = 3, ShopRefreshPrice = 50, ShopRefreshPeriod = 4 * 3600;
         /// <summary>Diamonds a month card pays each day, by shop id.</summary>

@@ -53,6 +53,8 @@ namespace Game.Tests
             Assert.Contains(AIManager.Inst.GetZombiesListPosList(), p => p == MapManager.Inst.path.Find("zombieLair/0").position
                 || p == MapManager.Inst.path.Find("zombieLair/1").position || p == MapManager.Inst.path.Find("zombieLair/2").position);
             Assert.True(StatisticManager.Inst.GetData(StatisticType.ZombieKillNum) - killsBefore >= 8);
+            // the kills count toward the daily task of three (TaskDaily 2)
+            Assert.Equal(3, TaskDailyProp.Inst.CurrentDailyTaskDic[2].ProcessValue);
             Assert.True(StatisticManager.Inst.GetData(StatisticType.TowerDamage, turret.ID) >= 100 + 100 + 80 + 100 + 80 + 100 + 300 + 80);
         }
 

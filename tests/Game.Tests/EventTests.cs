@@ -56,7 +56,7 @@ namespace Game.Tests
                     System.Text.RegularExpressions.RegexOptions.Multiline);
                 // TaskDaily 1 is the login, counted at the camp's start; the others wait with their way there
                 Assert.Matches("DailyTaskContent1\\s+HeadImage\\s+Icon\\s+MultiText \"20\"\\s+Progress\\s+ProgressTxt \"1/1\"\\s+TaskTitle \"登录游戏\"\\s+Get \\[button\\]", trees[1]);
-                Assert.Matches("DailyTaskContent2(\\s+\\S.*)*?\\s+ProgressTxt \"0/3\"\\s+TaskTitle \"升级设施1次\"\\s+Jump \\[button\\]", trees[1]);
+                Assert.Matches("DailyTaskContent2(\\s+\\S.*)*?\\s+ProgressTxt \"0/3\"\\s+TaskTitle \"消灭3只僵尸\"\\s+Jump \\[button\\]", trees[1]);
                 // claimed twice: its 20 points counted once, the task shows as taken; they open the first of the five chests
                 Assert.Matches("VarValue\\s+MultiText \"20\"", trees[2]);
                 Assert.Matches("TaskTitle \"登录游戏\"\\s+Reward\\s", trees[2]);
@@ -75,15 +75,19 @@ namespace Game.Tests
             using (var run = new GameRun())
             {
                 run.Play("tick 10", "quit");
-                // later the same day the facilities were upgraded three times (TaskDaily 2): with the login, 40 points
+                // later the same day the day's tasks were done (three zombies killed, a level, a science upgrade, a daily paper event)
                 string prefs = Path.Combine(run.DataDir, "PlayerPrefs.json");
-                File.WriteAllText(prefs, File.ReadAllText(prefs).Replace("1,1;2,0;", "1,1;2,3;"));
+                File.WriteAllText(prefs, File.ReadAllText(prefs).Replace("1,1;2,0;3,0;4,0;5,0;", "1,1;2,3;3,1;4,1;5,1;"));
                 int diamonds = run.Server.State.Diamond;
                 string chest = "click " + DailyChests + "/2";
-                run.Play("tick 10", "click " + Bottom + "/DailyAndWeekTask/Task", "tick 5", LoginGet, "tick 3",
-                    LoginGet.Replace("Content1", "Content2"), "tick 3", chest, "tick 10", chest, "tick 10", "tree " + DailyChests, "quit");
-                Assert.Single(run.Server.Requests.Where(r => r == "task/daily_weekly_collection"));
-                Assert.Equal(diamonds + 10, run.Server.State.Diamond);
+                string output = run.Play("tick 10", "click " + Bottom + "/DailyAndWeekTask/Task", "tick 5", LoginGet, "tick 3",
+                    LoginGet.Replace("1/", "2/"), LoginGet.Replace("1/", "3/"), LoginGet.Replace("1/", "4/"), LoginGet.Replace("1/", "5/"), "tick 3",
+                    chest, "tick 10", chest, "tick 10", chest.Replace("/2", "/5"), "tick 10", "tree " + Daily + "/Imagebg/HDbg", "quit");
+                // their 100 points open every chest; the 40 and 100 point chests are taken (their diamonds paid once each: 10 and 20), the others wait
+                Assert.Matches("VarValue\\s+MultiText \"100\"", output);
+                Assert.Equal(2, run.Server.Requests.Count(r => r == "task/daily_weekly_collection"));
+                Assert.Equal(diamonds + 10 + 20, run.Server.State.Diamond);
+                Assert.Matches("2 \\[button disabled\\]\\s+2\\s+3 \\[button\\](\\s+\\S.*)*?\\s+5 \\[button disabled\\]\\s+2\\s", output);
             }
         }
 

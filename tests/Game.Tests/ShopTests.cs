@@ -105,13 +105,17 @@ namespace Game.Tests
         {
             using (var run = ShopPlayer())
             {
-                string tree = run.Play("tick 10", DiamondAdd, "tick 2", "log on", "click " + Content + "/otherBag/main/bag/otherObj1/back", "tick 10",
-                    "log off", "tree UIRoot/Back/UIMain/Main/Top/DiamondBag", "tree UIRoot/Net", "quit");
-                // shop id 6 is the store's product at its price (IAPManager.InitPrice: 4.99)
-                Assert.Contains("购买函数com.zombuilder.gem300", tree);
-                OrderState order = Assert.Single(run.Server.State.Orders);
-                Assert.Equal(6, order.ShopId);
-                Assert.False(order.Paid);
+                string bag = Content + "/otherBag/main/bag/otherObj";
+                string tree = run.Play("tick 10", DiamondAdd, "tick 2", "tree " + Content + "/otherBag", "log on", "click " + bag + "1/back", "tick 10",
+                    "click " + bag + "5/back", "tick 10", "log off", "tree UIRoot/Back/UIMain/Main/Top/DiamondBag", "tree UIRoot/Net", "quit");
+                // slot i (shop id i+5) shows the diamonds of the store's product gemN at its price (IAPManager.InitPrice); slot 0 is the ad's
+                Assert.Matches("otherObj0\\s+back \\[button\\]\\s+main\\s+nameText \"" + run.Server.PayAdDiamond + "\"", tree);
+                string[] packs = { "300 4.99", "600 9.99", "1200 19.99", "3000 49.99", "6000 99.99" };
+                for (int i = 0; i < 5; i++)
+                    Assert.Matches("otherObj" + (i + 1) + "\\s+back.*\\s+main\\s+Price\\s+Number \"" + packs[i].Split(' ')[1] + "\\$\"\\s+nameText \"" + packs[i].Split(' ')[0] + "\"", tree);
+                Assert.Equal(new[] { "300", "6000" }, Regex.Matches(tree, "购买函数com.zombuilder.gem(\\d+)").Select(m => m.Groups[1].Value));
+                Assert.Equal(new[] { 6, 10 }, run.Server.State.Orders.Select(o => o.ShopId));
+                Assert.DoesNotContain(run.Server.State.Orders, o => o.Paid);
                 Assert.DoesNotContain("pay/recharge", run.Server.Requests);
                 Assert.Equal(500, run.Server.State.Diamond);
                 Assert.Matches("value \"500\"", tree);
