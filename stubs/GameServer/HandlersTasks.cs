@@ -315,9 +315,7 @@ namespace GameServer
                     else if (row["awardtype" + n] == "2") diamonds += amount;
                 }
             }
-            int coupons = first && level % 5 == 0 ? 1 : 0;
             State.Diamond += diamonds;
-            State.Coupon += coupons;
             if (first)
                 State.CheckpointsAwarded.Add(level);
             State.CheckpointId = Math.Max(State.CheckpointId, level);
@@ -327,7 +325,7 @@ namespace GameServer
                 ["gold"] = gold,
                 ["remainDiamond"] = State.Diamond,
                 ["remainCoupon"] = State.Coupon,
-                ["awardCoupon"] = coupons,
+                ["awardCoupon"] = 0, // the table names coins and diamonds only (the client shows at most two rewards)
                 ["tcard"] = new JObject { ["id"] = 0, ["order"] = 0, ["currentNum"] = 0, ["totalNum"] = 0 },
             };
         }

@@ -180,6 +180,39 @@ namespace Game.Tests
             });
         }
 
+        /// <summary>
+        /// The last level of the chapter (a boss level, too strong for the one hero: its zombies are weakened here) is won with
+        /// its two awards, and its victory panel shows as every level's does.
+        /// </summary>
+        [Fact]
+        public void TheChaptersLastLevelWonShowsItsVictoryPanel()
+        {
+            int before = CheckpointProp.Inst.GetLevel, saved = world.Server.State.CheckpointId;
+            var hp = typeof(AIBase).GetField("hp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            CheckpointProp.Inst.SetLevel(10);
+            UIManager.Hide<UILevel>(); // the level screen shows the level set when it opens
+            try
+            {
+                PlayCurrentLevel((host, server) =>
+                {
+                    for (int s = 0; s < 300 && CheckpointManager.Inst.GameState == ProcessState.Run; s++)
+                    {
+                        foreach (var zombie in CheckpointAIManager.Inst.ZombiesList) hp.SetValue(zombie, 0.5f);
+                        host.Execute("wait 1");
+                    }
+                    host.Execute("tick 30");
+                    Assert.Equal(11, CheckpointProp.Inst.GetLevel);
+                    Assert.True(PlayerHost.FindPath(Battle + "/Victory").activeSelf || PlayerHost.FindPath(Battle + "/VictoryTwo").activeSelf);
+                });
+            }
+            finally
+            {
+                CheckpointProp.Inst.SetLevel(before);
+                world.Server.State.CheckpointId = saved;
+                UIManager.Hide<UILevel>();
+            }
+        }
+
         [Fact]
         public void ALevelGoesFromPreparationThroughTheFightToAWinWithItsRewards()
         {
