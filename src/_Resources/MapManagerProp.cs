@@ -1767,14 +1767,14 @@ public class MapManagerProp
             EmployeeTimeAxis ts = timeList[i];
             if (ts.StartTime > ts.EndTime)
             {
-                if (currentTime >= ts.StartTime || currentTime <= ts.EndTime)
+                if (currentTime >= ts.StartTime || currentTime < ts.EndTime)
                 {
                     return ts;
                 }
             }
             else
             {
-                if (currentTime >= ts.StartTime && currentTime <= ts.EndTime)
+                if (currentTime >= ts.StartTime && currentTime < ts.EndTime)
                 {
                     return ts;
                 }

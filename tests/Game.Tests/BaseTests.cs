@@ -48,7 +48,7 @@ namespace Game.Tests
         const string BuyBtn = "click " + Room2 + "/Main/FacTab/under/buyBtn/buyBtn";
 
         /// <summary>Changes the camp saved in PlayerPrefs (the map JSON) before the next start.</summary>
-        static void EditCamp(GameRun run, Action<JObject> change)
+        internal static void EditCamp(GameRun run, Action<JObject> change)
         {
             string file = Path.Combine(run.DataDir, "PlayerPrefs.json");
             var prefs = JObject.Parse(File.ReadAllText(file));

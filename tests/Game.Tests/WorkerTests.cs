@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -69,6 +70,41 @@ namespace Game.Tests
                 // the five day-shift starters (explorer, repairman, cleaner, cook, warehouse keeper) each get a day bed, so all are saved
                 Assert.Contains("CampPeopleText \"6/10\"", run.Play("tick 10", "tree " + PeopleText, "quit"));
                 Assert.Contains("CampPeopleText \"6/10\"", run.Play("tick 10", "tree " + PeopleText, "quit"));
+            }
+        }
+
+        [Fact]
+        public void TheStaffWorkTheirShiftsAndTheSickAreTreated()
+        {
+            using (var run = new GameRun())
+            {
+                run.Play("tick 10", "quit");
+                // 10:00, 480 in the warehouse, and the warehouse keeper (Employee 5) worn out: fitness 100 (fitnessGoDoctor 200)
+                BaseTests.EditCamp(run, m =>
+                {
+                    m["attribute"]["curTime"] = 600;
+                    m["attribute"]["processedResources"] = 480.0;
+                    m["attribute"]["aiJson"] = Regex.Replace((string)m["attribute"]["aiJson"], "(^|;)5,[\\d.]+,", "${1}5,100,");
+                });
+                string money = "tree UIRoot/Back/UIMain/Main/Top/moneyBag/moneyText", stock = "tree UIEffectManager/other2/warehouse/Text";
+                string clock = "tree UIRoot/Back/UIMain/Main/Top/TimeBag/time";
+                string output = run.Play("log on", "tick 10", money, stock, "wait 235", money, stock, clock, "wait 20", clock,
+                    "wait 390", clock, "wait 30", clock, "quit");
+                string[] parts = Regex.Split(output, "(?m)^time \"");   // at 17:50, 18:30, 07:30, 08:30
+                Assert.Equal(5, parts.Length);
+                // at the first quarter hour the keeper goes to the infirmary, is given a bed, and its treatment gives back
+                // 0.3 of full fitness (the staff saved each hour: "id,fitness,...;")
+                Assert.Equal("400", Regex.Matches(parts[0], ";5,([\\d.]+),").Last().Groups[1].Value);
+                // then back at the sorter till 18:00: what it converts leaves the warehouse and comes in as coins
+                var coins = Regex.Matches(parts[0], "(?m)^moneyText \"([\\d,]+)").Select(c => int.Parse(c.Groups[1].Value.Replace(",", ""))).ToArray();
+                var held = Regex.Matches(parts[0], "(?m)^Text \"(\\d+)/").Select(c => int.Parse(c.Groups[1].Value)).ToArray();
+                Assert.True(coins[1] - coins[0] >= 150, "coins " + coins[0] + " -> " + coins[1]);
+                Assert.Equal(held[0] - held[1], coins[1] - coins[0]);
+                // the explorer (Employee 1) comes back with the car at 18:00, eats and sleeps in his dormitory, boards again at 08:00
+                Assert.Contains(">>>>人归来", parts[1]);
+                Assert.DoesNotContain("探索队：开始工作", parts[1] + parts[2]);
+                Assert.Matches(";1,[^;]*,sleep_", parts[2]);
+                Assert.Contains("探索队：开始工作", parts[3]);
             }
         }
 

@@ -357,7 +357,12 @@ public class AIHuman : AIManBase
         {
             return;
         }
-        if (stateBacklog != state || _tableTime && !isEnterState)
+        if (_tableTime)
+        {
+            GoDoctorProtect();
+        }
+        //时间轴上的活动不变时不重新进入状态
+        if (stateBacklog != state && !isProtect)
         {
             ChangeState(stateBacklog, false);
         }
@@ -603,6 +608,64 @@ public class AIHuman : AIManBase
         protected override string Point { get { return PathStr.play + "_" + ai.dorRoom + "_" + 1; } }
         protected override AnimType Anim { get { return AnimType.moyu; } }
         protected override void Rest() { ai.MoodControl(Time.deltaTime * 5f, true); }
+    }
+
+    /// <summary>
+    /// 生病：去医务室排队预约病床，走到分到的病床躺下，病床开始治疗（结束时病床调用 ExitTreatment）
+    /// </summary>
+    protected class StateSick : IStateAI
+    {
+        private AIHuman ai;
+
+        public override void OnEnter(AIBase _ai)
+        {
+            ai = _ai as AIHuman;
+            ai.isEnterState = false;
+            ai.ChangeSkin(true);
+            HospitalRoom hospital = MapManagerProp.Inst.GetHospitalRoom();
+            if (hospital != null && ai.TryGetPathRoom(hospital.ID))
+            {
+                ai.ChangeAnimWalk();
+            }
+        }
+
+        public override void OnExit()
+        {
+            ai.isEnterState = false;
+            ai = null;
+        }
+
+        public override void OnFixedUpdate()
+        {
+            HospitalRoom hospital = MapManagerProp.Inst.GetHospitalRoom();
+            if (hospital == null || !ai.IsWalkOut || ai.roomID != hospital.ID)
+            {
+                return;
+            }
+            if (ai.hospitalBed == null)
+            {
+                if (ai.isProtect)
+                {
+                    //到达医务室：排队预约病床（无空床时医务室让其回到时间轴活动）
+                    ai.SetProtect(false);
+                    hospital.AddMakeAppointmentHumans(ai);
+                }
+                return;
+            }
+            string point = PathStr.work + "_" + ai.hospitalBed.Roomenuid;
+            if (!ai.isEnterState && ai.endStr != point)
+            {
+                ai.ResetFindWayRoom(point);
+                ai.ChangeAnimWalk();
+                return;
+            }
+            if (!ai.isEnterState)
+            {
+                ai.isEnterState = true;
+                ai.hospitalBed.StartTreatment();
+                ai.ChangeAnim(AnimType.sleep1);
+            }
+        }
     }
 
     /// <summary>
@@ -1120,34 +1183,35 @@ public class AIHuman : AIManBase
     /// </summary>
     protected void GoDoctorProtect()
     {
-        if (fitness > config.fitnessGoDoctor)
+        if (fitness > config.fitnessGoDoctor || hospitalBed != null)
         {
             return;
         }
         isGoToDoctor = true;
         SetProtect(true);
         state = EmployeeActivityEnum.Sick;
-        HospitalRoom hospital = MapManagerProp.Inst.GetHospitalRoom();
-        if (hospital != null && TryGetPathRoom(hospital.ID))
-        {
-            ChangeAnimWalk();
-        }
+        MyStateManager.TranslateTo<StateSick>(this);
     }
 
+    /// <summary>
+    /// 医务室分到病床（HospitalRoom 预约队列）：走去病床躺下治疗
+    /// </summary>
     public void SetAIHospitalBed(AIHospitalBed _bed)
     {
         hospitalBed = _bed;
         state = EmployeeActivityEnum.Asylum;
+        SetProtect(true);
     }
 
     /// <summary>
-    /// 治疗结束：恢复体力
+    /// 治疗结束：恢复体力（病床治疗结束 _isNormalEnd；医生治疗完成只恢复体力，仍躺到病床治疗结束）
     /// </summary>
     public void ExitTreatment(float _multiple, bool _isNormalEnd)
     {
-        if (_isNormalEnd)
+        fitness = Mathf.Clamp(fitness + 1000f * Mathf.Clamp01(_multiple), 0f, 1000f);
+        if (!_isNormalEnd)
         {
-            fitness = Mathf.Clamp(fitness + 1000f * Mathf.Clamp01(_multiple), 0f, 1000f);
+            return;
         }
         hospitalBed = null;
         isGoToDoctor = false;
