@@ -1,3 +1,4 @@
+using System.Linq;
 using System.IO;
 using System.Text.RegularExpressions;
 using GamePlayer;
@@ -140,6 +141,8 @@ namespace Game.Tests
             }
             finally
             {
+                // the night guard, taken off his patrol at 6, walks off it before the clock is set back to his shift
+                for (int s = 0; s < 60 && AIManager.Inst.HumanList.OfType<AIGuards>().Any(g => g.exitWorkState); s++) camp.Host.Execute("wait 1");
                 TimeManager.Inst.ChangeTime(h, m);
             }
         }
