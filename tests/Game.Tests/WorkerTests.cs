@@ -108,6 +108,21 @@ namespace Game.Tests
             }
         }
 
+        [Fact]
+        public void AKeeperLoadedDuringHisShiftGoesOnSorting()
+        {
+            using (var run = new GameRun())
+            {
+                run.Play("tick 10", "quit");
+                // the camp saved at 10:00 with 480 in the warehouse: the keeper is put back to work as the clock starts
+                BaseTests.EditCamp(run, m => { m["attribute"]["curTime"] = 600; m["attribute"]["processedResources"] = 480.0; });
+                string money = "tree UIRoot/Back/UIMain/Main/Top/moneyBag/moneyText";
+                var coins = Regex.Matches(run.Play("tick 10", money, "wait 60", money, "quit"), "moneyText \"([\\d,]+)")
+                    .Select(c => int.Parse(c.Groups[1].Value.Replace(",", ""))).ToArray();
+                Assert.True(coins[1] > coins[0], "coins " + coins[0] + " -> " + coins[1]);
+            }
+        }
+
         /// <summary>The schedule row whose "cur" mark is shown.</summary>
         private static string CurrentRow(string tree)
         {

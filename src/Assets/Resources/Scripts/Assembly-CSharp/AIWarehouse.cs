@@ -208,7 +208,7 @@ public class AIWarehouse : AIHuman
 
         public override void OnFixedUpdate()
         {
-            if (!isWorkPrepare && isWorkPrepareTime != 0)
+            if (!isWorkPrepare) //读档时(时钟 TimeTime 从 0 开始)进入的工作也要先预约设备, 否则没有设备可用
             {
                 if (TimeManager.TimeTime - isWorkPrepareTime < 1) return;
 
