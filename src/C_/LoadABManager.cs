@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -73,17 +72,10 @@ public class LoadABManager
     }
 
     /// <summary>
-    /// 异步取资源：下一帧回调
+    /// 异步取资源：包在本地, 取到即回调(房间 Start 之后的 OnLateStart 读刚创建的设施)
     /// </summary>
     public void LoadAssetBundleAsync(string _way, string _path, string _bundleName, string _name, CallBack<Object> _callBack)
     {
-        MonoSingleton<MonoBehaviourRuntime>.Instance.StartCoroutine(LoadAsync(_way, _path, _bundleName, _name, _callBack));
-    }
-
-    IEnumerator LoadAsync(string _way, string _path, string _bundleName, string _name, CallBack<Object> _callBack)
-    {
-        yield return null;
-        Object asset = LoadAsset<Object>(_way, _path, _bundleName, _name);
-        _callBack?.Invoke(asset);
+        _callBack?.Invoke(LoadAsset<Object>(_way, _path, _bundleName, _name));
     }
 }

@@ -31,6 +31,8 @@ public class MapManager
     /// 正在异步加载的设施数
     /// </summary>
     public int startIndex;
+    //载入开始的帧: 载入结束最早在下一帧, 开始时发出的服务器请求(空投箱...)已回
+    int startFrame;
 
     /// <summary>
     /// 全局寻路
@@ -103,6 +105,7 @@ public class MapManager
 
         ControlStreetLamp(TimeManager.Inst.H < 5 || TimeManager.Inst.H >= 19);
         isLoadOver = false;
+        startFrame = Time.frameCount;
     }
 
     FindWayPath GetRoomFindWay(int _roomID)
@@ -124,7 +127,7 @@ public class MapManager
     public void Update()
     {
         //设施异步加载完成后, 之后的建设度变化才算繁荣度升级
-        if (!isLoadOver && startIndex <= 0 && MapCreat != null)
+        if (!isLoadOver && startIndex <= 0 && MapCreat != null && Time.frameCount > startFrame)
         {
             isLoadOver = true;
             //引导关闭时营地如走完引导一样: 引导的时间轴(1..40; 41 是可重复的门引导, 不记录)都算播放过, 与引导数据一起存储

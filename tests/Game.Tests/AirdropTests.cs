@@ -31,7 +31,7 @@ namespace Game.Tests
             }
             run.Server.State.MapData = "{\"map\":[{\"ID\":0,\"attribute\":{\"awardCoupon\":0,\"money\":500.0,\"curTime\":1200,\"morale\":50.0,\"health\":1000.0,"
                 + "\"fitness\":800.0,\"feedDegree\":800.0,\"mood\":800.0,\"contact\":0.3,\"noise\":0.2,\"resources\":2000.0,\"zWaveProbability\":0.1,"
-                + "\"mealsQueue\":\"start\",\"aiJson\":\";\"},\"facilities\":{\"rooms\":[" + rooms + "]}}]}";
+                + "\"mealsQueue\":\"start\",\"dogVitality\":\"1000,1000,1000,1000\",\"aiJson\":\";\"},\"facilities\":{\"rooms\":[" + rooms + "]}}]}";
         }
 
         /// <summary>The first start makes the account (its box slots empty); then slot 0 gets a box of type 1 in the given state.</summary>

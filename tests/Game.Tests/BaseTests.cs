@@ -196,14 +196,14 @@ namespace Game.Tests
                     "click " + employ + "/MainTab/main/panel/hireBtn", "tick 5", "tree " + employ,
                     "click " + employ + "/OpptionsTab/opptions/bag/1", "tick 10", "tree " + Top,
                     "click " + employ + "/MainTab/main/panel/hireBtn", "tick 5", "tree " + employ,
-                    "click " + employ + "/OpptionsTab/opptions/bag/0", "tick 10", "tree " + Top, "tree UIRoot/Net", "quit");
+                    "click " + employ + "/OpptionsTab/opptions/bag/1", "tick 10", "tree " + Top, "tree UIRoot/Net", "quit");
                 // the staff each kind has of its Employee.Max (the explorer, repairman, cook... the camp started with)
                 Assert.Matches("employeeName \"维修工\"", output);
                 Assert.Matches("people \"1/4\"\\s+employeeName \"维修工\"", output);
-                // a refugee of a camp past the guide offers three jobs drawn at random; the guard takes a night bed, then a cleaner the
+                // a refugee of a camp past the guide offers three jobs drawn at random; the guard takes a night bed, then a cook the
                 // day shift's last free bed (6 beds, 5 starters); the next refugee's cleaner finds no free day bed
                 Assert.Matches("2 \\[button\\]\\s+icon \\[sprite=employee_8\\]\\s+name \"守卫\"", output);
-                Assert.Matches("0 \\[button\\]\\s+icon \\[sprite=employee_3\\]\\s+name \"清洁工\"", output.Substring(output.IndexOf("8/10")));
+                Assert.Matches("1 \\[button\\]\\s+icon \\[sprite=employee_3\\]\\s+name \"清洁工\"", output.Substring(output.IndexOf("8/10")));
                 string[] tops = Trees(output, "Top");
                 Assert.Contains("CampPeopleText \"6/10\"", tops[1]);
                 Assert.Contains("CampPeopleText \"7/10\"", tops[2]);

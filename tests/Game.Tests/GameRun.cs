@@ -46,7 +46,7 @@ namespace Game.Tests
             }
             return "{\"map\":[{\"ID\":0,\"attribute\":{\"awardCoupon\":0,\"money\":500.0,\"curTime\":1200,\"morale\":50.0,\"health\":1000.0,"
                 + "\"fitness\":800.0,\"feedDegree\":800.0,\"mood\":800.0,\"contact\":0.3,\"noise\":0.2,\"resources\":" + coins + ".0,\"zWaveProbability\":0.1,"
-                + "\"mealsQueue\":\"start\",\"aiJson\":\";\"},\"facilities\":{\"rooms\":[" + rooms + "]}}]}";
+                + "\"mealsQueue\":\"start\",\"dogVitality\":\"1000,1000,1000,1000\",\"aiJson\":\";\"},\"facilities\":{\"rooms\":[" + rooms + "]}}]}";
         }
 
         /// <summary>Plays the commands (one a line, as typed into the player) and returns what it printed.</summary>

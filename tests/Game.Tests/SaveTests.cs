@@ -76,6 +76,32 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// A camp saved with gene debris the guards have not handed in loads whole: the rooms' late starts see the facilities they
+        /// were started with, so the booth stands over the guard room's gun rack with the count, and the rooms after it start too.
+        /// </summary>
+        [Fact]
+        public void ACampSavedWithUncollectedGeneDebrisLoadsWithTheBoothThatCollectsThem()
+        {
+            using (var run = new GameRun())
+            {
+                run.Play("tick 10", "quit");
+                // the science save (ScienceManage.SetDateJson): gene debris | second tree unlocked | not handed in, ...
+                string file = Path.Combine(run.DataDir, "PlayerPrefs.json");
+                File.WriteAllText(file, Regex.Replace(File.ReadAllText(file), "\"0\\|False\\|0,", "\"0|False|7,"));
+                // the booth lies at (540, 1259) under the camp's camera (CameraManager.layout, the gun rack at the Map's origin)
+                string output = run.Play("log on", "tick 10", "log off", "tree UIEffectManager/booths", "tree Map/root/12/dot",
+                    "pointer down 540 1259", "pointer up 540 1259", "tick 2", "tree UIEffectManager/booths", "quit");
+                Assert.DoesNotContain("[Exception]", output);
+                Assert.Contains("booths\n  booth\n    booth\n      text (1) \"7\"", output.Replace("\r", ""));
+                // room 12 (after the guard room, 11) has its cleaning supplies
+                Assert.Contains("71\n    cleaningsupplies_1", output.Replace("\r", ""));
+                // the tap hands them in: the booth goes and the debris is saved as collected
+                Assert.EndsWith("booths\n", output.Replace("\r", "").TrimEnd() + "\n");
+                Assert.Contains("\"7|False|0,", File.ReadAllText(file));
+            }
+        }
+
         /// <summary>While the guide (GAME_GUIDE=1) has not played its base act (timeline 11), coming back does not reset the game.</summary>
         [Fact]
         public void DuringTheGuideComingBackFromTheBackgroundKeepsThePlayerWhereTheyWere()

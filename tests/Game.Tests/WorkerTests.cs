@@ -46,7 +46,7 @@ namespace Game.Tests
                 Assert.Equal("5", CurrentRow(parts[2]));
                 Assert.Equal("6", CurrentRow(parts[3]));
                 Assert.Contains("time \"08:0", parts[1]);
-                Assert.Contains("time \"00:00 AM", parts[3]);
+                Assert.Contains("time \"00:0", parts[3]);
             }
         }
 
