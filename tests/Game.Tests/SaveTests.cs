@@ -91,13 +91,13 @@ namespace Game.Tests
                 File.WriteAllText(file, Regex.Replace(File.ReadAllText(file), "\"0\\|False\\|0,", "\"0|False|7,"));
                 // the booth lies at (540, 1259) under the camp's camera (CameraManager.layout, the gun rack at the Map's origin)
                 string output = run.Play("log on", "tick 10", "log off", "tree UIEffectManager/booths", "tree Map/root/12/dot",
-                    "pointer down 540 1259", "pointer up 540 1259", "tick 2", "tree UIEffectManager/booths", "quit");
+                    "pointer down 540 1259", "pointer up 540 1259", "tick 2", "tree UIEffectManager/booths", "quit").Replace("\r", "");
                 Assert.DoesNotContain("[Exception]", output);
-                Assert.Contains("booths\n  booth\n    booth\n      text (1) \"7\"", output.Replace("\r", ""));
+                Assert.Contains("booths\n  booth\n    booth\n      text (1) \"7\"", output);
                 // room 12 (after the guard room, 11) has its cleaning supplies
-                Assert.Contains("71\n    cleaningsupplies_1", output.Replace("\r", ""));
+                Assert.Contains("71\n    cleaningsupplies_1", output);
                 // the tap hands them in: the booth goes and the debris is saved as collected
-                Assert.EndsWith("booths\n", output.Replace("\r", "").TrimEnd() + "\n");
+                Assert.EndsWith("booths", output.TrimEnd());
                 Assert.Contains("\"7|False|0,", File.ReadAllText(file));
             }
         }
