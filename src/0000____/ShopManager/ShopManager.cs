@@ -465,7 +465,7 @@ public class ShopManager
             }
             return;
         }
-        if (!list.Contains(_shopID)) return;
+        if (!list.Contains(GetShopTabele(_shopID).ID)) return;
         switch (GetPackEnum(_shopID))
         {
             case PackEnum.firstPack:
