@@ -213,7 +213,7 @@ public class AIZombies_TempCamp : AIZombies
 				return;
 			}
 			AIZombies aizombies = _col.GetComponent<ColTools>().ai as AIZombies;
-			if (base.IsRebel && aizombies.IsRebel)
+			if (base.IsRebel && aizombies != null && aizombies.IsRebel)
 			{
 				return;
 			}
@@ -412,7 +412,10 @@ public class AIZombies_TempCamp : AIZombies
 						return;
 					}
 				}
-				airoadblockBasic_Tempcamp = (aiinstrument as AIRoadblockBasic_Tempcamp);
+				if (aiinstrument is AIRoadblockBasic_Tempcamp)
+				{
+					airoadblockBasic_Tempcamp = (aiinstrument as AIRoadblockBasic_Tempcamp);
+				}
 			}
 		}
 		if (airoadblockEnum == AIRoadblockEnum.DoorPlank && airoadblockBasic_Tempcamp != null)
