@@ -136,7 +136,7 @@ public class UIHead : UIBase
          MultiText  UserName =field.transform.Find("Text").GetComponent<MultiText>();             
          if(UserName.text!="") 
          {   
-            if(PlayerProp.Inst.Coin < 20)
+            if(HeadProp.Inst.upNickNameCount != 0 && PlayerProp.Inst.Coin < 20)
             {
                 return;
             }
