@@ -22,6 +22,10 @@ public class CardManage
     public Dictionary<int, int> cardOfficeIndexDic = new Dictionary<int, int>();
     public int GetOfficeIndex(int _cardId)
     {
+        if (cardOfficeIndexDic.ContainsKey(_cardId))
+        {
+            officeCard[cardOfficeIndexDic[_cardId]] = 0;
+        }
         List<int> curList = new List<int>();
         for (int i = 0; i < officeCard.Length; i++)
         {
@@ -630,7 +634,7 @@ public class CardManage
         int maxLevel = config.cradMax[_card.Rarity - 1];/// 金砖上限
 
         float cost = UpLevelCost(hero.level);
-        return MapManagerProp.Inst.IsExpendResources(cost) && !(GetHeroAttribute(_id).order < 0);
+        return hero.level < maxLevel && MapManagerProp.Inst.IsExpendResources(cost) && !(GetHeroAttribute(_id).order < 0);
     }
     #endregion
     public bool IsThereHero { get { return cardHeroDic.Count != 0; } }
@@ -982,7 +986,7 @@ public class CardManage
         else if (curRoom.Type != 1 && RoomCardDic.ContainsKey(_roomId) 
             && RoomCardDic[_roomId][_slotIndex] != 0)/// 非卡牌位置上有卡牌职员
         {
-            int oldHeroId = RoomCardDic[_roomId][0];
+            int oldHeroId = RoomCardDic[_roomId][_slotIndex];
             int newRoomId = heroDic[_cardId].workRoom;
 
             heroDic[oldHeroId].workRoom = -1;
@@ -991,7 +995,7 @@ public class CardManage
                 int oldHeroIndex = GetCardRoomSlotIndex(newRoomId, _cardId);
                 RoomCardDic[newRoomId][oldHeroIndex] = 0;/// 将之前的房间 去掉 这个卡牌
             }
-            heroDic[_cardId].workRoom = _roomId;
+            heroDic[_cardId].BindingRoom(_roomId, _slotIndex);
             RoomCardDic[_roomId][_slotIndex] = _cardId;/// 新房间设置上这个卡牌
             CreatWorkHero(false, _roomId, _cardId);/// 新卡牌出现
             ArrayWorkHero(oldHeroId);/// 将之前的卡牌的职员让他不显示了
