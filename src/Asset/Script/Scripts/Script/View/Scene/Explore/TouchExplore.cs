@@ -241,11 +241,12 @@ public class TouchExplore : MonoBehaviour
     private void PanleMoveCancle(EventClick _click)
     {
         //屏幕下半部分
-        if (_click.initPressPos.y <= touchMoveH)
+        if (_click.clickID == 0 && _click.initPressPos.y <= touchMoveH)
         {
             ExploreManager.Inst.Cancel_JoyStick();
             ExploreAIManager.Inst.ControlAgentMove(false);
         }
+        if (_click.clickID == 1) cameraBehaviour = Behaviour.no;
         //如果是点击就不行使拖动
         if (isClick)
         {
