@@ -241,7 +241,7 @@ public class UITaskDaily : UIBase
 
             else
             {
-                if(TaskDailyProp.Inst.completedWeekActivityTaskList.Contains(dailyTaskContentInfolistTemp[j].ID))
+                if(TaskDailyProp.Inst.completedWeekTaskList.Contains(dailyTaskContentInfolistTemp[j].ID))
                 {
                     _task.ProcessValue = _task.TotalValue;
                     _getBtn.gameObject.SetActive(false);
@@ -433,7 +433,7 @@ public class UITaskDaily : UIBase
             DebugGame.Log("ÿ������_taskDic" + a.Key);
         }
         DebugGame.Log(_taskDic.Count);
-        for (int x = 0; x < _taskDic.Count - dailyTaskContentInfolist.Count; x++)
+        for (int x = 0, n = _taskDic.Count - dailyTaskContentInfolist.Count; x < n; x++)
         {
             if (_taskDic.Count> dailyTaskContentInfolist.Count)
             {
@@ -545,7 +545,7 @@ public class UITaskDaily : UIBase
         weekBtn.transform.Find("Text").GetComponent<MultiText>().color = new Color(0.262f, 0.262f, 0.262f, 1f);
         IsDailyOrWeekTask = false;
         Dictionary<int, TaskDailyProp.DilyTaskData> _taskDic = TaskDailyProp.Inst.CurrentDailyTaskDic;
-        for (int x = 0; x < _taskDic.Count - dailyTaskContentInfolist.Count; x++)
+        for (int x = 0, n = _taskDic.Count - dailyTaskContentInfolist.Count; x < n; x++)
         {
             if (_taskDic.Count > dailyTaskContentInfolist.Count)
             {
