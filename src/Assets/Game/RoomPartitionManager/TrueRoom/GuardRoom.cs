@@ -137,6 +137,8 @@ public class GuardRoom : BaseRoom
                 }
 
             }
+            if (ReceiveButtonObj == null)
+                return;
             ReceiveButtonObj.transform.Find("booth/text (1)").GetComponent<Text>().text = ScienceManage.Inst.NotReceiveGeneDebris.ToString();
             ReceiveButtonObj.SetActive(true);
         }
@@ -171,6 +173,8 @@ public class GuardRoom : BaseRoom
             }
 
         }
+        if (ReceiveButtonObj == null)
+            return;
         if (ReceiveButtonObj.transform.Find("booth/text (1)").GetComponent<Text>().text =="50")
         {
             UpdateReceiveButton();
