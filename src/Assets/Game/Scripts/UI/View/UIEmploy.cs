@@ -368,6 +368,10 @@ public class UIEmploy : UIBase
     void Refresh_Opptions()
     {
         AIRefugees _refugees = AIManager.Inst.Get_AIRefugeesWithName(curGuyName);
+        for (int i = 0; i < opption_opptions.childCount; i++)
+        {
+            opption_opptions.GetChild(i).gameObject.SetActive(i < _refugees.moccupations.Count);
+        }
         for (int i = 0; i < _refugees.moccupations.Count; i++)
         {
             int _workId = _refugees.moccupations[i];
