@@ -15,7 +15,7 @@ public class ChipSkill13:ChipSkillBase
 
         float dis = Vector3.Distance(mChipObj.curEnemyTarget.Tran.position, tower.Tran.position);
 
-       return value* (1+ Mathf.Clamp(dis,0,tower.AtkRange)/ tower.AtkRange) ;
+       return value* (1+ (tower.AtkRange - Mathf.Clamp(dis,0,tower.AtkRange))/ tower.AtkRange) ;
     }
 
 }
