@@ -14,6 +14,6 @@ public class ChipSkill14 : ChipSkillBase
 
         float dis = Vector3.Distance(mChipObj.curEnemyTarget.Tran.position, tower.Tran.position);
 
-        return value * (1+(1-Mathf.Clamp(dis, 0, tower.AtkRange) / tower.AtkRange));
+        return value * (1 + Mathf.Clamp(dis, 0, tower.AtkRange) / tower.AtkRange);
     }
 }
