@@ -159,6 +159,7 @@ public class UITempCampSlotMachinePro : UIBase
                 TempCampSlotMachine.Inst.SetHaveMilesList(_id);
                 TempCampProp.Inst.KeepTimeCalculateRefresh();
                 _tran.Find("Button/cant").gameObject.SetActive(true);
+                _tran.Find("Button").GetComponent<Button>().enabled = false;
                 SoundManager.Inst.PlayButton(SoundEffect.GetReward);
 
                 List<int> _list1 = new List<int>() { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15 };
