@@ -327,6 +327,12 @@ public class TouchTempCamp : MonoBehaviour
             }
             else
             {
+                if (clickEventList.Count < 2)
+                {
+                    cameraBehaviour = Behaviour.no;
+                    ResetMoveLast(_click);
+                    return;
+                }
                 if (_idx != 1) return;
                 var currentZoom = Vector3.Distance(_click.currentPos, clickEventList[0].currentPos);
                 var _zoom = telvetixCamera.focalLength - (currentZoom - oldZoom) * lookShift;
