@@ -353,6 +353,7 @@ public class AITower_InstancePort : AITower
             if (null == _enemy)
             {
                 this.aiZombieList.Remove(_enemy);
+                if (temp > i) temp--;
                 continue;
             }
             if (_enemy.Tran.name == "AIZombiesPacket" || (_enemy is AIZombiesPacket))
@@ -370,8 +371,11 @@ public class AITower_InstancePort : AITower
             bool isfly = !AIManager.Inst.IsCanAtkAIZombie(_enemy);
             if (isfly || _enemy.Hp <= 0)
             {
-                this.aiZombieList.Remove(_enemy);
-
+                this.aiZombieList.RemoveAt(i);
+                if (temp > i)
+                {
+                    temp--;
+                }
                 continue;
             }
             bool isguiding = _enemy.AtkTag == AtkZombieTagEnum.noOrdinary || _enemy.AtkTag == AtkZombieTagEnum.guide;
