@@ -285,7 +285,7 @@ public class AIWarehouse : AIHuman
         state = 5;
         IsWaiting = true;
         string aa = LazyPathPoint;
-        while (LazyPathPoint == aa) { aa = LazyPathPoints[Random.Range(0, LazyPathPoints.Length)]; }
+        while (LazyPathPoint == aa) { aa = LazyPathPoints[Random.Range(0, LazyPathPoints.Length)]; if (LazyPathPoints.Length == 1) break; }
         LazyPathPoint = aa;
         ChangeAnim(AnimType.walk);
         if (!endStr.Contains(PathStr.input.ToString()))
