@@ -150,6 +150,7 @@ public class SubcontractDownProp
                 newList.Add(_tag);
             }
         }
+        getList = newList;
         float newBigMB;
         //下一个包的大小
         newBigMB = 0;
