@@ -275,6 +275,10 @@ public class ZombieSkillBase
                     return _call;
                 }
             }
+            else
+            {
+                _index = -1;
+            }
         }
         return ai.summonPoint.Find("0");
     }
@@ -293,9 +297,9 @@ public class ZombieSkillBase
         }
         Vector3 _targetPos = ai.zombieSkillObj.transform.position;
         if (_isOpen)
-            ai.zombieSkillObj.transform.position = new Vector3(_targetPos.x, ai.IsMain ? 0 : -500, _targetPos.y);
+            ai.zombieSkillObj.transform.position = new Vector3(_targetPos.x, ai.IsMain ? 0 : -500, _targetPos.z);
         else
-            ai.zombieSkillObj.transform.position = new Vector3(_targetPos.x, -100000, _targetPos.y);
+            ai.zombieSkillObj.transform.position = new Vector3(_targetPos.x, -100000, _targetPos.z);
         ai.ControlSkillEffect(_isOpen, _enum);
     }
     private void ControlAIEncouraging(bool _isOpen)
