@@ -233,7 +233,10 @@ public class UITempCompCard : UIBase
         UIMainProp.Inst.OnClickButton(true);//开始 通用按钮
         var cardlist = CardManage.Inst.UICardReorderTwo();
         for (int i = 0; i < cardlist.Count; i++)
-            Refresh_SingelCard(cardlist[i]);
+        {
+            if (TCardReader.Lookup(cardlist[i]).Enable != 0)
+                Refresh_SingelCard(cardlist[i]);
+        }
         Refresh_CardSequence();
         CardManage.Inst.IsNewCardState();//获取是否新解锁的卡牌 并且缓存标记  false
     }
@@ -347,7 +350,8 @@ public class UITempCompCard : UIBase
         var cardlist = CardManage.Inst.UICardReorderTwo();
         for (int i = 0; i < cardlist.Count; i++)
         {
-            cardItemDic[cardlist[i]].item.SetAsLastSibling();
+            if (cardItemDic.ContainsKey(cardlist[i]))
+                cardItemDic[cardlist[i]].item.SetAsLastSibling();
         }
     }
     //刷新碎片
