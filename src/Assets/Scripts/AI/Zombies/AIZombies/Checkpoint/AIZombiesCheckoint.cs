@@ -470,7 +470,7 @@ public class AIZombiesCheckoint : AIZombies
                     return;
                 }
             }
-            tempAI = ai as AIRoadblockBasic_Checkpoint;
+            if (ai != null) tempAI = ai as AIRoadblockBasic_Checkpoint;
         }
         //暂时没有进入是否可以拖动的路障时再切目标
         if (instrumentEnum == AIRoadblockEnum.DoorPlank)
@@ -711,7 +711,7 @@ public class AIZombiesCheckoint : AIZombies
         {
             DebugGame.LogError("我又复活了");
             CheckpointAIManager.Inst.CreatAIZombie(creatID, Tran);
-            return;
+            isCalled = true;
         }
         if (isOnExit)
             return;
