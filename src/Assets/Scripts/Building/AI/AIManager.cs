@@ -455,6 +455,7 @@ public class AIManager
             a1.bloodID = bloodIndex;
             a2.bloodID = bloodIndex;
             bloodZombiesDic.Add(bloodIndex, aIZombies);
+            bloodIndex++;
         }
 
         if (a1.Type > 0)
@@ -2379,7 +2380,7 @@ public class AIManager
                 if (_human.ID < 9 && _human.CardID == 0 && !_human.IsExit && !_human.isBukerPre)
                 {
                     _bool = true;
-                    if (_human.ID == _ord && _isDayNight == 0 || (_isDayNight == 1 && _human.IsNight) || (_isDayNight == 2 && !_human.IsNight))
+                    if (_human.ID == _ord && (_isDayNight == 0 || (_isDayNight == 1 && _human.IsNight) || (_isDayNight == 2 && !_human.IsNight)))
                     {
                         _human.BunkerAppearPre();
                         ControlHumanList(_human, false);
