@@ -324,6 +324,9 @@ public class CheckpointProp
                     Number = float.Parse(param[1]);
                     break;
                 case 4:
+                    //抽奖券
+                    ID = 0;
+                    Number = float.Parse(reward);
                     break;
             }
         }
