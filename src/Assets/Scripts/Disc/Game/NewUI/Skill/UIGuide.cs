@@ -133,7 +133,7 @@ public class UIGuide : UIBase
             if (_guide != null)
             {
                 DebugGame.Log("check guide OnShow" + _guide?.ToString() + ":" + _guide.ID + ":" + (GuideType)_guide.Type);
-                base.transform.Find("skipBtn").gameObject.SetActive(_guide.Type == 2 && _guide.Timeline == 4 && _guide.Timeline == 5 && _guide.Timeline == 6);
+                base.transform.Find("skipBtn").gameObject.SetActive(_guide.Type == 2 && (_guide.Timeline == 4 || _guide.Timeline == 5 || _guide.Timeline == 6));
 
                 switch ((GuideType)_guide.Type)
                 {
