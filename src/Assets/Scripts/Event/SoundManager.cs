@@ -442,7 +442,7 @@ public class SoundManager {
             return;
         }
 
-        if (_ambientSound == null) {
+        if (_ambientSound == null || _ambientSound.AudioSource.isPlaying) {
             _ambientSound = GetIdleAmbientSound(_soundSource, vector, isOutside);
         }
         
