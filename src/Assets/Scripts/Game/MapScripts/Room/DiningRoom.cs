@@ -332,6 +332,7 @@ public class DiningRoom : BaseRoom
             {
                 _cook.SetProtect(false);
             }
+            disMealNum = Mathf.Max(disMealNum - 1, 0);
             aiGetList.Remove(_ai);
         }
         if (aiEatList.Contains(_ai))
