@@ -342,7 +342,7 @@ public class ActivitySevenDayProp
                             }
                             data.Value.current = Mathf.Max(data.Value.current, total);
                         }
-                        else
+                        else if (roomIDs.Count == 0)
                         {
                             data.Value.current += 1;
                         }
