@@ -32,7 +32,7 @@ public class RangeDetector
 
         foreach (var col in _colliders)
         {
-            if (Vector3.Distance(pos, col.transform.position) < 0.3f)
+            if (Vector3.Distance(pos, col.transform.position) < _range)
             {
                 list1.Add(col.transform);
             }
