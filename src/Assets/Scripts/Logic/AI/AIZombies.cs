@@ -1075,7 +1075,7 @@ public class AIZombies : AIManBase
 				switch ((ContentType)TRoomcontentReader.Lookup(obj2.ID).Unitdescript)
 				{
 				case ContentType.ROADBLOCK:
-					HarmMonomer(obj2, TargetEnum.roadblock, AtkNum * TZombiemanSkillReader.Lookup(2).AtkAdd, DamageSource.Zombie);
+					HarmMonomer(obj2, TargetEnum.roadblock, TZombiemanSkillReader.Lookup(2).AtkAdd, DamageSource.Zombie);
 					break;
 				case ContentType.DOORPANEL:
 					HarmMonomer(obj2, TargetEnum.door, TZombiemanSkillReader.Lookup(2).AtkAdd, DamageSource.Zombie);
