@@ -304,6 +304,7 @@ public class ReadWrite
     public List<T> UnpackList<T>(string _str, char _separator = ',')
     {
         List<T> _list = new List<T>();
+        if (_str == "" && typeof(T) != typeof(string)) return _list;
         string[] str = _str.Split(_separator);
         for (int i = 0; i < str.Length; i++)
         {
