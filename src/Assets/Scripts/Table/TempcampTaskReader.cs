@@ -56,6 +56,10 @@ public class TempcampTaskReader
 
     public static List<int> GetAllKey()
     {
+        if (m_data == null && !Load())
+        {
+            return new List<int>();
+        }
         List<int> keys = new List<int>(m_data.Keys); return keys;
     }
 }
