@@ -58,6 +58,7 @@ public class TempcampZombieReader
 
     public static List<int> GetAllKey()
     {
+        if (m_data == null && !Load()) { return new List<int>(); }
         List<int> keys = new List<int>(m_data.Keys); return keys;
     }
 }
