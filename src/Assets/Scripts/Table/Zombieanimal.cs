@@ -54,6 +54,8 @@ public class ZombieanimalReader
 
 	public static List<int> GetAllKey()
 	{
+		if (null == m_data && !Load())
+			return new List<int>();
 		return new List<int>(m_data.Keys);
 	}
 }
