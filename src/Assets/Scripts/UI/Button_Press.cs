@@ -50,6 +50,7 @@ public class Button_Press : Button
         if (!IsInteractable() || !IsActive())
         {
             isPress = false;
+            onPointUp?.Invoke();
             return;
         }
         if (Time.unscaledTime >= nextTime)
