@@ -201,7 +201,8 @@ public class UICard : UIBase
         Refresh_HelpRed();
         List<int> newCardList1 = CardManage.Inst.UICardReorderTwo();
         for (int i = 0; i < newCardList1.Count; i++)
-            Refresh_SingelCard(newCardList1[i]);
+            if (TCardReader.Lookup(newCardList1[i]).Enable != 0)
+                Refresh_SingelCard(newCardList1[i]);
         Refresh_CardSequence();
 
         CardManage.Inst.IsNewCardState();
@@ -321,7 +322,8 @@ public class UICard : UIBase
     {
         List<int> newCardList = CardManage.Inst.UICardReorderTwo();
         for (int i = 0; i < newCardList.Count; i++)
-            cardItemDic[newCardList[i]].item.SetAsLastSibling();
+            if (cardItemDic.ContainsKey(newCardList[i]))
+                cardItemDic[newCardList[i]].item.SetAsLastSibling();
     }
 
     private void Refresh_skillPiece(Transform _slillPieceT, int _skillId)
@@ -784,6 +786,7 @@ public class UICard : UIBase
 
     private void Remove_RedundantCardDebris(int _targetNumber)
     {
+        _targetNumber /= cardExchangeNormal;
         int _numSum = 0;
         foreach (var key in new List<int>(exchangeDatas.Keys))
         {
@@ -800,6 +803,8 @@ public class UICard : UIBase
                     _numSum += value;
                     exchangeDatas[key] = 0;
                 }
+                if (exchangeDatas[key] <= 0)
+                    exchangeDatas.Remove(key);
                 Refresh_UISkillpieceItem(key);
                 Refresh_ExchangeInfo();
             }
@@ -870,7 +875,8 @@ public class UICard : UIBase
         /*Refresh data after exchange*/
         List<int> newCardList1 = CardManage.Inst.UICardReorderTwo();
         for (int i = 0; i < newCardList1.Count; i++)
-            Refresh_SingelCard(newCardList1[i]);
+            if (TCardReader.Lookup(newCardList1[i]).Enable != 0)
+                Refresh_SingelCard(newCardList1[i]);
 
     }
     //点击突破按钮打开界面
