@@ -874,7 +874,7 @@ public class UITempCampMain : UIBase
 
                     var amount = milestoneMoney - temp;
                     var need = config.Need - temp;
-                    if (i == list.Count - 1)
+                    if (i == list.Count - 1 && milestoneMoney >= config.Need)
                     {
                         amount = milestoneMoney - config.Need;
                     }
