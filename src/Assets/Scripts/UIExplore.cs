@@ -215,6 +215,7 @@ public class UIExplore : UIBase
         }
         else
         {
+            _t.Find("icon/skillBack/skill1").gameObject.SetActive(true);
             _t.Find("icon/skillBack/skill1").GetComponent<Image>().sprite =CardManage.Inst.GetSkillIconSprite(tCard.Skill1);
         }
         if (tCard.Skill2 == 0)
@@ -223,6 +224,7 @@ public class UIExplore : UIBase
         }
         else
         {
+            _t.Find("icon/skillBack/skill2").gameObject.SetActive(true);
             _t.Find("icon/skillBack/skill2").GetComponent<Image>().sprite = CardManage.Inst.GetSkillIconSprite(tCard.Skill2);
         }
         CardManage.Inst.RefreshStar(_t.Find("icon/stars"), data);
