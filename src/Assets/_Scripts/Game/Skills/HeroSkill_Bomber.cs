@@ -66,11 +66,12 @@ public class HeroSkill_Bomber : MonoBehaviour
                     break;
             case FunModuleEnum.Checkpoint:
                     var list = CheckpointAIManager.Inst.ZombiesList;
-                    pos = list[Random.Range(0, list.Count)].Tran.position;
+                    if (list.Count > 0)
+                        pos = list[Random.Range(0, list.Count)].Tran.position;
                     break;
             case FunModuleEnum.Explore:
                 var expList = ExploreAIManager.Inst.GetActivationAIZombies();
-                if (expList != null)
+                if (expList != null && expList.Count > 0)
                 {
                     pos = expList[Random.Range(0, expList.Count)].Tran.position;
                 }
