@@ -68,6 +68,7 @@ public class BulletRemote : MonoBehaviour
             else
             {
                 Die(false);
+                return;
             }
         }
             
@@ -85,6 +86,7 @@ public class BulletRemote : MonoBehaviour
             if (TimeManager.TimeTime > startTime && transform.position.y < overY)
             {
                 Die();
+                return;
             }
         }
         else
