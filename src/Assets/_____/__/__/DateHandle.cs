@@ -1908,6 +1908,7 @@ public class DateHandle
             DoTweenManager.Inst.DelayFunction(0.5f, () =>
             {
                 Time_PostFinishBuildTaskFail++;
+                PostFinishBuildTask(buildTaskData, _ac);
             });
         }
         else
@@ -2538,6 +2539,7 @@ public class DateHandle
         DebugGame.Log(date.sign);
         HttpClient.Inst.Post(_send, HttpEnum.activity, HttpEnum.activity_receive, (_str) =>
         {
+            timer_PostActivity_receive = false;
             CS.Activity_receive_Callback _back = JsonUtility.FromJson<CS.Activity_receive_Callback>(_str);
             DebugGame.Log("check PostActivity_receive Callback  " + _str);
             switch (_back.code)
@@ -2727,11 +2729,11 @@ public class DateHandle
         {
             CS.ActivityRankingListCallback _back = JsonUtility.FromJson<CS.ActivityRankingListCallback>(_str);
             DebugGame.Log("PostActivityRankingList Callback  " + _str);
-            CS.ActivityRankingListCallbackData _rankdata = JsonUtility.FromJson<CS.ActivityRankingListCallbackData>(_back.data);
-            UnityEngine.Debug.Log(_rankdata.rankInfo.level + "    " + _back.code);
             switch (_back.code)
             {
                 case 200:
+                    CS.ActivityRankingListCallbackData _rankdata = JsonUtility.FromJson<CS.ActivityRankingListCallbackData>(_back.data);
+                    UnityEngine.Debug.Log(_rankdata.rankInfo.level + "    " + _back.code);
                     SetRequestNull();
                     TempCampProp.Inst.SetRankMessage(_rankdata.rankInfo, _rankdata.rankList);
                     _ac?.Invoke();
