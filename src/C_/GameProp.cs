@@ -732,6 +732,7 @@ public class GameProp
                 num++;
             }
         }
+        Array.Resize(ref result, num);
         return result;
     }
 
