@@ -149,7 +149,7 @@ public class EventProp
     #region 刷新产出
     public class RefreshResEvent : NotifyEvent
     {
-        public static string Name { get { return "ResetGameEvent"; } }
+        public static string Name { get { return "RefreshResEvent"; } }
 
         public int state { get; private set; }
         /// <summary>
@@ -700,7 +700,7 @@ public class EventProp
     #region 关卡目标
     public class CheckpoinTargetEvent : NotifyEvent
     {
-        public static string Name { get { return "CheckpoinMoneyEvent"; } }
+        public static string Name { get { return "CheckpoinTargetEvent"; } }
         public CheckpoinTargetEvent()
         {
 
