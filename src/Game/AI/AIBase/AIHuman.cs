@@ -1183,7 +1183,7 @@ public class AIHuman : AIManBase
     /// </summary>
     protected void GoDoctorProtect()
     {
-        if (fitness > config.fitnessGoDoctor || hospitalBed != null)
+        if (fitness > config.fitnessGoDoctor || hospitalBed != null || MapManagerProp.Inst.GetHospitalRoom() == null)
         {
             return;
         }
