@@ -447,6 +447,7 @@ public class AITower : AIInstrument
             if (_zombie == null)
             {
                 aiZombieList.Remove(_zombie);
+                if (_length > i) _length--;
                 continue;
             }
 
@@ -466,6 +467,7 @@ public class AITower : AIInstrument
                 if (!AIManager.Inst.IsCanAtkAIZombie(_zombie) || _zombie.Hp <= 0)
                 {
                     aiZombieList.Remove(_zombie);
+                    if (_length > i) _length--;
                 }
                 else
                 {
