@@ -176,7 +176,10 @@ public class UITempCampCard : UIBase
         List<int> cardIdList = CardManage.Inst.UICardReorderTC();   // 刚上来就更新一次等级
         for (int i = 0; i < cardIdList.Count; i++)
         {
-            Refresh_SingelCard(cardIdList[i]);
+            if (TCardReader.Lookup(cardIdList[i]).Enable != 0) //判断卡牌是不是开启
+            {
+                Refresh_SingelCard(cardIdList[i]);
+            }
         }
 
         Refresh_CardSequence();
@@ -279,7 +282,7 @@ public class UITempCampCard : UIBase
     void Refresh_CardSequence()
     {
         List<int> orderLs = CardManage.Inst.UICardReorderTC();
-        for (int i = 0; i < orderLs.Count; i++) { cardItemDic[orderLs[i]].item.SetAsLastSibling(); }
+        for (int i = 0; i < orderLs.Count; i++) { if (cardItemDic.ContainsKey(orderLs[i])) { cardItemDic[orderLs[i]].item.SetAsLastSibling(); } }
     }
     void Refresh_skillPiece(Transform _slillPieceT, int _skillId)
     {
