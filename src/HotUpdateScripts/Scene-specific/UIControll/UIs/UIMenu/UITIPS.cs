@@ -14,6 +14,7 @@ public class UITIPS : UIBase
     private Button ConFirmButtonTwo;
 
     private bool hasControlclick;
+    private int showToken;
     public override bool IsDestroyWhenHide => base.IsDestroyWhenHide;
 
     protected override void OnLoad()
@@ -35,6 +36,7 @@ public class UITIPS : UIBase
         base.OnHide();
         DebugGame.Log("提示被关闭");
         gameObject.SetActive(false);
+        showToken++;
 
         if (hasControlclick)
         {
@@ -47,9 +49,10 @@ public class UITIPS : UIBase
     {
         base.OnShow(paramObjects);
 
+        int token = ++showToken;
         DoTweenManager.Inst.DelayFunction(0.1f, () =>
         {
-            if (GameProp.Inst.isUpdate)
+            if (token == showToken && GameProp.Inst.isUpdate)
             {
                 UIMainProp.Inst.OnClickButton(true);
                 hasControlclick = true;
