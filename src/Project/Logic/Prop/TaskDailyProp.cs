@@ -164,6 +164,27 @@ public class TaskDailyProp
         completedWeekActivityTaskList.Clear();
         CurrentWeekTaskDic.Clear();
         WeekTaskActivityDic.Clear();
+        taskDic.Clear();
+        activityDic.Clear();
+        for (int i = 0; i < TaskDailyReader.dataCount; i++)
+        {
+            var data = TaskDailyReader.Lookup(i + 1);
+            var task = new DilyTaskData(data.ActivityValue, data.TaskType,
+                UIMainProp.Inst.GetLanguage(data.TaskTitle),
+                data.TotalValue, (TaskDailyType)data.DaliyType, data.JumpIndex);
+
+            taskDic.Add(i + 1, task);
+        }
+
+        for (int i = 0; i < TaskDailyActivityReader.dataCount; i++)
+        {
+            var data = TaskDailyActivityReader.Lookup(i + 1);
+            var activity = new DialyTaskChest(data.ID, data.TaskType, data.ActivityValue, data.RweardType,
+                data.RweardValue);
+
+            activityDic.Add((i + 1), activity);
+        }
+
         InitWeekData(taskDic, activityDic);
         DateHandle.Inst.KeepTimeCalculateRefresh();
         ChangeRed(1);
@@ -483,16 +504,16 @@ public class TaskDailyProp
                 //判断任务是否完成
                 if (!isDailyOrWeek)
                 {
-                    if (completedDailyTaskList.Contains(idx.Key)) break;
-                    if (idx.Value.ProcessValue >= idx.Value.TotalValue) break;
+                    if (completedDailyTaskList.Contains(idx.Key)) continue;
+                    if (idx.Value.ProcessValue >= idx.Value.TotalValue) continue;
                 }
                 else
                 {
                     DebugGame.Log("completedWeekTaskList.Contains((int)_type)" +
                                   completedWeekTaskList.Contains((int)_type));
                     DebugGame.Log((int)_type);
-                    if (completedWeekTaskList.Contains(idx.Key)) break;
-                    if (idx.Value.ProcessValue >= idx.Value.TotalValue) break;
+                    if (completedWeekTaskList.Contains(idx.Key)) continue;
+                    if (idx.Value.ProcessValue >= idx.Value.TotalValue) continue;
                 }
 
                 isRedBoolChangeFlag = true;
@@ -743,7 +764,7 @@ public class TaskDailyProp
         isRed = false;
         if (TaskType == 0)
         {
-            foreach (var idx in currentTaskDic)
+            foreach (var idx in CurrentDailyTaskDic)
             {
                 if (idx.Value.ProcessValue >= idx.Value.TotalValue && !completedDailyTaskList.Contains(idx.Key))
                 {
@@ -757,7 +778,7 @@ public class TaskDailyProp
         }
         else
         {
-            foreach (var idx in currentTaskDic)
+            foreach (var idx in CurrentWeekTaskDic)
             {
                 if (idx.Value.ProcessValue >= idx.Value.TotalValue && !completedWeekTaskList.Contains(idx.Key))
                 {
