@@ -69,6 +69,13 @@ public class BoxDataReader
 
     public static List<int> GetAllKey()
     {
+        if(m_data == null)
+        {
+            if(Load() == false)
+            {
+                return new List<int>();
+            }
+        }
         return new List<int>(m_data.Keys);
     }
 }
