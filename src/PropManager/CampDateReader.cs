@@ -66,6 +66,10 @@ public class CampDateReader
 
     public static List<int> GetAllKey()
     {
+        if(m_data == null && Load() == false)
+        {
+            return new List<int>();
+        }
         return new List<int>(m_data.Keys);
     }
 }
