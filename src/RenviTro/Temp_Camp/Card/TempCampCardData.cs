@@ -41,6 +41,7 @@ public class TempCampCardProp
         if (!string.IsNullOrEmpty(cardPot))
         {
             var tempStr = cardPot.Split('/');
+            cardPlaceInfo.Clear();
             foreach (var item in tempStr)
             {
                 var tempStr2 = item.Split(',');
