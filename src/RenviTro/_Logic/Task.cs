@@ -568,7 +568,7 @@ public class TaskProp
                             }
                         }    
                         var room = MapManagerProp.Inst.GetRoom(_table.Jump);
-                        for (int i = 0; i < room.ContentNum; i++)
+                        for (int i = 0; room != null && i < room.ContentNum; i++)
                         {
                             var table = TRoomcontentReader.Lookup(room.GetCurrentContentID(i));
                             if (table.Unitdescript.ToString() == iconP)
