@@ -196,7 +196,7 @@ public class FunctionalPropManager
 
 
         FunctionalProp _merge = FunctionalPropReader.Lookup(_id);
-        if (functionalProps[_id].mergeNum == 0)
+        if (string.IsNullOrEmpty(functionalProps[_id].mergeStartTime))
         {
             mergeFunctionalPropObjs[_makeIndex] = functionalProps[_id];
             mergeFunctionalPropObjs[_makeIndex].mergeStartTime = DateTime.Now.ToString();
@@ -319,7 +319,17 @@ public class FunctionalPropManager
             _props.Add(new Props_Prop(mergeFunctionalPropObjs[_index].propdataId + 1, 1));
             Add_Props(_props);
 
-            mergeFunctionalPropObjs[_index].MergeInit();
+            FunctionalPropObj _obj = mergeFunctionalPropObjs[_index];
+            if (_obj.mergeIndex == _index)
+            {
+                _obj.MergeInit();
+            }
+            else
+            {
+                _obj.mergeNum--;
+                _obj.mergeStartTime2 = "";
+                _obj.mergeState2 = 0;
+            }
             mergeFunctionalPropObjs[_index] = null;
             SetReadJson();
         }
@@ -474,11 +484,11 @@ public class FunctionalPropManager
                 }
                 if (_list_functionalPropObjs[i].mergeNum != 0)
                 {
-                    if (mergeFunctionalPropObjs.ContainsKey(_list_functionalPropObjs[i].mergeIndex))
+                    if (!string.IsNullOrEmpty(_list_functionalPropObjs[i].mergeStartTime) && mergeFunctionalPropObjs.ContainsKey(_list_functionalPropObjs[i].mergeIndex))
                     {
                         mergeFunctionalPropObjs[_list_functionalPropObjs[i].mergeIndex] = _list_functionalPropObjs[i];
                     }
-                    if (mergeFunctionalPropObjs.ContainsKey(_list_functionalPropObjs[i].mergeIndex2))
+                    if (!string.IsNullOrEmpty(_list_functionalPropObjs[i].mergeStartTime2) && mergeFunctionalPropObjs.ContainsKey(_list_functionalPropObjs[i].mergeIndex2))
                     {
                         mergeFunctionalPropObjs[_list_functionalPropObjs[i].mergeIndex2] = _list_functionalPropObjs[i];
                     }
@@ -539,6 +549,7 @@ public class FunctionalPropObj
             mergeNum = 0;
         }
         mergeStartTime = "";        
+        mergeState = 0;
     }
 }
 
