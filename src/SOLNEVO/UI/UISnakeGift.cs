@@ -115,7 +115,7 @@ public class UISnakeGift : UIBase
     private void Click_Buybtn(Transform _t)
     {
         if (ShopProp.Inst.IsSnakeTweenStart) return;
-        int _id = int.Parse(_t.name) + ShopProp.Inst.Snakehead;
+        int _id = int.Parse(_t.name) + (ShopProp.Inst.Snakehead >= 20 ? 19 : ShopProp.Inst.Snakehead);
         DebugGame.Log("check snake Click_Buybtn " + _id + " : " + _t.name + " : " + ShopProp.Inst.Snakehead + " : " + ShopProp.Inst.SnakeProgress);
         if (_id != ShopProp.Inst.SnakeProgress + 1)
         {
