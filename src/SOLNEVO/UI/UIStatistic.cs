@@ -91,6 +91,7 @@ public class UIStatistic : UIBase
         for (int i = 0; i < StatisticManager.Inst.levelTowersStatictic.Count; i++)
         {
             Transform singleObj = towerContent.GetChild(i);
+            singleObj.gameObject.SetActive(true);
             if (CheckpointAIManager.Inst.Get_TowerWithId(_towerKeys[i]) != null)
             {
                 singleObj.Find("0/value").GetComponent<Text>().text = TRoomcontentReader.Lookup(_towerKeys[i]).Unitname + " " + TRoomcontentReader.Lookup(_towerKeys[i]).Menulevel;
@@ -102,6 +103,9 @@ public class UIStatistic : UIBase
             singleObj.Find("1/value").GetComponent<Text>().text = StatisticManager.Inst.GetData(StatisticType.TowerDamage, _towerKeys[i]).ToString();
             singleObj.Find("2/value").GetComponent<Text>().text = (StatisticManager.Inst.GetData(StatisticType.TowerDamage, _towerKeys[i]) / StatisticManager.Inst.GetData(StatisticType.LevelPassTime)).ToString();
         }
+
+        for (int i = _towerCount; i < towerContent.childCount; i++)
+            towerContent.GetChild(i).gameObject.SetActive(false);
 
         int _cardCount = StatisticManager.Inst.levelCardsStatictic.Count;
         if (cardContent.childCount < _cardCount)
@@ -118,6 +122,7 @@ public class UIStatistic : UIBase
         for (int i = 0; i < StatisticManager.Inst.levelCardsStatictic.Count; i++)
         {
             Transform singleObj = cardContent.GetChild(i);
+            singleObj.gameObject.SetActive(true);
             AICardHero _aiheroCard = CardManage.Inst.GetAICardHero(_cardKeys[i]);
             if (_aiheroCard != null)
             {
@@ -130,5 +135,7 @@ public class UIStatistic : UIBase
             singleObj.Find("1/value").GetComponent<Text>().text = StatisticManager.Inst.GetData(StatisticType.CardDamage, _cardKeys[i]).ToString();
             singleObj.Find("2/value").GetComponent<Text>().text = (StatisticManager.Inst.GetData(StatisticType.CardDamage, _cardKeys[i]) / StatisticManager.Inst.GetData(StatisticType.LevelPassTime)).ToString();
         }
+        for (int i = _cardCount; i < cardContent.childCount; i++)
+            cardContent.GetChild(i).gameObject.SetActive(false);
     }
 }
