@@ -55,6 +55,13 @@ public class AttributesReader
 
     public static List<int> GetAllKey()
     {
+        if(m_data == null)
+        {
+            if(Load() == false)
+            {
+                return new List<int>();
+            }
+        }
         return new List<int>(m_data.Keys);
     }
 }
