@@ -385,8 +385,11 @@ public class BuildTeamRoom : BaseRoom
     {
         MapManager.Inst.BuildRooms(buildTaskData.buildTargetId.ToString(), false);
         MapManagerProp.Inst.GetBuildingRoom().BuildTask_GetRepairman();
-        BuildingTasks.Peek().BuildOver_CallBack();
-        BuildingTasks.Dequeue();
+        if (BuildingTasks.Count > 0)
+        {
+            BuildingTasks.Peek().BuildOver_CallBack();
+            BuildingTasks.Dequeue();
+        }
         TaskInform(buildTaskData.buildTargetId);
         //刷新资源界面
         GlobalNotifier.Notify(EventProp.RefreshResEvent.Name, new EventProp.RefreshResEvent(RefreshResTypeProp.buildRefreshResEvent));
@@ -436,6 +439,7 @@ public class BuildTeamRoom : BaseRoom
                 BuildingTasks.Dequeue();
             }
         }
+        AddBuildOverRoom(buildTaskData.buildTargetId);
         UIManager.Hide<UIBuild>();
         MapManagerProp.Inst.GetBuildingRoom().BuildTask_GetRepairman();
         TaskInform(buildTaskData.buildTargetId);
