@@ -409,7 +409,7 @@ public class UIInstancePortMain : UIBase {
     void Refresh_OnFail() {
         ChangeState(State.End);
         DebugGame.Log("check ip Refresh_OnFail ");
-        end_progress.text = PublicFunction.Float2Percentfour(Math.Clamp((float)(int)((float)InstancePortAIManager.Inst.CurZombiesDiedNum / (float)InstancePortAIManager.Inst.CurZombiesCount), 0f, 99f), 100f);
+        end_progress.text = PublicFunction.Float2Percentfour(Math.Clamp((float)InstancePortAIManager.Inst.CurZombiesDiedNum / (float)InstancePortAIManager.Inst.CurZombiesCount, 0f, 99f), 100f);
         EndTran.Find("Fail").gameObject.SetActive(true);
         if (InstancePortProp.Inst.IsFirstEnter) SDKManager.inst.BuryThePointOnce(1084);
         SoundManager.Inst.PlayLevelOnceSound(SoundEffect.ILose);
