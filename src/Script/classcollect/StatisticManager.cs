@@ -67,11 +67,11 @@ public class StatisticManager
                 break;
         }
 
-        if (_type==StatisticType.CardDamage || _type == StatisticType.TowerDamage)
+        if (_type==StatisticType.CardDamage || _type == StatisticType.TowerDamage || _type == StatisticType.MineDamage)
         {
             TotalDamage += _value;
         }
-        else if (_type == StatisticType.CardDefence)
+        else if (_type == StatisticType.CardDefence || _type == StatisticType.RoadDefence)
         {
             TotalDefence += _value;
         }
@@ -94,6 +94,18 @@ public class StatisticManager
                 if (_cardId != 0 && levelCards_Defence_Statictic[_cardId] >= MaxDefence)
                 {
                     MaxDefence = levelCards_Defence_Statictic[_cardId];
+                }
+                break;
+            case StatisticType.MineDamage:
+                if (levelStatistic[_type] >= MaxDamage)
+                {
+                    MaxDamage = levelStatistic[_type];
+                }
+                break;
+            case StatisticType.RoadDefence:
+                if (levelStatistic[_type] >= MaxDefence)
+                {
+                    MaxDefence = levelStatistic[_type];
                 }
                 break;
             default:
