@@ -323,6 +323,8 @@ public static class UIManager
         uiCamera.nearClipPlane = 0.1f;
         uiCamera.farClipPlane = 2000f;
         uiCamera.depth = 10;
+        uiCamera.clearFlags = CameraClearFlags.Depth;
+        uiCamera.cullingMask = 1 << 5; //UI
 
         foreach (UILayer layer in Enum.GetValues(typeof(UILayer)))
         {
