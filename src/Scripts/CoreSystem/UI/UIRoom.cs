@@ -1975,6 +1975,7 @@ public class UIRoom : UIBase
         DebugGame.Log("check Click_SwitchBtn " + rooms[i] + ":" + i + ":" + rooms.Count);
         OnHide();
         OnShow(rooms[i]);
+        GlobalNotifier.Attach(EventProp.UIRoomEvent.Name, MessageProcessing);
     }
 
     private void Get_MatchIconWithEffect(int _effectId)
@@ -1983,7 +1984,7 @@ public class UIRoom : UIBase
 
     private void Guide_UpTrigger()
     {
-        DebugGame.Log("check guide Guide_UpTrigger " + TaskProp.Inst.CurrentChapter + " : " + curRoom.ID + " : " + guide_needGuide[curRoom.ID - 1]);
+        DebugGame.Log("check guide Guide_UpTrigger " + TaskProp.Inst.CurrentChapter + " : " + curRoom.ID + " : " + (curRoom.ID >= 1 && curRoom.ID <= guide_needGuide.Length ? guide_needGuide[curRoom.ID - 1].ToString() : "-"));
 
         if (TaskProp.Inst.CurrentChapter != 1)
         {
@@ -2604,7 +2605,7 @@ public class UIRoom : UIBase
     private void RefreshSingleCardObj(int _cardId)
     {
         HeroAttribute _attr = CardManage.Inst.GetHeroAttribute(_cardId);
-        DebugGame.LogError("check " + _attr.ID + "::" + _cardId);
+        DebugGame.LogError("check " + _attr?.ID + "::" + _cardId);
         if (_attr == null || _attr.order < 0) return;
 
         Transform _cardUI = CardContent.Find(_cardId + "");
