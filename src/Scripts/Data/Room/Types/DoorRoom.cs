@@ -516,7 +516,7 @@ public class DoorRoom:BaseRoom
 
         if (_roomMenuId == 0)
         {
-            NotifyRoom(_isStart);
+            NotifyRoom(_isStart || aIRepairingMens > 0);
             return;
         }
         else
