@@ -39,7 +39,7 @@ public class UIPresentationRewards : UIBase
             {
                 acCallback = paramObjects[1] as Action;
             }
-            if (paramObjects.Length >= 2 && paramObjects[1].ToString() == "airdrop")
+            if (paramObjects.Length >= 2 && paramObjects[1]?.ToString() == "airdrop")
             {
                 transform.GetComponent<Button>().interactable = false;
                 transform.Find("Pullchip").gameObject.SetActive(true);
