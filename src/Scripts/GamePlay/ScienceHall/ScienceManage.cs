@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using System;
 using System.Linq;
+using System.Globalization;
 using UnityEngine.Events;
 
 public class ScienceManage
@@ -67,7 +68,7 @@ public class ScienceManage
         {
             Json += ((int)one.Key) + ",";
             Json += one.Value.level + ",";
-            Json += one.Value.attributeNumber + ";";
+            Json += one.Value.attributeNumber.ToString(CultureInfo.InvariantCulture) + ";";
         }
         ReadWrite.Inst.ScienceDate.Write(Json);
         return Json;
@@ -106,9 +107,14 @@ public class ScienceManage
             var splitString_1 = var.Split(',');
             var attribute = new ScienceTechnologyAttribute();
             attribute.level = int.Parse(splitString_1[1]);
-            attribute.attributeNumber = float.Parse(splitString_1[2]);
+            attribute.attributeNumber = float.Parse(splitString_1[2], CultureInfo.InvariantCulture);
             var index = (ScienceHallEffectEnum) int.Parse(splitString_1[0]);
             scienceDic.Add(index, attribute);
+        }
+        for (int i = 1; i <= ScienceHallReader.dataCount; i++)
+        {
+            if (!scienceDic.ContainsKey((ScienceHallEffectEnum)i))
+                scienceDic.Add((ScienceHallEffectEnum)i, new ScienceTechnologyAttribute());
         }
     }
 
@@ -415,6 +421,7 @@ public class ScienceManage
                     var type = (int) UnlockSTId(i);
                     unlockSTIdTime[i] = "";
                     unlockSTId[i] = 0;
+                    SetDateJson();
                     FullNotices();
                     GlobalNotifier.Notify(EventProp.UIScienceUpEvent.Name, new EventProp.UIScienceUpEvent(type, 3));
                 }
