@@ -69,10 +69,11 @@ public class UIDailyRandomEvent : UIBase
 
         replyIndex = 0;
         logItemData = null;
+        ai = null;
         if (paramObjects != null && paramObjects.Length >= 1 && paramObjects[0] != null)
         {
             logItemData = paramObjects[0] as LogItemData;
-            if (paramObjects[1]!=null)
+            if (paramObjects.Length >= 2 && paramObjects[1]!=null)
             {
                 ai = paramObjects[1] as AIHuman;
             }
