@@ -1583,10 +1583,10 @@ public class AICardHero : AIHuman
             {
                 List<string> findWays = MapManager.Inst.GetPathSignList(PathStr.cardidle, ai.workRoom);
                 findWays.Remove(ai.endStr);
-                string str = findWays[UnityEngine.Random.Range(0, findWays.Count)];
-                if (ai.workRoom == 1)
+                string str = findWays.Count > 0 ? findWays[UnityEngine.Random.Range(0, findWays.Count)] : null;
+                if (ai.workRoom == 1 && findWays.Count > 0)
                 {
-                    str = findWays[ai.bite == 1 ? UnityEngine.Random.Range(0, (int)(findWays.Count * 0.5f)) : UnityEngine.Random.Range((int)(findWays.Count * 0.5f) + 1, findWays.Count)];
+                    str = findWays[Mathf.Min(ai.bite == 1 ? UnityEngine.Random.Range(0, (int)(findWays.Count * 0.5f)) : UnityEngine.Random.Range((int)(findWays.Count * 0.5f) + 1, findWays.Count), findWays.Count - 1)];
                 }
                 if (findWays.Count > 0)
                 {
