@@ -37,9 +37,10 @@ public class GuideProp
             timelineIdsPlayed.Add(curTimelineId);
         }
         
+        bool _changed = curTimelineId != 0 && !curTimelineId.Equals(_timelineId);
         curTimelineId_fp = curTimelineId = _timelineId;
 
-        GuideManager.Inst.SetGuideData(SetData(), curTimelineId != 0 && !curTimelineId.Equals(_timelineId));
+        GuideManager.Inst.SetGuideData(SetData(), _changed);
     }
 
     public void Add_Timeline_OnOver(int _timelineId)
