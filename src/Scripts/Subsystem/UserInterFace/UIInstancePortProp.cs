@@ -24,6 +24,7 @@ public class UIInstancePortProp
         AICardHero_InstancePort heroCard = InstancePortAIManager.Inst.playerCard;
         if (heroCard == null || heroCard.Tran == null|| this.showHintZombie.Count == 0) {
             zombieImgTran.gameObject.SetActive(false);
+            this.tempTran = null;
             return;
         }
            
@@ -103,6 +104,7 @@ public class UIInstancePortProp
         if (heroCard == null || heroCard.Tran == null || showHintPackage.Count == 0)
         {
             goldBoxImgTran.gameObject.SetActive(false);
+            this.goldBoxTran = null;
             return;
         }
 
