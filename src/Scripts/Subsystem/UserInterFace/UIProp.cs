@@ -378,6 +378,14 @@ public class UIProp
             foreach (GameObject go in pool)
                 if (go != null) go.SetActive(false);
         }
+        Transform parent = BloodTran;
+        if (parent == null) return;
+        for (int i = parent.childCount - 1; i >= 0; i--)
+        {
+            GameObject child = parent.GetChild(i).gameObject;
+            if (child.activeSelf && child.name == "vertex25")
+                RecycleVertex(25, child);
+        }
     }
 
     /// <summary>
