@@ -102,7 +102,7 @@ public class PublicFunction
         List<int> m_arr = new List<int>();
         for (int i = 0; i < _count; i++)
         {
-            int m_num = UnityEngine.Random.Range(0, _arr.Count);
+            int m_num = _arr.Keys.ElementAt(UnityEngine.Random.Range(0, _arr.Count));
             m_arr.Add(m_num);
             _arr.Remove(m_num);
         }
@@ -333,7 +333,7 @@ public class PublicFunction
         List<T> newList = new List<T>();
         foreach (T item in list)
         {
-            newList.Insert(random.Next(newList.Count), item);
+            newList.Insert(random.Next(newList.Count + 1), item);
         }
         return newList;
     }
@@ -1316,7 +1316,8 @@ public class PublicFunction
         {
             case 0:
                 _str = _str.ToLower();
-                _str = _str.Substring(0, 1).ToUpper() + _str.Substring(1);
+                if (_str.Length > 0)
+                    _str = _str.Substring(0, 1).ToUpper() + _str.Substring(1);
                 break;
 
             case 1:
@@ -1412,7 +1413,8 @@ public class PublicFunction
             _str = _str + item.Key + ":" + item.Value + ",";
         }
 
-        _str = _str.Substring(0, _str.Length - 1);
+        if (_str.Length > 0)
+            _str = _str.Substring(0, _str.Length - 1);
 
         return _str;
     }
