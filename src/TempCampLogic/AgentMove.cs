@@ -49,7 +49,8 @@ public class AgentMove : MonoBehaviour
                 return;
             }
         }
-        transform.Translate((-m_NavMeshPath.corners[m_previousIndex] + m_NavMeshPath.corners[m_currentIndex]).normalized * speed, Space.World);
+        Vector3 temp_step = (-m_NavMeshPath.corners[m_previousIndex] + m_NavMeshPath.corners[m_currentIndex]).normalized * speed;
+        transform.Translate(Vector3.ClampMagnitude(temp_step, (m_NavMeshPath.corners[m_currentIndex] - temp_pos).magnitude), Space.World);
     }
 
     public void EnterMove()
