@@ -29,7 +29,6 @@ public class FlyMove : MonoBehaviour
             return;
         }
         float _x = moveSp * Time.deltaTime;
-        transform.position += transform.forward * _x;
         selfMove += _x;
         if (selfMove >moveLen)
         {
