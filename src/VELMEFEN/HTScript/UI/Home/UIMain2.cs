@@ -678,7 +678,7 @@ public class UIMain2 : UIBase
         switch (_id)
         {
             case 1001:
-                DebugGame.Log("check guide Guide_Move " + (MapManagerProp.Inst.GetRoom(2) as TowerRoom).GuidePoint);
+                DebugGame.Log("check guide Guide_Move " + (MapManagerProp.Inst.GetRoom(2) as TowerRoom)?.GuidePoint);
                 if ((MapManagerProp.Inst.GetRoom(2) is TowerRoom && (MapManagerProp.Inst.GetRoom(2) as TowerRoom).GuidePoint != null))
                 {
                     CameraManager.Inst.CameraMove(MapManager.Inst.other.Find("towerpoint/towerPoint2").position, 0f);
