@@ -355,6 +355,7 @@ public class WarehouseRoom : BaseRoom
     /// </summary>
     public void WorkOut(AIInstrument _ins)
     {
+        resourcesCost.Remove(_ins);
         float _val = CalculateOnceResources(_ins);
         if (_val == 0) DebugGame.LogError("资源调取失败");
         else UIEffectManager.Inst.CreatGetJump(0, _ins.Tran.position + Vector3.up * 3, _val.ToString("0.#"));
