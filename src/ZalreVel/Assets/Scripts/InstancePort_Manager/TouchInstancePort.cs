@@ -177,7 +177,10 @@ public class TouchInstancePort : MonoBehaviour
     }
     private void PanleMoveCancle(EventClick _click)
     {
-        InstancePortManager.Inst.IsTouchMove(false);
+        if (_click.clickID == 1 && cameraBehaviour == Behaviour.zoom)
+            cameraBehaviour = Behaviour.no;
+        if (_click.clickID == 0)
+            InstancePortManager.Inst.IsTouchMove(false);
     }
     #endregion
     #region 手势结果监听
