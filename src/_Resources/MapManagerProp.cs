@@ -43,7 +43,7 @@ public class MapManagerProp
             rooms = GetMapCurrent().facilities.rooms;
 
             DebugGame.LogError("注册设施表" + rooms.Length + "   " + RoomReader.dataCount);
-            for (int i = 0; i < RoomReader.dataCount;i++) {
+            for (int i = 0; i < RoomReader.dataCount && i < rooms.Length;i++) {
                 RoomInfo r = rooms[i];
                 //从表中比对 设施数量 
                 List<int> ss = PublicFunction.SplitStringToInt(RoomReader.Lookup(i+1).RoomContent, ';');
@@ -111,7 +111,7 @@ public class MapManagerProp
             else if (startID != 0)
             {
                 tableMArray[1] = i - 1;
-                tableMArray[2] = tableMArray[1] - tableMArray[0];
+                tableMArray[2] = tableMArray[1] - tableMArray[0] + 1;
                 break;
             }
       
