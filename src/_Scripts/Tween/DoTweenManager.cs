@@ -222,6 +222,7 @@ public class DoTweenManager
             {
                 flyMoneyList.Remove(_obj);
                 GlobalNotifier.Notify(RefreshTempcampResEvent.Name, new RefreshTempcampResEvent((int)TempCampSlotMachine.TempCampResType.type3));
+                _ac?.Invoke();
             });
         });
         _se.AppendInterval(2.6f + _n);
