@@ -634,6 +634,7 @@ public class DailyPaperManager
         _logData.occupationTextId = _rT.Name;
         _logData.description = string.Format(UIMainProp.Inst.GetLanguage(_logData.textId), _logData.name, UIMainProp.Inst.GetLanguage(_logData.occupationTextId));
         TLogData.aiDailyNames.Add(_ai.NameID);
+        TLogData.AddData(_logData);
     }
     /// <summary>
     /// 获取随机AI角色 处理一些特殊情况，比如独身派,相同的变量类型，人群角色类型，text类型 ai类型
