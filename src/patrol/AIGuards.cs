@@ -124,7 +124,8 @@ public class AIGuards : AIHuman
             }
 
             MapManagerProp.Inst.EndPathStr(ai.guardsPathIndex);
-            ai.workRoomAI.GiveBackFirearms();
+            if (workState >= 4)
+                ai.workRoomAI.GiveBackFirearms();
             ai.RifleObj = ai.ChangeProps(PropsEnum.Rifle, false, false);
             ai.workState = false;
             ai.isEnterState = false;
