@@ -394,7 +394,7 @@ public class AIZombies_InstancePort : AIZombies
                 if (_col.GetComponent<ColTools>() == null) return;
                 AIZombies _ai = _col.GetComponent<ColTools>().ai as AIZombies;
                 //尸王监狱背叛僵尸不攻击
-                if (IsRebel && _ai.IsRebel || AIManager.Inst.IsWall(tran, _ai.Tran))
+                if (_ai == null || IsRebel && _ai.IsRebel || AIManager.Inst.IsWall(tran, _ai.Tran))
                 {
                     return;
                 }

@@ -419,7 +419,7 @@ public class AIZombiesCheckoint : AIZombies
             case GameLayer.Zombie:
                 if (_col.GetComponent<ColTools>() == null) return;
                 var zoming = _col.GetComponent<ColTools>().ai as AIZombies;
-                if ((IsRebel && zoming.IsRebel) || AIManager.Inst.IsWall(tran, zoming.Tran)) return;//都叛变就不追踪丧尸了
+                if (zoming == null || (IsRebel && zoming.IsRebel) || AIManager.Inst.IsWall(tran, zoming.Tran)) return;//都叛变就不追踪丧尸了
                 if (zoming != null && zoming != this)
                 {
                     targetAI = zoming;
