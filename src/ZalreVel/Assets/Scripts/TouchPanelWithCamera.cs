@@ -266,6 +266,11 @@ public class TouchPanelWithCamera : MonoBehaviour
                 //滑动时隐藏进度条
                 UIEffectManager.Inst.Callback_AttrDiappear();
             }
+            else if (clickEventList.Count < 2)
+            {
+                cameraBehaviour = Behaviour.no;
+                ResetMoveLast(_click);
+            }
             else if (_idx == 1)
             {
                 float currentZoom = Vector3.Distance(_click.currentPos, clickEventList[0].currentPos);

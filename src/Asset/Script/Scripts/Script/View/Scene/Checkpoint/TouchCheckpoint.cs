@@ -321,6 +321,12 @@ public class TouchCheckpoint : MonoBehaviour
             else if (cameraBehaviour == Behaviour.zoom)
             {
                 ///缩放
+                if (clickEventList.Count < 2)
+                {
+                    cameraBehaviour = Behaviour.no;
+                    ResetMoveLast(_click);
+                    return;
+                }
                 if (_idx != 1) return;
                 var distance = Vector3.Distance(_click.currentPos, clickEventList[0].currentPos);
                 var _setFocalLength = telvetixCamera.focalLength - (distance - oldZoom) * lookShift;
