@@ -596,6 +596,7 @@ public class DiningRoom : BaseRoom
     {
         base.CleanHumanList();
         aiQueueList.Clear();
+        disMealNum = 0;
         aiGetList.Clear();
         aiEatList.Clear();
         eatDotList.Clear();
