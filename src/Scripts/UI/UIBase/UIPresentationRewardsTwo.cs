@@ -29,7 +29,7 @@ public class UIPresentationRewardsTwo : UIBase
         {
             if (paramObjects.Length >= 2)
             {
-                switch (paramObjects[1].ToString())
+                switch (paramObjects[1]?.ToString())
                 {
                     case "airdrop":
                         transform.GetComponent<Button>().interactable = false;

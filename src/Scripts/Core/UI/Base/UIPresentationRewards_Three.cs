@@ -98,7 +98,7 @@ public class UIPresentationRewardsThree : UIBase
 
         if (paramObjects != null)
         {
-            if (paramObjects.Length >= 2 && paramObjects[1].ToString() == "airdrop")
+            if (paramObjects.Length >= 2 && paramObjects[1]?.ToString() == "airdrop")
             {
                 transform.GetComponent<Button>().interactable = false;
                 transform.Find("BG").gameObject.SetActive(false);
