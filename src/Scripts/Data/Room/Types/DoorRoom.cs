@@ -525,7 +525,7 @@ public class DoorRoom:BaseRoom
             {
                 if (instrumentList[i].Roomenuid == _roomMenuId)
                 {
-                    (instrumentList[i] as AIRoadblock).SetIsRepairing(_isStart);
+                    (instrumentList[i] as AIRoadblock).SetIsRepairing(_isStart || (instrumentList[i] as AIRoadblock).aIRepairmens.Exists(a => a != _ai && a.IsEnterState));
                 }
             }
         }
