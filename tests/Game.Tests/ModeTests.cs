@@ -51,7 +51,7 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Issue 8: the event's stage follows from the levels passed (TempCampAchievement.rewardLimit).</summary>
+        /// <summary>The event's stage follows from the levels passed (TempCampAchievement.rewardLimit).</summary>
         [Fact]
         public void TempCampStageFollowsFromItsLevel()
         {
@@ -264,7 +264,7 @@ namespace Game.Tests
 
 namespace Game.Tests
 {
-    /// <summary>Issue 8's TempCamp rule, in-process: a stage and its resources follow from the camp's level.</summary>
+    /// <summary>The TempCamp rule, in-process: a stage and its resources follow from the camp's level.</summary>
     [Collection("InProcess")]
     public class TempCampRuleTests
     {
