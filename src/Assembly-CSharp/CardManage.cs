@@ -563,7 +563,7 @@ public class CardManage
     {
         HeroAttribute hero = GetHeroAttribute(_cardId);
 
-        if (!IsMaxOrder(_cardId))
+        if (!IsNotMaxOrder(_cardId))
             return false;
         return (GetCardUps(_cardId).Length > hero.order
           && hero.order >= 0 && !(hero.remainder < GetCardUps(_cardId)[hero.order]));
@@ -573,7 +573,7 @@ public class CardManage
     /// </summary>
     /// <param name="_cardId"></param>
     /// <returns></returns>
-    public bool IsMaxOrder(int _cardId)
+    public bool IsNotMaxOrder(int _cardId)
     {
         HeroAttribute hero = GetHeroAttribute(_cardId);
         TCard _card = TCardReader.Lookup(hero.ID);

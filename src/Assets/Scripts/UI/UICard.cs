@@ -422,7 +422,7 @@ public class UICard : UIBase
         cardshow_mode.text = card.Fun == 1 ? "NEARLY" : "FAR";
 
         CardManage.Inst.RefreshStar(cardshow_stars, _heroAttr);
-        if (CardManage.Inst.IsMaxOrder(cardCurrentId))
+        if (CardManage.Inst.IsNotMaxOrder(cardCurrentId))
         {
             if (isHas)
             {

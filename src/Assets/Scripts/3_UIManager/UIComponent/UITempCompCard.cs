@@ -386,7 +386,7 @@ public class UITempCompCard : UIBase
             cardshow_atk.text = ((int)_tempAtk).ToString();
         cardshow_mode.text = _tCard.Fun == 1 ? "NEARLY" : "FAR";
         CardManage.Inst.RefreshStar(cardshow_stars, _attribute);
-        if (CardManage.Inst.IsMaxOrder(cardCurrentId))//是否最高阶
+        if (CardManage.Inst.IsNotMaxOrder(cardCurrentId))//是否最高阶
         {
             cardshow_num.text = "<color=#6fff3d>" + _attribute.remainder + "</color>/" + CardManage.Inst.GetCardUps(_attribute.ID)[_attribute.order];
             cardshow_breachBtn.interactable = true;

@@ -306,7 +306,7 @@ public class UITempCampCard : UIBase
         cardshow_mode.text = tc.Fun == 1 ? "NEARLY" : "FAR";
         CardManage.Inst.RefreshStar(this.cardshow_stars, heroAttr, 0);
 
-        if (CardManage.Inst.IsMaxOrder(this.cardCurrentId) == true)
+        if (CardManage.Inst.IsNotMaxOrder(this.cardCurrentId) == true)
         {
             cardshow_num.text = "<color=#6fff3d>" + heroAttr.remainder.ToString() + "</color>/" + CardManage.Inst.GetCardUps(heroAttr.ID)[heroAttr.order];
             cardshow_breachBtn.interactable = true;
