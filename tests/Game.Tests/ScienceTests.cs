@@ -83,6 +83,28 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>
+        /// A third-level technology (30) whose research started a day ago (its slot in the saved science) is finished at the
+        /// next start, and the emptied slot is kept: a later start does not research it again.
+        /// </summary>
+        [Fact]
+        public void AFinishedThirdLevelResearchRaisesItsTechnologyOnceAcrossRestarts()
+        {
+            using (var run = new GameRun())
+            {
+                PointsWaiting(run);
+                string file = Path.Combine(run.DataDir, "PlayerPrefs.json");
+                string dayAgo = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss");
+                File.WriteAllText(file, Regex.Replace(File.ReadAllText(file), "(\"\\d+\\|(?:True|False)\\|[^,]*,[^,]*,)0(\\|[^,]*,)\\|", "${1}30${2}" + dayAgo + "|"));
+                // researched at the first start (level 1) and its slot emptied; the second start finds nothing to research
+                run.Play("tick 10", "wait 2", "quit");
+                run.Play("tick 10", "wait 2", "quit");
+                string saved = Regex.Match(File.ReadAllText(file), "\"\\d+\\|(?:True|False)\\|[^\"]*").Value;
+                Assert.Equal("30,1,0.05", Regex.Match(saved, ";(30,[^;]*);").Groups[1].Value);
+                Assert.Contains(",0|-1|False,|,", saved);
+            }
+        }
+
         [Fact]
         public void ResearchWithoutThePointsAndAMachineUpgradeWithoutTheDiamondsAreRefused()
         {
