@@ -199,6 +199,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheFreeFirstChangeIsMadeWithFewerThan20Diamonds()
+        {
+            using (var run = new GameRun())
+            {
+                run.Server.State.Diamond = 19;
+                string output = run.Play("tick 10", OpenSetting, "click " + Setting + "/ChangeHeadButton", "tick 2",
+                    "type " + NameField + " Bob", "click " + Head + "/ChangeHeadButton", "tick 10",
+                    "tree " + Setting + "/control/HeadFrame", "quit");
+                Assert.Equal("Bob", run.Server.State.Nickname);
+                Assert.Equal(19, run.Server.State.Diamond);
+                Assert.Contains("UserName \"Bob\"", output);
+            }
+        }
+
+        [Fact]
         public void TheCardHelpShowsItsTextAndStaysMarkedReadAtTheNextStart()
         {
             using (var run = new GameRun())

@@ -134,4 +134,45 @@ namespace Game.Tests
             }
         }
     }
+
+    /// <summary>
+    /// The crafting screen (UIMake): two slots of an hour each (FunctionalProp MergeTime). In process, as the hour must pass
+    /// with the screen open: at a start the main screen's own count (FunctionalPropManager.Get_MergeRestTime) completes an older craft.
+    /// </summary>
+    [Collection("InProcess")]
+    public class CraftingSlotTests
+    {
+        readonly InProcessGame camp;
+        public CraftingSlotTests(InProcessGame camp) { this.camp = camp; }
+
+        [Fact]
+        public void CraftingAgainInACollectedSlotTakesItsHourAndTheOtherSlotRunsOn()
+        {
+            const string Make = "UIRoot/Back/UIMake", Slots = Make + "/MainTab/main/details";
+            string[] craft = { "click " + Make + "/MainTab/Scroll View/Viewport/Content/3/mergeBtn", "click " + Make + "/EnsureTab/board/back/ensureBtn" };
+            string saved = ReadWrite.Inst.FunctionalPropsData.Read();
+            try
+            {
+                FunctionalPropManager.Inst.Add_Prop(3, 9);
+                camp.Host.Execute("click UIRoot/Back/UIMain/Main/Bottom/Make");
+                foreach (string c in craft.Concat(craft)) camp.Host.Execute(c);
+                // the same item crafts in both slots; then an hour passes on the first, half an hour on the second
+                FunctionalPropObj item = FunctionalPropManager.Inst.functionalProps[3];
+                item.mergeStartTime = DateTime.Now.AddHours(-1).ToString();
+                item.mergeStartTime2 = DateTime.Now.AddMinutes(-30).ToString();
+                camp.Host.Execute("tick 2");
+                Assert.Contains("over [button]", camp.Host.Tree(Slots + "/merge1"));
+                camp.Host.Execute("click " + Slots + "/merge1/result/over");
+                foreach (string c in craft) camp.Host.Execute(c);
+                Assert.Matches("time \"(59:5\\d|60:00)\"", camp.Host.Tree(Slots + "/merge1"));
+                Assert.Matches("time \"(29:5\\d|30:00)\"", camp.Host.Tree(Slots + "/merge2"));
+            }
+            finally
+            {
+                camp.Host.Execute("click " + Make + "/Back");
+                ReadWrite.Inst.FunctionalPropsData.Write(saved);
+                FunctionalPropManager.Inst.Start();
+            }
+        }
+    }
 }
