@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Job 20: airdrop boxes. The server keeps three box slots (t_chip points); from prosperity 7 the camp shows an airdrop
+    /// Airdrop boxes. The server keeps three box slots (t_chip points); from prosperity 7 the camp shows an airdrop
     /// point (UIEffectManager other2/airdrop: 0 a slot is free, 1 a box is unlocking with its time left, 2 a box is ready)
     /// that opens UIAirdrop. New boxes come with the explorers' car (QuestTeamRoom's garage) when it returns.
     /// </summary>

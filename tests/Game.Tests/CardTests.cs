@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Job 7: hero cards — list, upgrade, rank up, draw and convert (UICard, CardManage, UICardDisplay).</summary>
+    /// <summary>Hero cards — list, upgrade, rank up, draw and convert (UICard, CardManage, UICardDisplay).</summary>
     public class CardTests
     {
         const string CardBtn = "click UIRoot/Message/UIMain2/Main/Bottom/selectButton/CardBtn";

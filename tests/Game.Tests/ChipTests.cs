@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Job 8: chips — equip one on a tower (UIRoom's chip tab), upgrade it with copies (UIChipory, ChipProp, t_chip/up_level), its skills shown.</summary>
+    /// <summary>Chips — equip one on a tower (UIRoom's chip tab), upgrade it with copies (UIChipory, ChipProp, t_chip/up_level), its skills shown.</summary>
     public class ChipTests
     {
         const string Room = "UIRoot/Back/UIRoom";

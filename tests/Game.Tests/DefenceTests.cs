@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// Job 5 in-process, on the shipped camp map (src/Resources/resource_prefab_other/Map.layout: the gate at the origin with its
+    /// In-process, on the shipped camp map (src/Resources/resource_prefab_other/Map.layout: the gate at the origin with its
     /// four planks, zombie start points 20 m out, room 3's turret spot behind the gate, the rats' areas and the guards' patrol): the night comes.
     /// </summary>
     [Collection("InProcess")]

@@ -5,8 +5,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Job 19: the daily paper and its log (UIDailyPaper, DailyPaperManager); job 14: daily and weekly tasks (UITaskDaily,
-    /// TaskDailyProp) and the seven-day activity (UIActivitySevenDay, ActivitySevenDayProp); job 18: the tutorial guide (GuideManager,
+    /// <summary>The daily paper and its log (UIDailyPaper, DailyPaperManager); daily and weekly tasks (UITaskDaily,
+    /// TaskDailyProp) and the seven-day activity (UIActivitySevenDay, ActivitySevenDayProp); the tutorial guide (GuideManager,
     /// GuideProp, TimelineManager) with the guide switched on.</summary>
     public class EventTests
     {
@@ -261,9 +261,9 @@ namespace Game.Tests
 namespace Game.Tests
 {
     /// <summary>
-    /// Job 27 in-process: the guide's timelines are blank placeholders, so the test builds a timeline as the editor would (a
+    /// In-process: the guide's timelines are blank placeholders, so the test builds a timeline as the editor would (a
     /// Dialog track whose clip is named after its Guide row) and lets the guide's director play it.
-    /// Job 19 in-process: a camp random event's choice offers the reward of its RandomEvent.rewardLevel.
+    /// In-process: a camp random event's choice offers the reward of its RandomEvent.rewardLevel.
     /// </summary>
     [Xunit.Collection("InProcess")]
     public class TickerAndCutSceneTests

@@ -36,7 +36,7 @@ namespace Game.Tests
             lock (run.Server) return run.Server.Requests.Count(r => r == route);
         }
 
-        // ---- job 23: settings and sound ----
+        // ---- settings and sound ----
 
         [Fact]
         public void SettingsSwitchTheMusicOffAndTheNextStartKeepsItOff()
@@ -67,7 +67,7 @@ namespace Game.Tests
             }
         }
 
-        // ---- job 24: account ----
+        // ---- account ----
 
         [Fact]
         public void BindingTheAccountFromTheSettingsMarksItBoundOnTheServerAndForLaterStarts()
@@ -141,7 +141,7 @@ namespace Game.Tests
             }
         }
 
-        // ---- job 25: head ----
+        // ---- head ----
 
         [Fact]
         public void SettingsShowTheServersNicknameAndTheHeadPicture()
@@ -232,7 +232,7 @@ namespace Game.Tests
             }
         }
 
-        // ---- job 26: rating prompt ----
+        // ---- rating prompt ----
         const string Comment = "UIRoot/Message/UIComment";
         const string Draw = "click UIRoot/Back/UIShop/MainTab/Scroll View/Viewport/Content/giftBag/bag/giftObjOne/back/OnceLuckyDraw/Button";
         const string Continue = "click UIRoot/Message/UICardDisplay/CardDisplay/conttinueButton";
@@ -259,7 +259,7 @@ namespace Game.Tests
             }
         }
 
-        // ---- job 28: network errors ----
+        // ---- network errors ----
 
         [Fact]
         public void WhenTheServerDoesNotAnswerTheGameRetriesAndLogsInOnceItAnswers()
@@ -292,7 +292,7 @@ namespace Game.Tests
             }
         }
 
-        // ---- job 29: the test panel ----
+        // ---- the test panel ----
 
         [Fact]
         public void TheTestPanelOpensWithItsShortcutsAndAddsResources()
@@ -367,7 +367,7 @@ namespace Game.Tests
 
 namespace Game.Tests
 {
-    /// <summary>Job 25 in-process: a room's help (reached from a room's title, which the rooms of the camp's own routes lack) and a
+    /// <summary>In-process: a room's help (reached from a room's title, which the rooms of the camp's own routes lack) and a
     /// zombie's page of the handbook.</summary>
     [Xunit.Collection("InProcess")]
     public class HelpPageTests

@@ -31,7 +31,7 @@ namespace Game.Tests
         const string PortBtn = "UIRoot/Back/UILevel/LevelTab/instancePortBtn";
         const string Port = "UIRoot/High/UIInstancePort";
 
-        /// <summary>Job 16: the event screen from the main screen, into the camp, its welcome pays the offline output.</summary>
+        /// <summary>The event screen from the main screen, into the camp, its welcome pays the offline output.</summary>
         [Fact]
         public void TempCampWelcomePaysTheOfflineOutputOfItsLevel()
         {
@@ -68,7 +68,7 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Job 16: the event's screens open from the camp's main screen.</summary>
+        /// <summary>The event's screens open from the camp's main screen.</summary>
         [Fact]
         public void TempCampScreensOpenFromTheCamp()
         {
@@ -87,7 +87,7 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Job 17: the dungeon's entry from the level screen; entering loads its scene (absent: nothing hands it on).</summary>
+        /// <summary>The dungeon's entry from the level screen; entering loads its scene (absent: nothing hands it on).</summary>
         [Fact]
         public void InstancePortEntryShowsTheNextLevelAndItsRewards()
         {
@@ -109,7 +109,7 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>Job 17: below checkpoint 9 the dungeon stays shut.</summary>
+        /// <summary>Below checkpoint 9 the dungeon stays shut.</summary>
         [Fact]
         public void InstancePortIsShutBeforeCheckpointNine()
         {
@@ -134,7 +134,7 @@ namespace Game.Tests
     using UnityEngine.SceneManagement;
 
     /// <summary>
-    /// Job 15 in-process: the explore scene can't ship, so the test lays out the scene's part that the code reads (LittleMain and
+    /// In-process: the explore scene can't ship, so the test lays out the scene's part that the code reads (LittleMain and
     /// the TouchExplore camera with its fog objects); the map's grids and items are the shipped layouts (resource_prefab_explore*).
     /// </summary>
     [Collection("InProcess")]
@@ -301,7 +301,7 @@ namespace Game.Tests
     using UnityEngine.SceneManagement;
 
     /// <summary>
-    /// Job 17 in-process: the InstancePort scenes can't ship, so the test lays out what the code reads of them when they load;
+    /// In-process: the InstancePort scenes can't ship, so the test lays out what the code reads of them when they load;
     /// the scene's camera (TouchInstancePort) then starts the run as in Unity, and the run is played to its end.
     /// </summary>
     [Collection("InProcess")]
@@ -413,7 +413,7 @@ namespace Game.Tests
     }
 
     /// <summary>
-    /// Job 16 in-process: a TempCamp fight. The TempCamp scene can't ship (no scene files), so the test lays out what the code reads
+    /// In-process: a TempCamp fight. The TempCamp scene can't ship (no scene files), so the test lays out what the code reads
     /// from it once the game has loaded it, and lets the day camera's TouchTempCamp start the camp as Unity would.
     /// </summary>
     [Collection("InProcess")]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Job 2: progress is written to PlayerPrefs (ReadWrite) and read back at the next start.</summary>
+    /// <summary>Progress is written to PlayerPrefs (ReadWrite) and read back at the next start.</summary>
     public class SaveTests
     {
         static string Prefs(GameRun run)
@@ -52,7 +52,7 @@ namespace Game.Tests
         const string Welcome = "UIRoot/Loading/UIWelcome/MainTab/profitRecord/profitBag";
 
         /// <summary>
-        /// Job 2, offline earnings: back from the background (pause: the app is away for wall-clock seconds) the game resets
+        /// Offline earnings: back from the background (pause: the app is away for wall-clock seconds) the game resets
         /// to the login screen for a second, then welcomes the player with the time away and the earnings (OfflineDate);
         /// collecting them closes the welcome.
         /// </summary>
@@ -117,7 +117,7 @@ namespace Game.Tests
     }
 
     /// <summary>
-    /// Job 2, the camp's earnings: the hourly profit is the least of four daily amounts (TRoomcontent effects 20/21 of the explore
+    /// The camp's earnings: the hourly profit is the least of four daily amounts (TRoomcontent effects 20/21 of the explore
     /// team, 23 and 9 of the warehouse) over 24; the explorers' car brings the haul back at the end of their work day.
     /// </summary>
     [Collection("InProcess")]

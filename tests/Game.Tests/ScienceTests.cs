@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Job 9: science — research technologies with claimed points, upgrade the point machine with diamonds (UITechnology, ScienceManage, science/money_up_level).</summary>
+    /// <summary>Science — research technologies with claimed points, upgrade the point machine with diamonds (UITechnology, ScienceManage, science/money_up_level).</summary>
     public class ScienceTests
     {
         const string Tech = "UIRoot/Back/UITechnology";

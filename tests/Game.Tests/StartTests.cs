@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Job 1: boot, tables, login against the server stand-in, main screen with the player's resources.</summary>
+    /// <summary>Boot, tables, login against the server stand-in, main screen with the player's resources.</summary>
     public class StartTests
     {
         [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Job 14: main tasks by chapter and their rewards (UITask, TaskProp); job 21: backpack and crafting (UIbackpack, UIFunctionalprop, FunctionalPropManager).</summary>
+    /// <summary>Main tasks by chapter and their rewards (UITask, TaskProp); backpack and crafting (UIbackpack, UIFunctionalprop, FunctionalPropManager).</summary>
     public class TaskTests
     {
         const string TaskBtn = "click UIRoot/Back/UIMain/Main/Bottom/TaskParent/Task";

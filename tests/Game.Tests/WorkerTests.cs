@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>Job 4 (workers): a new camp gets its first staff, they keep to their day's schedule as game hours pass.</summary>
+    /// <summary>Workers: a new camp gets its first staff, they keep to their day's schedule as game hours pass.</summary>
     public class WorkerTests
     {
         private const string CampBtn = "UIRoot/Message/UIMain2/Main/Bottom/selectButton/CampBtn";
