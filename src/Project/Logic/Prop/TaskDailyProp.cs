@@ -125,6 +125,18 @@ public class TaskDailyProp
         DailyTaskActivityDic.Clear();
         currentDailyTaskDicTemp.Clear();
 
+        LoadTaskTables();
+        InitDailyData(taskDic, activityDic);
+        DateHandle.Inst.KeepTimeCalculateRefresh();
+        Inst.TaskJudgment(TaskDailyType.type1, 1, 0);
+        ChangeRed(0);
+    }
+
+    /// <summary>
+    /// 从表重新读取全部每日/每周任务与宝箱
+    /// </summary>
+    private void LoadTaskTables()
+    {
         taskDic.Clear();
         activityDic.Clear();
         for (int i = 0; i < TaskDailyReader.dataCount; i++)
@@ -145,11 +157,6 @@ public class TaskDailyProp
 
             activityDic.Add((i + 1), activity);
         }
-
-        InitDailyData(taskDic, activityDic);
-        DateHandle.Inst.KeepTimeCalculateRefresh();
-        Inst.TaskJudgment(TaskDailyType.type1, 1, 0);
-        ChangeRed(0);
     }
 
     //每周任务初始化
@@ -164,27 +171,7 @@ public class TaskDailyProp
         completedWeekActivityTaskList.Clear();
         CurrentWeekTaskDic.Clear();
         WeekTaskActivityDic.Clear();
-        taskDic.Clear();
-        activityDic.Clear();
-        for (int i = 0; i < TaskDailyReader.dataCount; i++)
-        {
-            var data = TaskDailyReader.Lookup(i + 1);
-            var task = new DilyTaskData(data.ActivityValue, data.TaskType,
-                UIMainProp.Inst.GetLanguage(data.TaskTitle),
-                data.TotalValue, (TaskDailyType)data.DaliyType, data.JumpIndex);
-
-            taskDic.Add(i + 1, task);
-        }
-
-        for (int i = 0; i < TaskDailyActivityReader.dataCount; i++)
-        {
-            var data = TaskDailyActivityReader.Lookup(i + 1);
-            var activity = new DialyTaskChest(data.ID, data.TaskType, data.ActivityValue, data.RweardType,
-                data.RweardValue);
-
-            activityDic.Add((i + 1), activity);
-        }
-
+        LoadTaskTables();
         InitWeekData(taskDic, activityDic);
         DateHandle.Inst.KeepTimeCalculateRefresh();
         ChangeRed(1);
