@@ -291,13 +291,13 @@ public class AICook : AIHuman
             {
                 this.ai.RecyleEmoj();
             }
+            SoundManager.Inst.PauseCycleAmbientSound(SoundType.AIInstrument.ToString() + this.ai.bindingFacID.ToString());
             this.ai.bindingFacID = (this.ai.targetFacID = 0);
             DebugGame.Log("餐 厨师离开做饭 " + this.ai.tran.name);
             this.ai.ChangeProps(PropsEnum.Pan, false, false);
             this.workRoom.ExitCook(this.ai);
             this.ai.isEnterState = false;
             this.ai.TimerOver();
-            SoundManager.Inst.PauseCycleAmbientSound(SoundType.AIInstrument.ToString() + this.ai.bindingFacID.ToString());
             this.ai = null;
         }
     }
