@@ -327,9 +327,9 @@ partial class UITempCampRoom
         }
 
         AIInstrument_Tempcamp_Attr selectedInstrumentData = TempCampAIManager.Inst.GetInstrumentAttr(CurSelectedPosId);
-        TempcampFacility selectedTab = TempcampFacilityReader.Lookup(selectedInstrumentData.ID);
         if (selectedInstrumentData != null)
         {
+            TempcampFacility selectedTab = TempcampFacilityReader.Lookup(selectedInstrumentData.ID);
             changeName = UIMainProp.Inst.GetLanguage(selectedTab.UnitnameId);
         }
 
