@@ -173,6 +173,9 @@ namespace Game.Tests
                 int shown = int.Parse(Regex.Match(output, "value \"(\\d+)\"").Groups[1].Value);
                 Assert.InRange(shown, 1, 2);
                 Assert.Empty(run.Server.State.BuildTasks);
+                // the finished room is kept in the build team's record of finished rooms
+                var prefs = JObject.Parse(File.ReadAllText(Path.Combine(run.DataDir, "PlayerPrefs.json")));
+                Assert.Equal("{\"rooms\":[19]}", (string)prefs[nameof(ReadWrite.DateKey.XXOOXOOO)]["value"]);
                 Assert.Contains("dRefreshBtn [button]", output);
                 Assert.Equal(diamond - shown - 20, run.Server.State.Diamond);
             }

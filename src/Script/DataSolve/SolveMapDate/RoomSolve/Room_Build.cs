@@ -12,6 +12,8 @@ public class BuildTeamRoom : BaseRoom
     private List<BuildingTask> roomsNeedPeopleBuild = new List<BuildingTask>();//需要修建但此时没有空闲修理员的房间
     private Queue<BuildingTask> BuildingTasks = new Queue<BuildingTask>();//需要修理完成的房间队列
     private List<int> hasbuild;//已经修理完成房间
+    [System.Serializable]
+    private class HasBuildData { public List<int> rooms = new List<int>(); }//JsonUtility 不能直接存 List
 
     private bool[] getPos = new bool[4];//修理地图中的修理员位置
 
@@ -81,12 +83,12 @@ public class BuildTeamRoom : BaseRoom
         GetBuildDate();
         if (!string.IsNullOrEmpty(ReadWrite.Inst.HasBuildOver.Read(false)))
         {
-            hasbuild = JsonUtility.FromJson<List<int>>(ReadWrite.Inst.HasBuildOver.Read(false));
+            hasbuild = JsonUtility.FromJson<HasBuildData>(ReadWrite.Inst.HasBuildOver.Read(false)).rooms;
         }
         else
         {
             hasbuild = new List<int>();
-            ReadWrite.Inst.HasBuildOver.Write(JsonUtility.ToJson(hasbuild));
+            ReadWrite.Inst.HasBuildOver.Write(JsonUtility.ToJson(new HasBuildData { rooms = hasbuild }));
         }
     }
 
@@ -101,7 +103,7 @@ public class BuildTeamRoom : BaseRoom
             return;
         }
         hasbuild.Add(_targetID);
-        ReadWrite.Inst.HasBuildOver.Write(JsonUtility.ToJson(hasbuild));
+        ReadWrite.Inst.HasBuildOver.Write(JsonUtility.ToJson(new HasBuildData { rooms = hasbuild }));
     }
     /// <summary>
     ///  请求后台完成建造立刻完成任务
