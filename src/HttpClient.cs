@@ -19,7 +19,7 @@ public partial class HttpClient
         }
     }
 
-    public string url = "http://203.0.113.10:8102/zombie-manage/";
+    public string url = "https://203.0.113.10:8102/zombie-manage/";
     private string key = "YOUR_SIGN_KEY";
     private readonly int outTime = 10000;
     public string Key { set { key = value; } }
