@@ -160,7 +160,7 @@ public class AIZombies_Mouse : AIManBase
 		{
 			this.whoSmoteAI = _aIGuards;
 			this.ChangeState(AIZombies_Mouse.State.Die);
-			this.OnDie();
+			this.Die();
 			this.ChangeAnim(ZombieAnimType.die);
 			return;
 		}

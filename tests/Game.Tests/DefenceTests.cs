@@ -62,6 +62,11 @@ namespace Game.Tests
             Assert.True(StatisticManager.Inst.GetData(StatisticType.TowerDamage, turret.ID) >= 100 + 100 + 80 + 100 + 80 + 100 + 300 + 80);
             // the night guard's patrol (Map path/route1..3) passes it and shoots it, long before the rats leave at 06:00
             Assert.True(rat.IsDie && rat.Hp <= 0, "the rat is shot: hp " + rat.Hp);
+            // the hour's broadcast that reaches the shot rat pays its killer no second time
+            Func<int> debris = () => ScienceManage.Inst.NotReceiveGeneDebris + AIManager.Inst.GetAIHumans(EmployeeType.Guard).OfType<AIGuards>().Sum(g => g.GeneDebris);
+            int paid = debris();
+            rat.HourToBroadcast(TimeManager.Inst.H);
+            Assert.Equal(paid, debris());
         }
 
         [Fact]
