@@ -3555,7 +3555,7 @@ public class AIManager
     public void RecyleAIZombieMouse(AIZombies_Mouse _ai)
     {
         string[] temps = _ai.BornName.Split('_');
-        mouseBornList[int.Parse(temps[0])].Remove(temps[1]);
+        mouseBornList[int.Parse(temps[0])].Remove(_ai.BornName);
 
         aiZombiesMouses.Remove(_ai);
         _ai = null;
