@@ -791,7 +791,7 @@ public class PublicFunction
     {
         if (_aim.z > _me.z)
         {
-            if (Mathf.Abs(Vector3.Angle(_me, _aim)) < _angle)
+            if (Mathf.Abs(Vector3.Angle(Vector3.forward, _aim - _me)) < _angle)
                 return true;
         }
         return false;
@@ -859,7 +859,7 @@ public class PublicFunction
         if (Input.touchCount == 1)
         {
             Touch touch = Input.GetTouch(0);
-            if (touch.phase == TouchPhase.Began
+            if (touch.phase == TouchPhase.Ended
                 && UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(touch.fingerId))
             {
                 return true;
